@@ -1,0 +1,104 @@
+namespace ZALRERIX.FifoBase
+{
+	using System;
+	using System.Collections;
+	using System.Threading;
+
+	public class Fifo
+	{
+		Queue		m_queue;
+
+		AutoResetEvent m_eventReadAsync;
+		AutoResetEvent m_eventWriteAsync;
+
+		int			m_iCurrentCount;
+		int			m_iMaxCount;
+
+		public Fifo()
+		{
+			m_iCurrentCount = 0;
+			m_iMaxCount = Int32.MaxValue - 1;
+		
+			m_queue = Queue.Synchronized(new Queue());
+
+			m_eventReadAsync = new AutoResetEvent(false);
+			m_eventWriteAsync = new AutoResetEvent(false);
+		}
+
+		public Fifo(int iMaxCount)
+		{
+			m_iCurrentCount = 0;
+
+			m_iMaxCount = iMaxCount;
+
+			// Zero, negative or int.MaxValue limits become Int32.MaxValue - 1, meaning effectively
+			// unbounded.
+			if (m_iMaxCount < 1 || m_iMaxCount >= int.MaxValue)
+				m_iMaxCount = Int32.MaxValue - 1;
+		
+			m_queue = Queue.Synchronized(new Queue());
+
+			m_eventReadAsync = new AutoResetEvent(false);
+			m_eventWriteAsync = new AutoResetEvent(false);
+		}
+
+		public void Push(Object o)
+		{
+			// Blocks only at the limit; the write event is set by each Pop, so one Pop can release
+			// one waiting producer.
+			if (m_iCurrentCount >= m_iMaxCount)
+				m_eventWriteAsync.WaitOne();
+
+			lock (this)
+			{
+				m_queue.Enqueue(o);
+			}
+
+			if (Interlocked.Increment(ref m_iCurrentCount) >= m_iMaxCount)
+				m_eventWriteAsync.Reset();
+
+			m_eventReadAsync.Set();
+		}
+
+		public Object Pop()
+		{
+			Object o;
+
+			// Blocks only when the count is zero or below; a set read event left by an earlier
+			// Push lets this pass at once, so several consumers can race past a count of one.
+			if (m_iCurrentCount <= 0)
+				m_eventReadAsync.WaitOne();
+
+			lock(this)
+			{
+				o = m_queue.Dequeue();
+			}
+
+			if (Interlocked.Decrement(ref m_iCurrentCount) <= 0)
+				m_eventReadAsync.Reset();
+
+			m_eventWriteAsync.Set();
+
+			return o;
+		}
+
+		public Object Peek()
+		{
+			// Returns null when empty instead of blocking or throwing.
+			if (m_iCurrentCount <= 0)
+				return null;
+
+			return m_queue.Peek();
+		}
+
+		public int Count
+		{
+			get { return m_iCurrentCount; }
+		}
+
+		public bool IsEmpty()
+		{
+			return m_iCurrentCount <= 0;
+		}
+	}
+}
