@@ -1,6 +1,5 @@
 using System;
 using System.IO.Ports;
-using CommBase;
 
 namespace BelvoRia
 {
@@ -160,6 +159,9 @@ namespace BelvoRia
         记录 = 0x02,//记录
         [LocDescription("ENUM_CWorkState_Calibrate")]
         标定 = 0x03,//标定
+        断开 = 0x00,//断开：0 也用作未连接
+        无连接 = 0x00,//无连接
+        无效 = 0xFF,//无效：记录仪应答的状态无法识别
     }
     /// <summary>
     /// 启动方式

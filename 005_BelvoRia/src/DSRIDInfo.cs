@@ -1,7 +1,5 @@
 namespace BelvoRia
 {
-    public enum CommMode { COM =0, LAN };
-
 	public class DSRIDInfo
 	{
         public string SN;

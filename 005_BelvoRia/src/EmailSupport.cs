@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Threading;
-using ZALRERIX.MathFunction;
 using ZALRERIX.LogBase;
 
 namespace BelvoRia

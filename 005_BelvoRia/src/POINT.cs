@@ -2,8 +2,6 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using System.Security.Principal;
 
-using CommBase;
-using LogBase;
 
 namespace BelvoRia
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.IO;
 using System.ComponentModel;	//TypeConvert
-using yz.Globalization ;
 
 namespace BelvoRia
 {

@@ -3,7 +3,6 @@ using System.IO ;
 using System.Text ;
 using System.Threading;
 using System.Windows.Forms;
-using BelvoRia.Dialogs ;
 using JH.CommBase ;
 using ZALRERIX.FifoBase ;
 using System.Data;

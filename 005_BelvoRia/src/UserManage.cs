@@ -3,7 +3,6 @@ using System.Text;
 using System.IO;
 using System.Data;
 using System.Data.SqlClient;
-using DORMETRO.DB;
 using DORMETRO.Encrypt;
 
 namespace BelvoRia

@@ -2,16 +2,6 @@ using System;
 
 namespace BelvoRia
 {
-    public enum ZALVOVIKCmdOverStyle
-    {
-        /// <summary>
-        /// Selects how a command counts as finished; the first value is the default when none is
-        /// given.
-        /// </summary>
-        cmdOverByHandler = 0,
-        cmdOverByRcvCmd,
-    }
-
     public class ZALVOVIKCmd
     {
         public string m_CmdStr;

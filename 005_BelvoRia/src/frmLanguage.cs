@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Globalization;
 using ZALRERIX.LogBase;
-using ZALRERIX.SysHelp;
-using BaseTerm;
 
 namespace BelvoRia
 {

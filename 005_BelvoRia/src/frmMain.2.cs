@@ -9,10 +9,6 @@ using System.Data.OleDb;
 using System.IO.Ports;
 using System.Xml.Serialization;
 
-using CommBase;
-using LogBase;
-using DundasWinGauge;
-using DundasWinChart;
 using AxLEDTERMLib;
 #endregion
 

@@ -10,18 +10,7 @@ using System.Net.Sockets;
 using System.Configuration;
 using System.Data.OleDb;
 using System.Data;
-using JH.DundasWinChart.Data;
-using JH.DundasWinChart.Charting;
-using JH.DundasWinChart.Compatibility;
-using JH.DundasWinChart.Compatibility.Encoders;
-using JH.DOTNET.Public.GUIBase.DSRPublic;
-using JH.DOTNET.Public.GUIBase.DSRMessage;
-using JH.DOTNET.Public.GUIBase.Config;
-using JH.DOTNET.Public.GUIBase.Data;
-using JH.DOTNET.Public.GUIBase.FileTypeManage;
-using JH.DOTNET.Public.GUIBase.UserManage;
 
-using JH.FIFO.FIFOBase;
 using ZALRERIX.LogBase;
 
 namespace BelvoRia

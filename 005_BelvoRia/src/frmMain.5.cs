@@ -6,14 +6,8 @@ using System.Resources;
 using System.Data;
 using System.Threading;
 using System.Runtime.InteropServices;
-using CommBase;
-using LogBase;
-using FifoBase;
-using DSRLatestAssembly;
 using ZALRERIX.LogBase;
-using ZALRERIX.CommBase;
 using ZALRERIX.FifoBase;
-using ZALRERIX.DSRDLL;
 
 namespace BelvoRia
 {

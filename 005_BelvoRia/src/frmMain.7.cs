@@ -876,9 +876,5 @@ namespace BelvoRia
 			}
 		}
 
-		public delegate void AddClientIp(string myString, int port);
-		public delegate void AddReceiveString(string myString);
-		public delegate void RequestDSRSN( String strData, ref NetObj clientObj );
-		public delegate void RequestRealData( String strDSRSN, ref NetObj clientObj );
 	}
 }

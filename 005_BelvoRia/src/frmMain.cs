@@ -13,18 +13,9 @@ using System.Net;
 using System.Net.Sockets;
 
 
-using HisDataFormat;
 
-using CommBase;
-using DataLogManagementBase;
-using LQTDataPublic;
 
 using BelvoRia.Controls;
-using BelvoRia.Controls.UOWidget.CustomizeForm;
-using BelvoRia.Commands;
-using BelvoRia.QueryForm;
-using BelvoRia.PhoneTel;
-using BelvoRia.ScanTrace;
 
 namespace BelvoRia {
     /// <summary>

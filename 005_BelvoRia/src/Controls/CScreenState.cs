@@ -1,10 +1,6 @@
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using BaseTerm;
-using CommBase;
-using FifoBase;
-using LogBase;
 using BelvoRia;
 
 namespace BelvoRia.Controls
