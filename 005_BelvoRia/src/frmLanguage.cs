@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Globalization;
+using static BelvoRia.BaseTerm;
 using ZALRERIX.LogBase;
 
 namespace BelvoRia

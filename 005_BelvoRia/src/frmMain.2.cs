@@ -1099,7 +1099,8 @@ namespace BelvoRia
 		    // 
 		    resources.ApplyResources( this, "$this" );
 		    this.BackColor = System.Drawing.SystemColors.Control;
-		    this.Controls.Add( this.axLEDTerm1);
+		    // Mono cannot host an ActiveX control: there the form opens without the LED display.
+		    if (Type.GetType("Mono.Runtime") == null) this.Controls.Add( this.axLEDTerm1);
 		    this.Controls.Add( this.spLeft );
 		    this.Controls.Add( this.pnlLeft );
 		    this.Controls.Add( this.toolBar1 );

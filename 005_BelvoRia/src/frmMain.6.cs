@@ -1048,7 +1048,7 @@ namespace BelvoRia
 				if(BaseTerm.dsrterm.settings.eCommMode == CommMode.SerialPort)
 				{
 					sbpComm.Text = exp.Message;
-					if( BaseTerm.dsrterm.GetLastSendRet() == SerialCommand.SendCmdRet.TimeOut)
+					if( BaseTerm.dsrterm.GetLastSendRet() == SendCmdRet.TimeOut)
 					{	
 					}
 				}

@@ -11,7 +11,6 @@ using System.Text;
 using System.Runtime.InteropServices; //引用DLL函数名的命名空间
 
 using TCPUDP;
-using CommBase;
 using ZALRERIX.FifoBase;
 using ZALRERIX.LogBase;
 

@@ -55,7 +55,7 @@ namespace BelvoRia.Controls
           // Count limit is FirstSendCnt plus NextSendCnt in total, and repeats wait more than
           // NextSendInterval scans, e.g. 5 scans of 60 s means over 300 s.
           if((SendMailCnt<(myMailFmt.FirstSendCnt+myMailFmt.NextSendCnt))
-            && (t_double>myMailFmt.NextSendInterval*BaseTerm.dsrterm.settings.NetScanInterval))
+            && (t_double>myMailFmt.NextSendInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval))
           {
             return true;
           }
@@ -80,7 +80,7 @@ namespace BelvoRia.Controls
           long t_long=DateTime.Now.Ticks - LastValueTime.Ticks;
           Double t_double=TimeSpan.FromTicks(t_long).TotalSeconds;
 
-          if(t_double>=myMailFmt.NormalInterval*BaseTerm.dsrterm.settings.NetScanInterval)
+          if(t_double>=myMailFmt.NormalInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval)
           {
             Reset();
           }

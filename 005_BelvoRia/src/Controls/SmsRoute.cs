@@ -55,7 +55,7 @@ namespace BelvoRia.Controls
           Double t_double=TimeSpan.FromTicks(t_long).TotalSeconds;
 
           // Both factors count scans, e.g. 10 intervals of 30 s reset after 300 s.
-          if(t_double>=mySmsFmt.NormalInterval*BaseTerm.dsrterm.settings.NetScanInterval)
+          if(t_double>=mySmsFmt.NormalInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval)
           {
             Reset();
           }
@@ -82,7 +82,7 @@ namespace BelvoRia.Controls
           // Follow-up sends share one counter with the first sends, e.g. FirstSendCnt 2 and
           // NextSendCnt 3 allow at most 5 texts in total.
           if((SendSmsCnt<(mySmsFmt.FirstSendCnt+mySmsFmt.NextSendCnt))
-            && (t_double>mySmsFmt.NextSendInterval*BaseTerm.dsrterm.settings.NetScanInterval))
+            && (t_double>mySmsFmt.NextSendInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval))
           {
             return true;
           }

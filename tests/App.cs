@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BelvoRia.Tests
+{
+    /// <summary>
+    /// Runs the program as a user starts it: frmMain.Main on its own UI thread, the main window
+    /// in Application.Run. Test steps run on that thread through the main window.
+    /// </summary>
+    public static class App
+    {
+        static Thread uiThread;
+        public static Exception MainError;
+
+        public static string Dir { get { return Application.StartupPath; } }
+
+        public static bool Running { get { return uiThread != null && uiThread.IsAlive; } }
+
+        /// <summary>
+        /// Starts Main with a new DSRTree folder when asked, and waits for the main window.
+        /// </summary>
+        public static void Start(bool newFolder = false, params string[] args)
+        {
+            if (Running) Stop();
+            if (newFolder && Directory.Exists(Path.Combine(Dir, "DSRTree")))
+                Directory.Delete(Path.Combine(Dir, "DSRTree"), true);
+            GUIPublic.frameWork = null;
+            MainError = null;
+            MethodInfo main = typeof(frmMain).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            uiThread = new Thread(() =>
+            {
+                try { main.Invoke(null, new object[] { args }); }
+                catch (Exception e) { MainError = e; }
+            });
+            uiThread.SetApartmentState(ApartmentState.STA);
+            uiThread.IsBackground = true;
+            uiThread.Start();
+            Wait(() => GUIPublic.frameWork != null && GUIPublic.frameWork.IsHandleCreated && GUIPublic.frameWork.Visible, 30000, "main window shown");
+        }
+
+        public static void Ensure()
+        {
+            if (!Running || GUIPublic.frameWork == null || GUIPublic.frameWork.IsDisposed) Start();
+        }
+
+        /// <summary>
+        /// Closes the main window; Main returns.
+        /// </summary>
+        public static void Stop()
+        {
+            if (!Running) return;
+            try { GUIPublic.frameWork.BeginInvoke(new MethodInvoker(() => GUIPublic.frameWork.Close())); } catch { }
+            uiThread.Join(15000);
+        }
+
+        /// <summary>
+        /// Runs f on the UI thread; a message box or dialog left open is closed when it times out.
+        /// </summary>
+        public static T Run<T>(Func<T> f, int timeoutMs = 60000)
+        {
+            Ensure();
+            IAsyncResult r = GUIPublic.frameWork.BeginInvoke(f);
+            if (!WaitHandle(r, timeoutMs))
+            {
+                CloseDialogs();
+                throw new TimeoutException("UI step did not finish");
+            }
+            return (T)GUIPublic.frameWork.EndInvoke(r);
+        }
+
+        static bool WaitHandle(IAsyncResult r, int timeoutMs)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
+            while (!r.AsyncWaitHandle.WaitOne(100))
+                if (!Running || DateTime.Now > end) return false;
+            return true;
+        }
+
+        public static void Run(Action a, int timeoutMs = 60000)
+        {
+            Run<object>(() => { a(); return null; }, timeoutMs);
+        }
+
+        /// <summary>
+        /// Closes every open form but the main window (message boxes, dialogs), from any thread.
+        /// </summary>
+        public static void CloseDialogs()
+        {
+            foreach (Form f in Application.OpenForms)
+                if (f != GUIPublic.frameWork && f != GUIPublic.frmpro && f.Visible)
+                    try { f.BeginInvoke(new MethodInvoker(f.Close)); } catch { }
+        }
+
+        public static void Wait(Func<bool> cond, int timeoutMs, string what)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
+            while (!cond())
+            {
+                if (MainError != null) throw new Exception("Main failed", MainError);
+                if (DateTime.Now > end) throw new TimeoutException(what);
+                Thread.Sleep(50);
+            }
+        }
+    }
+}
