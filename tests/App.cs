@@ -97,6 +97,16 @@ namespace BelvoRia.Tests
                     try { f.BeginInvoke(new MethodInvoker(f.Close)); } catch { }
         }
 
+        /// <summary>
+        /// Runs a handler of the main window (a menu item's Click, by its method name) as a user's
+        /// click does.
+        /// </summary>
+        public static void Click(string handler, int timeoutMs = 60000)
+        {
+            MethodInfo m = typeof(frmMain).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            Run(() => m.Invoke(GUIPublic.frameWork, new object[] { GUIPublic.frameWork, EventArgs.Empty }), timeoutMs);
+        }
+
         public static void Wait(Func<bool> cond, int timeoutMs, string what)
         {
             DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);

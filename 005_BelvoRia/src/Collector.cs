@@ -49,7 +49,7 @@ namespace BelvoRia
             PropertyDescriptorCollection pdc = null;
             pdc = TypeDescriptor.GetProperties(obj);
             System.ComponentModel.AttributeCollection attrs = pdc[propertyName].Attributes;
-            FieldInfo field = attributeType.GetField("browsable", BindingFlags.NonPublic | BindingFlags.Instance);
+            FieldInfo field = attributeType.GetField("browsable", BindingFlags.NonPublic | BindingFlags.Instance) ?? attributeType.GetField("<Browsable>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
             field.SetValue(attrs[attributeType], visible);
         }
         
@@ -60,7 +60,7 @@ namespace BelvoRia
             PropertyDescriptorCollection pdc = null;
             pdc = TypeDescriptor.GetProperties(obj);
             System.ComponentModel.AttributeCollection attrs = pdc[propertyName].Attributes;
-            FieldInfo field = t.GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.CreateInstance);
+            FieldInfo field = t.GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.CreateInstance) ?? t.GetField("<IsReadOnly>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
             field.SetValue(attrs[t], readOnly);
         }
 

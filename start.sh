@@ -1,0 +1,27 @@
+#!/usr/bin/env bash
+# Starts BelvoRia as a user does, on the X display in $DISPLAY, with the stand-ins of stubs/
+# beside it: the recorder stand-in on one end of a socat pty pair (the program's serial port is the
+# other end) and on 127.0.0.1:$DSR_TCP_PORT for LAN recorders. Arguments go to the program (a .dsrf
+# file to open). The stand-ins stop when the program ends.
+set -e
+cd "$(dirname "$0")"
+OUT=005_BelvoRia/bin/Debug/net48
+[ -f "$OUT/BelvoRia.exe" ] || dotnet build BelvoRia.slnx
+RUN=${BELVORIA_RUN:-/tmp/belvoria}
+DSR_TCP_PORT=${DSR_TCP_PORT:-4001}
+mkdir -p "$RUN"
+trap 'kill $(jobs -p) 2>/dev/null || true' EXIT
+
+socat pty,raw,echo=0,link="$RUN/recorder" pty,raw,echo=0,link="$RUN/ttyDSR" &
+while [ ! -e "$RUN/recorder" ]; do sleep 0.1; done
+mono stubs/DsrRecorder/bin/Debug/net48/DsrRecorder.exe --tty "$RUN/recorder" --tcp "$DSR_TCP_PORT" \
+    --recorder DSR0001:TH --recorder DSR0002:TH-HIGH &
+
+# A first start gets settings whose serial port is the recorder stand-in's pty.
+CFG="$OUT/DSRTree/Config"
+if [ ! -f "$CFG/BaseTermSettings.xml" ]; then
+    mkdir -p "$CFG"
+    echo "<CommBaseTermSettings><port>$RUN/ttyDSR</port></CommBaseTermSettings>" > "$CFG/BaseTermSettings.xml"
+fi
+
+MONO_IOMAP=all mono "$OUT/BelvoRia.exe" "$@"
