@@ -177,6 +177,7 @@ namespace BelvoRia
                     switch (obj.通道集合[i].通道类型)
                     {
                         case CRouteType.气压:
+                        case CRouteType.差压:   // THDP: its 差压 channel keeps its limits in the 气压 columns
                             insertRow["气压上限"] = obj.通道集合[i].报警上限;
                             insertRow["气压下限"] = obj.通道集合[i].报警下限;
                             break;
@@ -531,6 +532,14 @@ namespace BelvoRia
 
             dataCol = new DataColumn();
             dataCol.ColumnName = ((CRouteType)CRouteType.气压).ToString();
+            dataCol.DataType = System.Type.GetType("System.Double");
+            dataCol.AutoIncrement = false;
+            dataCol.ReadOnly = false;
+            dataCol.Unique = false;
+            dt.Columns.Add(dataCol);
+
+            dataCol = new DataColumn();
+            dataCol.ColumnName = ((CRouteType)CRouteType.差压).ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;

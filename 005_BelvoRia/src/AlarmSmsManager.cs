@@ -199,6 +199,7 @@ namespace BelvoRia
                         // Limits go into fixed columns per channel type. The SMS table uses short
                         // codes such as PUP and PLOW; the mail table uses different names.
                         case CRouteType.气压:
+                        case CRouteType.差压:
                             insertRow["PUP"] = obj.通道集合[i].报警上限;
                             insertRow["PLOW"] = obj.通道集合[i].报警下限;
                             break;
@@ -649,6 +650,14 @@ namespace BelvoRia
 
             dataCol = new DataColumn();
             dataCol.ColumnName = ((CRouteType)CRouteType.气压).ToString();
+            dataCol.DataType = System.Type.GetType("System.Double");
+            dataCol.AutoIncrement = false;
+            dataCol.ReadOnly = false;
+            dataCol.Unique = false;
+            dt.Columns.Add(dataCol);
+
+            dataCol = new DataColumn();
+            dataCol.ColumnName = ((CRouteType)CRouteType.差压).ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;

@@ -84,7 +84,7 @@ namespace BelvoRia
         private string GetSavedFilePath(FileInfo fo)
         {
             BaseTerm.CommBaseTermSettings settings = BaseTerm.dsrterm.settings;
-            int i = fo.DirectoryName.LastIndexOf("\\");
+            int i = fo.DirectoryName.LastIndexOf(Path.DirectorySeparatorChar);
             string strPath = settings.strMergeFileResultPath;
             if (i != -1)
                 strPath += fo.DirectoryName.Substring(i);

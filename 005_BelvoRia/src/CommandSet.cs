@@ -204,6 +204,20 @@ namespace BelvoRia
 
         public static void AddRealData(Hashtable ht, Collector obj)
         {
+            RouteValueObject[] ri = RealValues(ht, obj);
+            DateTime now = DateTime.Now;
+            GUIPublic.realDataFile.Insert(ri, now, false);
+            GUIPublic.frameWork.SetRealPoint(ri, now);
+            if (GUIPublic.chartQuery != null && !GUIPublic.chartQuery.IsDisposed && GUIPublic.chartQuery.ChartMode == ShowChartMode.MonitorMode)
+                GUIPublic.chartQuery.AddPoint(ri, now);
+        }
+
+        /// <summary>
+        /// The reading per channel of obj (Meter for the channels other than temperature and
+        /// humidity); the network view uses it too.
+        /// </summary>
+        public static RouteValueObject[] RealValues(Hashtable ht, Collector obj)
+        {
             double meter = DoubleVal(ht, "Meter");
             double temp = DoubleVal(ht, "Temperature");
             double hum = DoubleVal(ht, "Humidity");
@@ -217,11 +231,7 @@ namespace BelvoRia
                     default: ri[k] = new RouteValueObject(meter, obj.通道集合[k].度量单位); break;
                 }
             }
-            DateTime now = DateTime.Now;
-            GUIPublic.realDataFile.Insert(ri, now, false);
-            GUIPublic.frameWork.SetRealPoint(ri, now);
-            if (GUIPublic.chartQuery != null && !GUIPublic.chartQuery.IsDisposed && GUIPublic.chartQuery.ChartMode == ShowChartMode.MonitorMode)
-                GUIPublic.chartQuery.AddPoint(ri, now);
+            return ri;
         }
 
         /// <summary>

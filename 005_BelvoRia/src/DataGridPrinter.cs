@@ -108,13 +108,17 @@ namespace BelvoRia
 		private void printDocument_PrintPage(object sender, PrintPageEventArgs e)
 		{
 			Graphics g = e.Graphics;
-			Rectangle m = e.MarginBounds;
-			Font font = dataGrid.Font;
-			Font headerFont = dataGrid.HeaderFont;
-			float lineHeight = Math.Max(font.GetHeight(g), headerFont.GetHeight(g)) + 4;
+			// Laid out in points with the fonts in world units: Mono's printer graphics draw text
+			// under the default unit (hundredths of an inch) as if it were in points.
+			g.PageUnit = GraphicsUnit.Point;
+			Rectangle mb = e.MarginBounds;
+			RectangleF m = new RectangleF(mb.X * 0.72f, mb.Y * 0.72f, mb.Width * 0.72f, mb.Height * 0.72f);
+			Font font = new Font(dataGrid.Font.FontFamily, dataGrid.Font.SizeInPoints, dataGrid.Font.Style, GraphicsUnit.World);
+			Font headerFont = new Font(dataGrid.HeaderFont.FontFamily, dataGrid.HeaderFont.SizeInPoints, dataGrid.HeaderFont.Style, GraphicsUnit.World);
+			float lineHeight = Math.Max(dataGrid.Font.GetHeight(g), dataGrid.HeaderFont.GetHeight(g)) + 3;
 			float total = 0;
 			foreach (float w in widths) total += w;
-			float scale = total > m.Width ? m.Width / total : 1;
+			float scale = Math.Min(0.72f, m.Width / total);
 			StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
 			sf.Trimming = StringTrimming.EllipsisCharacter;
 			sf.LineAlignment = StringAlignment.Center;

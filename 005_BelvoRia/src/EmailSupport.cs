@@ -173,14 +173,28 @@ namespace BelvoRia
             {
                 while (lMsgId != -1)
                 {
-                    lMsgId = myMailAlarmLog.GetNextNeedSendMsg(ref strMsg);
+                    // The network view inserts rows into the same log on the UI thread.
+                    lock (myMailAlarmLog)
+                        lMsgId = myMailAlarmLog.GetNextNeedSendMsg(ref strMsg);
                         if (strMsg != "")
                         {
-                            MailHelp objMailHelp = new MailHelp();
-                            objMailHelp.MailInfoParam = objMailParam;
-                            objMailHelp.SendMail(strMailHead, strMsg, "");
-                            objMailHelp = null;
-                            myMailAlarmLog.SetRecordSendedCnt(lMsgId, true);
+                            // A failed send is logged and counted as a try, so the mail is tried
+                            // at most twice and the next ones still go.
+                            bool bSended = false;
+                            try
+                            {
+                                MailHelp objMailHelp = new MailHelp();
+                                objMailHelp.MailInfoParam = objMailParam;
+                                bSended = objMailHelp.SendMail(strMailHead, strMsg, "");
+                                objMailHelp = null;
+                            }
+                            catch (Exception ex)
+                            {
+                                if (!(ex is ThreadAbortException))
+                                    ZALRERIX.LogBase.LogBase.log.WriteLog(GUIPublic.rm.GetString("TXT_MSG_MailError") + ex.Message);
+                            }
+                            lock (myMailAlarmLog)
+                                myMailAlarmLog.SetRecordSendedCnt(lMsgId, bSended);
                         }
                 };
             }

@@ -28,7 +28,7 @@ namespace BelvoRia
 
 		//配置文件名，位于 DSRTree\Config
 		public static string settingsFileName = "BaseTermSettings.xml";
-		public static string UserSettingsFileName = "UserInfo.xml";
+		public static string UserSettingsFileName = "UserInfo.dat";
 		public static string smsSettingsFileName = "SmsTermSettings.xml";
 		public static string smsFmtSettingsFileName = "SmsFmtSettings.xml";
 		public static string mailFmtSettingsFileName = "MailFmtSettings.xml";
@@ -68,7 +68,6 @@ namespace BelvoRia
 				objDSRState = new DSRState();
 				CurDSR = new DSRIDInfo();
 				realDataFile = new DataFileManager();
-				realDataFile.Init(objCollector);
 				mobileDataFile = new MobileManager();
 				ClientConnectObj = new TCPUDP.MyClientList(100);
 				frmpro = new frmProgress();
@@ -98,12 +97,13 @@ namespace BelvoRia
 		}
 
 		/// <summary>
-		/// 当前记录仪的下载目录：Download\序列号
+		/// 当前记录仪的下载目录：Download\序列号; the folder is made when missing (the save
+		/// dialogs of download and watch start in it).
 		/// </summary>
 		public static string GetDataFilePath()
 		{
 			string sn = objCollector == null || objCollector.序列号 == null ? "" : objCollector.序列号.Trim();
-			return Path.Combine(GetRootPath(DSRPathType.Download), sn);
+			return Directory.CreateDirectory(Path.Combine(GetRootPath(DSRPathType.Download), sn)).FullName;
 		}
 
 		public static string GetStringFromEnum(Enum value)
@@ -218,7 +218,8 @@ namespace BelvoRia
 			string s = "";
 			if (obj != null)
 				s = rm.GetString("LOC_SN_Prop") + ":" + obj.序列号 + "\r\n" + rm.GetString("LOC_Room_Prop") + ":" + obj.用户名称 + "\r\n";
-			return s + beg.ToString("yyyy-MM-dd HH:mm:ss") + " - " + end.ToString("yyyy-MM-dd HH:mm:ss") + "\r\n" + rows.ToString();
+			return s + rm.GetString("TXT_WWD_BeginTime") + ":" + beg.ToString("yyyy-MM-dd HH:mm:ss") + "\r\n" + rm.GetString("TXT_WWD_EndTime") + ":" + end.ToString("yyyy-MM-dd HH:mm:ss")
+				+ "\r\n" + rm.GetString("TXT_WWD_TotalPoints") + ":" + rows.ToString();
 		}
 
 		/// <summary>

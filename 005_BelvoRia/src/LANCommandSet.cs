@@ -75,8 +75,16 @@ namespace BelvoRia
 
         private static Hashtable TakeValues(tagDSRCMDID cmdId, string strDesc)
         {
+            return TakeValues(cmdId, GUIPublic.CurDSR.SN, strDesc);
+        }
+
+        /// <summary>
+        /// The Key=Value pairs of the reply of the recorder strSN (the network view polls several).
+        /// </summary>
+        public static Hashtable TakeValues(tagDSRCMDID cmdId, string strSN, string strDesc)
+        {
             string strData = "";
-            TakeCommand(cmdId, GUIPublic.CurDSR.SN, strDesc, ref strData);
+            TakeCommand(cmdId, strSN, strDesc, ref strData);
             return CommandSet.ParseValues(strData.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries));
         }
 

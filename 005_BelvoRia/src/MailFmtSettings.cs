@@ -76,10 +76,6 @@ namespace BelvoRia
 					}
 					
 					fs.Close();
-					// 动态更新配置文件中的语言
-					ans.MailContextFmt			= "[{"+GUIPublic.rm.GetString("TXT_MSG_Room")+"}] {"+GUIPublic.rm.GetString("TXT_MSG_DateTime")+"} {"+GUIPublic.rm.GetString("TXT_MSG_Route")+ "0} {"+GUIPublic.rm.GetString("TXT_MSG_Route")+"1} {"+GUIPublic.rm.GetString("TXT_MSG_Route")+"2}";
-					ans.MailRouteFmt			= "{"+GUIPublic.rm.GetString("TXT_MSG_RouteName")+"} {"+GUIPublic.rm.GetString("TXT_MSG_AlarmState")+"}:{"+GUIPublic.rm.GetString("TXT_MSG_RouteValue")+"} {"+GUIPublic.rm.GetString("TXT_MSG_RouteUnit")+"}";
-
 					return ans;
 				}
 				else

@@ -124,8 +124,8 @@ namespace BelvoRia
                 else
                 {
                     strMode = strcontext;
-                    // In text mode AT+CMGS takes the destination number instead of a length.
-                    strCmd = string.Format(SMSCOMMAND.SetContextLen, strmobile);
+                    // In text mode AT+CMGS takes the destination number, quoted, instead of a length.
+                    strCmd = string.Format(SMSCOMMAND.SetContextLen, "\"" + strmobile + "\"");
                     requestCmdset1 = new ZALVOVIKCmd(strCmd, GUIPublic.rm.GetString("TXT_MSG_SETSMSContentLength"), ZALVOVIKCmdOverStyle.WaitSingObject, false, null);
                     if (!SmsTerm.smsterm.IsSucceedOfCmdRet(SmsTerm.smsterm.SendSMSCmd(requestCmdset1)))
                     {

@@ -105,11 +105,6 @@ namespace BelvoRia
 					}
 
 					fs.Close();
-					// Both format strings are always rebuilt from the current resources after
-					// loading, so any saved format text is thrown away and messages follow the UI
-					// language.
-					fmt.SmsContextFmt="["+"{"+GUIPublic.rm.GetString("TXT_MSG_Room")+"}]"+" "+"{"+GUIPublic.rm.GetString("TXT_MSG_DateTime")+"} {"+GUIPublic.rm.GetString("TXT_MSG_Route")+"0} {"+GUIPublic.rm.GetString("TXT_MSG_Route")+"1} {"+GUIPublic.rm.GetString("TXT_MSG_Route")+"2}";
-					fmt.SmsRouteFmt = "{"+GUIPublic.rm.GetString("TXT_MSG_RouteName")+"} {"+GUIPublic.rm.GetString("TXT_MSG_AlarmState")+"}:{"+GUIPublic.rm.GetString("TXT_MSG_RouteValue")+"} {"+GUIPublic.rm.GetString("TXT_MSG_RouteUnit")+"}";
 					return fmt;
 				}
 				else

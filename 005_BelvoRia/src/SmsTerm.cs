@@ -217,10 +217,11 @@ namespace BelvoRia
               return SendCmdRet.TimeOut ;
             }
             //读返回代码
-            System.Collections.ArrayList revSg=(System.Collections.ArrayList)this.retList[0] ;
-            if(revSg.Count==1 && revSg[0].ToString()=="ERROR")
+            // This command's reply is the last stored one; ERROR ends it, after the echo.
+            System.Collections.ArrayList revSg=(System.Collections.ArrayList)this.retList[this.retList.Count-1] ;
+            if(revSg.Count>=1 && revSg[revSg.Count-1].ToString()=="ERROR")
             {
-              this.retList.RemoveAt(0) ;
+              this.retList.Clear() ;
               return SendCmdRet.RetValError ;
             }
             return SendCmdRet.OK ;

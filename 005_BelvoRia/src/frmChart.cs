@@ -1162,7 +1162,7 @@ namespace BelvoRia
                             break;
                         case CRouteType.湿度:
                             sTitle = GUIPublic.rm.GetString("ENUM_CRouteType_Humidity");
-                            ca.AxisY.LabelStyle.Format = "###0%";
+                            ca.AxisY.LabelStyle.Format = "###0'%'";
                             break;
                         case CRouteType.温度2:
                             sTitle = GUIPublic.rm.GetString("ENUM_CRouteType_Temperature2");
@@ -1989,7 +1989,15 @@ namespace BelvoRia
                     f = ChartImageFormat.Svg;
                 }
 
-                this.chart1.SaveAsImage(dlg.FileName, f);
+                // A format the system cannot write (EMF under Mono) is reported as ExportGrid does.
+                try
+                {
+                    this.chart1.SaveAsImage(dlg.FileName, f);
+                }
+                catch (Exception ex)
+                {
+                    LocalMsgBox.ShowEx("MSG_TXT_ExportFileFailed", ex.Message);
+                }
             }
         }
         /// <summary>
@@ -2047,7 +2055,7 @@ namespace BelvoRia
             }
             catch (Exception ex)
             {
-                LocalMsgBox.ShowEx("MSG_TXT_ExportFileFailed" + ex.Message);
+                LocalMsgBox.ShowEx("MSG_TXT_ExportFileFailed", ex.Message);
             }
         }
         /// <summary>
@@ -2114,7 +2122,7 @@ namespace BelvoRia
             }
             else
             {
-                lblBegTime.Text = dtRefBeg.ToString(GUIPublic.rm.GetString("TXT_WWD_BeginTime") + ":" + GUIPublic.rm.GetString("TXT_WWD_TimeFormat"));
+                lblBegTime.Text = GUIPublic.rm.GetString("TXT_WWD_BeginTime") + ":" + dtRefBeg.ToString("yyyy-MM-dd HH:mm:ss");
             }
             if (dtRefEnd == DateTime.MinValue)
             {
@@ -2122,7 +2130,7 @@ namespace BelvoRia
             }
             else
             {
-                lblEndTime.Text = dtRefEnd.ToString(GUIPublic.rm.GetString("TXT_WWD_EndTime") + ":" + GUIPublic.rm.GetString("TXT_WWD_TimeFormat"));
+                lblEndTime.Text = GUIPublic.rm.GetString("TXT_WWD_EndTime") + ":" + dtRefEnd.ToString("yyyy-MM-dd HH:mm:ss");
             }
             // These values, together with the row count, are what the export routines write as the
             // data header.

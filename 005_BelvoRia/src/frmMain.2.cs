@@ -1071,6 +1071,7 @@ namespace BelvoRia
 		    // timerDSRState
 		    // 
 		    this.timerDSRState.Interval = 60000;
+		    this.timerDSRState.Tag = "Running";
 		    this.timerDSRState.Tick += new System.EventHandler( this.timerDSRState_Tick );
 		    //
 		    //timer1

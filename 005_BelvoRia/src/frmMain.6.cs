@@ -42,6 +42,7 @@ namespace BelvoRia
 				{
 					objInfo = Directory.CreateDirectory( strNewFoldPath );
 				}
+				else objInfo = new DirectoryInfo( strNewFoldPath );
 				TreeNode objNode = new TreeNode();
 				objNode.Text = GUIPublic.CreateFoldName;
 				objNode.ImageIndex = 1;

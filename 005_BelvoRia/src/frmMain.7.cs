@@ -608,10 +608,9 @@ namespace BelvoRia
 			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
 			string serverip= mysettings.strLANServerIP;
 			string serverport =  mysettings.strLANServerPort;
-			// The check marks are set even if starting the server fails.
 			StartSever( serverip, serverport);
-			menuItemStartServer.Checked = true;
-			menuItemStopServer.Checked = false;
+			menuItemStartServer.Checked = m_Server != null;
+			menuItemStopServer.Checked = m_Server == null;
 		}
 
 		private void menuItemStopServer_Click(object sender, System.EventArgs e)
@@ -817,9 +816,8 @@ namespace BelvoRia
 
 		public void  CloseLedComPort()
 		{
-			// Assumes ledterm was created whenever useLed is set; a null terminal would throw
-			// here.
-			if(BaseTerm.dsrterm.settings.useLed)
+			// No LED terminal is made when the LED is switched on after the start: nothing to close.
+			if(BaseTerm.dsrterm.settings.useLed && LEDDisTerm.ledterm != null)
 			{
 				LEDDisTerm.ledterm.bOnline = false;
 				axLEDTerm1.FinalRelease();
@@ -830,8 +828,9 @@ namespace BelvoRia
 		{
 			if(BaseTerm.dsrterm.settings.useLed)
 			{
-				// Display updates are silently dropped while the LED port is not open.
-				if(LEDDisTerm.ledterm.bOnline)
+				// Display updates are silently dropped while the LED port is not open (LED switched
+				// on after the start, with no LED terminal made yet, included).
+				if(LEDDisTerm.ledterm != null && LEDDisTerm.ledterm.bOnline)
 				{
 					// The addressed variant is used when the settings direct the data to one
 					// display address.

@@ -347,6 +347,7 @@ namespace BelvoRia {
                     m_Server.StartServer(IPAddress.Parse(strServerIP), nPort);
                 }
             } catch (Exception E) {
+                m_Server = null;
                 MessageBox.Show(E.Message);
             }
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Drawing;
-using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
@@ -283,8 +282,11 @@ namespace BelvoRia
 				{
 					if (EmailSupport.Objmail != null)
 						EmailSupport.Objmail.StopEmail();
-					if (EmailSupport.myMailAlarmLog.RowCount() > 0)
-						EmailSupport.myMailAlarmLog.SaveToXml(EmailSupport.myMailAlarmLog.GetSaveFileName());
+					lock (EmailSupport.myMailAlarmLog)
+					{
+						if (EmailSupport.myMailAlarmLog.RowCount() > 0)
+							EmailSupport.myMailAlarmLog.SaveToXml(EmailSupport.myMailAlarmLog.GetSaveFileName());
+					}
 					// SaveToXml empties the table: the next view reads the day's log again.
 					EmailSupport.myMailAlarmLog = null;
 				}
@@ -506,11 +508,11 @@ namespace BelvoRia
 				if (screen.DSRProp.序列号 == null)
 					screen.DSRProp = ReadPropDSR(info);
 				DSRState state = new DSRState();
-				CommandSet.FillSysState(TakeValues(tagDSRCMDID.enumCmd_TakeSysState, info.SN, GUIPublic.rm.GetString("CMD_TAK_SysState")), state);
-				CommandSet.FillRecordInfo(TakeValues(tagDSRCMDID.enumCmd_cmdTakeRecordInfo, info.SN, GUIPublic.rm.GetString("CMD_TAK_RecordInfo")), state);
-				Hashtable ht = TakeValues(tagDSRCMDID.enumCmd_cmdTakeRealData, info.SN, "");
+				CommandSet.FillSysState(LANCommandSet.TakeValues(tagDSRCMDID.enumCmd_TakeSysState, info.SN, GUIPublic.rm.GetString("CMD_TAK_SysState")), state);
+				CommandSet.FillRecordInfo(LANCommandSet.TakeValues(tagDSRCMDID.enumCmd_cmdTakeRecordInfo, info.SN, GUIPublic.rm.GetString("CMD_TAK_RecordInfo")), state);
+				Hashtable ht = LANCommandSet.TakeValues(tagDSRCMDID.enumCmd_cmdTakeRealData, info.SN, "");
 				now = DateTime.Now;
-				rtVals = RealValues(ht, screen.DSRProp);
+				rtVals = CommandSet.RealValues(ht, screen.DSRProp);
 				screen.DSRCurState = state;
 				screen.CommError = CommErrorCnt;
 				screen.CommErrorRetryDlyCnt = CommErrorRetryDlyCnt;
@@ -561,7 +563,9 @@ namespace BelvoRia
 			{
 				if (settings.useMail && EmailSupport.myMailAlarmLog != null && screen.IsNeedSendMail())
 				{
-					EmailSupport.myMailAlarmLog.Insert(screen.DSRProp, info, rtVals, now, EmailSupport.myMailFmt);
+					// The mail thread reads and marks the log's rows under the same lock.
+					lock (EmailSupport.myMailAlarmLog)
+						EmailSupport.myMailAlarmLog.Insert(screen.DSRProp, info, rtVals, now, EmailSupport.myMailFmt);
 					screen.SetMailSendCnt(now);
 					EmailSupport.Objmail.OpenEmailAlarm(true);
 				}
@@ -586,43 +590,13 @@ namespace BelvoRia
 		private static Collector ReadPropDSR(DSRIDInfo info)
 		{
 			Collector obj = new Collector();
-			CommandSet.FillProductInfo(TakeValues(tagDSRCMDID.enumCmd_TakeProductInfo, info.SN, GUIPublic.rm.GetString("CMD_TAK_ProductInfo")), obj);
+			CommandSet.FillProductInfo(LANCommandSet.TakeValues(tagDSRCMDID.enumCmd_TakeProductInfo, info.SN, GUIPublic.rm.GetString("CMD_TAK_ProductInfo")), obj);
 			GUIPublic.frameWork.InitObjRouteSettings(ref obj);
-			CommandSet.FillParamSet(TakeValues(tagDSRCMDID.enumCmd_cmdTakeParamSet, info.SN, GUIPublic.rm.GetString("CMD_TAK_ParamSet")), obj);
+			CommandSet.FillParamSet(LANCommandSet.TakeValues(tagDSRCMDID.enumCmd_cmdTakeParamSet, info.SN, GUIPublic.rm.GetString("CMD_TAK_ParamSet")), obj);
 			obj.用户名称 = info.Space;
 			return obj;
 		}
 
-		/// <summary>
-		/// 读取指定记录仪的应答 键=值
-		/// </summary>
-		private static Hashtable TakeValues(tagDSRCMDID cmdId, string strSN, string strDesc)
-		{
-			string strData = "";
-			LANCommandSet.TakeCommand(cmdId, strSN, strDesc, ref strData);
-			return CommandSet.ParseValues(strData.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries));
-		}
-
-		/// <summary>
-		/// The reading per channel, as CommandSet.AddRealData maps Meter, Temperature and Humidity.
-		/// </summary>
-		private static RouteValueObject[] RealValues(Hashtable ht, Collector obj)
-		{
-			double meter = double.Parse((string)ht["Meter"], CultureInfo.InvariantCulture);
-			double temp = double.Parse((string)ht["Temperature"], CultureInfo.InvariantCulture);
-			double hum = double.Parse((string)ht["Humidity"], CultureInfo.InvariantCulture);
-			RouteValueObject[] ri = new RouteValueObject[obj.通道集合.Count];
-			for (int k = 0; k < ri.Length; k++)
-			{
-				switch (obj.通道集合[k].通道类型)
-				{
-					case CRouteType.温度: ri[k] = new RouteValueObject(temp, GUIPublic.GetTempUintbyCulture()); break;
-					case CRouteType.湿度: ri[k] = new RouteValueObject(hum, "%"); break;
-					default: ri[k] = new RouteValueObject(meter, obj.通道集合[k].度量单位); break;
-				}
-			}
-			return ri;
-		}
 		#endregion
 
 		#region 短信及语音报警

@@ -584,12 +584,12 @@ namespace BelvoRia
 			Collector m_A7418 = new Collector();
 			m_A7418.标识信息 = "TH";
 			uoWindow1.InitRouteSettings(ref m_A7418);
-			// A channel's per-channel template is filled only when the content text contains
-			// "{通道i}". Otherwise the raw template text replaces its placeholder.
+			// A channel's per-channel template is filled only when the content text contains its
+			// placeholder.
 			for(int i=0;i<m_A7418.通道集合.Count;i++)
 			{
 				string m_Route = this.txtSmsRouteFmt.Text;
-				if(m_Context.IndexOf("{通道"+i.ToString()+"}")  >=0)
+				if(m_Context.IndexOf("{"+GUIPublic.rm.GetString("TXT_MSG_Route")+i.ToString()+"}")  >=0)
 				{
 					m_Route = m_Route.Replace("{"+GUIPublic.rm.GetString("TXT_MSG_RouteName")+"}", m_A7418.通道集合[i].通道名称.ToString());
 					// The sample value is the upper alarm limit plus 1, so the preview shows an

@@ -232,6 +232,7 @@ namespace BelvoRia.Controls
 					LANUserIDInfo UserInfo = new LANUserIDInfo();
                     UserInfo.strUserName = f.UserName;
                     UserInfo.strUserPWD = f.UserPwd;
+                    UserInfo.DSRSN = f.DSRSN;
                     AddRow(UserInfo.strUserName, UserInfo.strUserPWD);
 					netDataFile.Insert(UserInfo);
 					netDataFile.SaveToXml(netDataFile.GetLANUserFileName());
@@ -303,6 +304,7 @@ namespace BelvoRia.Controls
 
 					UserInfo.strUserName = dlgDSR.UserName;
 					UserInfo.strUserPWD = dlgDSR.UserPwd;
+					UserInfo.DSRSN = dlgDSR.DSRSN;
 
 					ModifyRow(lvItem.Index, lvItem);
 					netDataFile.Modify(UserInfo);

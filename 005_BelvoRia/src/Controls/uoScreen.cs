@@ -545,12 +545,10 @@ namespace BelvoRia.Controls
                             if (i == 0)
                             {
                                 // A channel has to breach its limits on 3 samples in a row before
-                                // a real alarm is raised. The counter then restarts at 0, so the
-                                // next real alarm needs 3 more breaching samples.
+                                // a real alarm is raised; it stays raised while the breach lasts.
                                 if (++this.nTempAlarmDlyCount >= 3)
                                 {
                                     bRealAlarm = true;
-                                    this.nTempAlarmDlyCount = 0;
                                 }
                             }
                             else if (i == 1)
@@ -558,7 +556,6 @@ namespace BelvoRia.Controls
                                 if (++this.nHumAlarmDlyCount >= 3)
                                 {
                                     bRealAlarm = true;
-                                    this.nHumAlarmDlyCount = 0;
                                 }
                             }
                             else if (i == 2)
@@ -566,7 +563,6 @@ namespace BelvoRia.Controls
                                 if (++this.nAirPressAlarmDlyCount >= 3)
                                 {
                                     bRealAlarm = true;
-                                    this.nAirPressAlarmDlyCount = 0;
                                 }
                             }
                             if (bRealAlarm)

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace BelvoRia.Tests
+{
+    public class MailAlarmTests
+    {
+        static string FmtFile { get { return Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config), GUIPublic.mailFmtSettingsFileName); } }
+
+        static MailFmtSettings Format(string smtpServer)
+        {
+            MailFmtSettings fmt = new MailFmtSettings();
+            fmt.strsmtpSrv = smtpServer;
+            fmt.strSendMailAddress = "dsr@example.org";
+            fmt.strRecMailAddress = "keeper@example.org";
+            fmt.strCC = "boss@example.org";
+            fmt.strMailHead = "DSR alarm";
+            fmt.NeedFirstAlarm = true;
+            fmt.FirstSendCnt = 1;
+            return fmt;
+        }
+
+        static string Xml(MailFmtSettings fmt)
+        {
+            MemoryStream s = new MemoryStream();
+            fmt.SaveAsXML(s);
+            return Encoding.UTF8.GetString(s.ToArray());
+        }
+
+        [Fact]
+        public void AnAlarmInTheNetworkViewArrivesAsAMail()
+        {
+            // MailHelp's port is 25: the server listens on a loopback address of its own.
+            using (RecorderStandIn rec = new RecorderStandIn("DSR0013:TH"))
+            using (SmtpSink smtp = new SmtpSink("127.0.0.25"))
+            {
+                App.Ensure();
+                File.WriteAllText(FmtFile, Xml(Format("127.0.0.25")));
+                string mailLogDir = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Alarm), "Mail");
+                if (Directory.Exists(mailLogDir)) Directory.Delete(mailLogDir, true);
+                NetFileManager list = new NetFileManager();
+                list.Init();
+                list.RowsClear();
+                list.Insert(new DSRIDInfo("DSR0013", "Room 13", "127.0.0.1", rec.TcpPort.ToString(), CommMode.LAN, "", 0, 0, 1));
+                list.SaveToXml(list.GetNetDSRFileName());
+                rec.Send("@DSR0013!AT+StandInValue=Temperature,99");
+
+                BaseTerm.CommBaseTermSettings st = BaseTerm.dsrterm.settings;
+                bool useMail = st.useMail;
+                decimal interval = st.NetScanInterval;
+                try
+                {
+                    App.Run(() => { st.useMail = true; st.NetScanInterval = 1; });
+                    App.Click("menuItemNetView_Click");
+                    App.Wait(() => smtp.Count > 0, 30000, "alarm mail");
+                }
+                finally
+                {
+                    App.Run(() =>
+                    {
+                        if (GUIPublic.netView != null) GUIPublic.netView.Close();
+                        st.useMail = useMail;
+                        st.NetScanInterval = interval;
+                    });
+                    list.RowsClear();
+                    list.SaveToXml(list.GetNetDSRFileName());
+                }
+
+                // The alarm log saved when the view closed holds the row, sent, with the mail's text.
+                DataRow row = new AlarmMailManager().ReadFromXml(Directory.GetFiles(mailLogDir)[0]).Tables[0].Rows[0];
+                Assert.True((bool)row["发送标志"]);
+                SmtpSink.Mail m = smtp.Mails[0];
+                Assert.Equal("DSR alarm", m.Subject);
+                Assert.Equal(new[] { "keeper@example.org", "boss@example.org" }, m.To);
+                Assert.Equal(row["邮件内容"], m.Body);
+                Assert.StartsWith("[Room 13] ", m.Body);
+                Assert.Contains("99.0", m.Body);
+            }
+        }
+
+        [Fact]
+        public void TheMailFormatIsSavedThroughItsDialogAndReadBack()
+        {
+            App.Ensure();
+            MailFmtSettings fmt = Format("127.0.0.1");
+            fmt.strSendUser = "dsr";
+            fmt.strSendUserPassword = "secret";
+            fmt.MailDateFmt = "dd.MM.yyyy HH:mm";
+            fmt.MailRouteFmt = "{" + GUIPublic.rm.GetString("TXT_MSG_RouteName") + "}";
+            fmt.MailContextFmt = "Alarm in {" + GUIPublic.rm.GetString("TXT_MSG_Room") + "}";
+            fmt.bUseProxyServer = true;
+            fmt.strProxyServer = "127.0.0.1";
+            fmt.intProxyPort = 8080;
+            fmt.strProxyType = "SOCKS5";
+            fmt.strProxyUserID = "proxyuser";
+            fmt.strProxyUserPwd = "proxypwd";
+            fmt.NeedNextAlarm = fmt.NeedReset = true;
+            fmt.NextSendInterval = 5;
+            fmt.NextSendCnt = 2;
+            fmt.NormalInterval = 7;
+            File.WriteAllText(FmtFile, Xml(fmt));
+            File.SetLastWriteTime(FmtFile, DateTime.Now.AddMinutes(-1));
+            DateTime written = File.GetLastWriteTime(FmtFile);
+            // The menu loads the file into frmMailSetting; OK saves what the dialog holds.
+            using (new Answers(DialogResult.OK))
+                App.Click("menuItemMailFmt_Click");
+            Assert.True(File.GetLastWriteTime(FmtFile) > written);
+            Assert.Equal(Xml(fmt), Xml(MailFmtSettings.LoadFromXML(FmtFile)));
+        }
+
+        [Fact]
+        public void AMailThatCannotBeSentIsLoggedAndTriedTwice()
+        {
+            App.Ensure();
+            // A THDP recorder (差压 channel) in alarm; nothing listens on port 25 of this address.
+            Collector obj = new Collector();
+            obj.标识信息 = "THDP";
+            App.Run(() => GUIPublic.frameWork.InitObjRouteSettings(ref obj));
+            RouteValueObject[] vals = { new RouteValueObject(150, "Pa"), new RouteValueObject(20, "C"), new RouteValueObject(50, "%") };
+            AlarmMailManager log = new AlarmMailManager();
+            log.Init();
+            log.RowsClear();
+            MailFmtSettings fmt = Format("127.0.0.26");
+            log.Insert(obj, new DSRIDInfo("DSR0026", "Room 26", "127.0.0.1", "1", CommMode.LAN, "", 0, 0, 1), vals, DateTime.Now, fmt);
+
+            string logFile = Path.Combine(App.Dir, "ZALVOVIKLog.Log");
+            int lines = File.Exists(logFile) ? File.ReadAllLines(logFile).Length : 0;
+            Type t = typeof(MailHelp).Assembly.GetType("BelvoRia.EmailSupport");
+            t.GetField("myMailAlarmLog").SetValue(null, log);
+            object mail = Activator.CreateInstance(t);
+            try
+            {
+                t.GetMethod("SetValue", new[] { typeof(MailFmtSettings).MakeByRefType() }).Invoke(mail, new object[] { fmt });
+                t.GetMethod("OpenEmailAlarm").Invoke(mail, new object[] { true });
+                string msg = "";
+                App.Wait(() => { lock (log) return log.GetNextNeedSendMsg(ref msg) == -1; }, 30000, "both tries");
+            }
+            finally
+            {
+                t.GetMethod("StopEmail").Invoke(mail, null);
+                t.GetField("myMailAlarmLog").SetValue(null, null);
+            }
+            string[] added = File.ReadAllLines(logFile);
+            Assert.Equal(lines + 2, added.Length);
+            Assert.Contains(GUIPublic.rm.GetString("TXT_MSG_MailError"), added[lines]);
+        }
+    }
+
+    /// <summary>
+    /// A minimal SMTP server on port 25 (MailHelp's) of a loopback address: it keeps each mail's
+    /// recipients, subject and text.
+    /// </summary>
+    sealed class SmtpSink : IDisposable
+    {
+        public class Mail { public List<string> To = new List<string>(); public string Subject, Body; }
+        public List<Mail> Mails = new List<Mail>();
+        public int Count { get { lock (Mails) return Mails.Count; } }
+        TcpListener listener;
+        Thread thread;
+
+        public SmtpSink(string ip)
+        {
+            listener = new TcpListener(IPAddress.Parse(ip), 25);
+            listener.Start();
+            thread = new Thread(Serve) { IsBackground = true };
+            thread.Start();
+        }
+
+        void Serve()
+        {
+            try
+            {
+                while (true)
+                    using (TcpClient c = listener.AcceptTcpClient())
+                    {
+                        StreamReader r = new StreamReader(c.GetStream(), Encoding.ASCII);
+                        StreamWriter w = new StreamWriter(c.GetStream(), Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
+                        w.WriteLine("220 sink");
+                        Mail m = new Mail();
+                        for (string l = r.ReadLine(); l != null && !l.StartsWith("QUIT"); l = r.ReadLine())
+                        {
+                            if (l.StartsWith("RCPT TO:")) m.To.Add(l.Substring(8).Trim('<', '>', ' '));
+                            if (l == "DATA")
+                            {
+                                w.WriteLine("354 go on");
+                                StringBuilder data = new StringBuilder();
+                                for (l = r.ReadLine(); l != null && l != "."; l = r.ReadLine()) data.Append(l).Append('\n');
+                                string text = data.ToString();
+                                int split = text.IndexOf("\n\n");
+                                foreach (string h in text.Substring(0, split).Split('\n'))
+                                    if (h.StartsWith("Subject: ")) m.Subject = h.Substring(9);
+                                string body = text.Substring(split + 2);
+                                m.Body = text.Contains("Content-Transfer-Encoding: base64")
+                                    ? Encoding.UTF8.GetString(Convert.FromBase64String(body.Replace("\n", ""))) : body.TrimEnd('\n');
+                                lock (Mails) Mails.Add(m);
+                                m = new Mail();
+                            }
+                            w.WriteLine("250 ok");
+                        }
+                        w.WriteLine("221 bye");
+                    }
+            }
+            catch (Exception) { } // the listener stopped
+        }
+
+        public void Dispose()
+        {
+            listener.Stop();
+            thread.Join(2000);
+        }
+    }
+}
