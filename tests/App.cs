@@ -28,6 +28,8 @@ namespace BelvoRia.Tests
         public static void Start(bool newFolder = false, params string[] args)
         {
             if (Running) Stop();
+            // Mono's file dialogs open on ~/Desktop and complain when a new machine has none.
+            Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "/root", "Desktop"));
             if (newFolder && Directory.Exists(Path.Combine(Dir, "DSRTree")))
                 Directory.Delete(Path.Combine(Dir, "DSRTree"), true);
             GUIPublic.frameWork = null;

@@ -29,6 +29,8 @@ namespace BelvoRia.Tests
             foreach (string sn in new string[] { "DSR0009", "DSR0010", "Cellar" })
                 if (Directory.Exists(Download(sn))) Directory.Delete(Download(sn), true);
             Directory.Delete(tmp, true);
+            // The tree's selection goes back to its root, as at the start (a disconnect opens it).
+            App.Run(() => GUIPublic.SelectedTreeNode = Node("Root"));
         }
 
         static string Download(string sn)

@@ -228,7 +228,7 @@ namespace BelvoRia.Tests
         }
 
         [Fact]
-        public void TheStartWritesTheDsrfFileAssociation()
+        public void TheStartWritesTheDsrfFileAssociationAndKeepsRegisterHidden()
         {
             Registry.ClassesRoot.DeleteSubKeyTree(".dsrf", false);
             Registry.ClassesRoot.DeleteSubKeyTree("DSRF_FileType", false);
@@ -236,6 +236,8 @@ namespace BelvoRia.Tests
             Assert.Equal("DSRF_FileType", Registry.ClassesRoot.OpenSubKey(".dsrf").GetValue(""));
             Assert.Equal("dsr file Type", Registry.ClassesRoot.OpenSubKey("DSRF_FileType").GetValue(""));
             Assert.Equal("\"" + Application.ExecutablePath + "\" \"%1\"", Registry.ClassesRoot.OpenSubKey(@"DSRF_FileType\Shell\Open\Command").GetValue(""));
+            // The licence check stays in force: Register is hidden as the code sets it.
+            Assert.False(Menu("menuItemRegister").Visible);
         }
     }
 }

@@ -64,9 +64,9 @@ namespace ZALRERIX.FifoBase
 		{
 			Object o;
 
-			// Blocks only when the count is zero or below; a set read event left by an earlier
-			// Push lets this pass at once, so several consumers can race past a count of one.
-			if (m_iCurrentCount <= 0)
+			// Blocks while the count is zero or below; a read event left set by an earlier Push
+			// (its item already taken) only makes it look again.
+			while (m_iCurrentCount <= 0)
 				m_eventReadAsync.WaitOne();
 
 			lock(this)

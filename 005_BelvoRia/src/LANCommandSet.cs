@@ -32,7 +32,7 @@ namespace BelvoRia
             LanOnLine = LanBase.CreateConnect(strNetInfo) != 0;
             strConnected = LanOnLine ? strNetInfo : "";
             if (!LanOnLine)
-                throw new Exception(GUIPublic.rm.GetString("EXP_CHT_NotConnect"));
+                throw new Exception(String.Format(GUIPublic.rm.GetString("EXP_CHT_COMMOpenFailed"), strNetInfo.Replace("\r\n", ":")));
         }
 
         /// <summary>

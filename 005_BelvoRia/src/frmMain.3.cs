@@ -1106,6 +1106,10 @@ namespace BelvoRia
 
 		private void menuItemSaveFile_Click(object sender, System.EventArgs e)
 		{
+			// Download and stop watch leave the shared dialog on .dsrf and their file name.
+			saveFileDialog.DefaultExt = ".dsrp";
+			saveFileDialog.Filter = "DSR parameter files|*.dsrp|All files|*.*";
+			saveFileDialog.FileName = "";
 			if(saveFileDialog.ShowDialog()==DialogResult.OK)
 			{
                 if (uoWindow1.SaveCollectorToFile(saveFileDialog.FileName))
