@@ -2,7 +2,7 @@
 # Starts BelvoRia as a user does, on the X display in $DISPLAY, with the stand-ins of stubs/
 # beside it: the recorder stand-in on one end of a socat pty pair (the program's serial port is the
 # other end) and on 127.0.0.1:$DSR_TCP_PORT for LAN recorders, the GSM modem stand-in on a second
-# pty pair, and an SMTP server on 127.0.0.1:25.
+# pty pair, an SMTP server on 127.0.0.1:25 and, when CUPS is installed, its PDF printer.
 # Arguments go to the program (a .dsrf file to open). The stand-ins stop when the program ends.
 set -e
 cd "$(dirname "$0")"
@@ -25,6 +25,13 @@ mono stubs/GsmModem/bin/Debug/net48/GsmModem.exe --tty "$RUN/modem" --log "$RUN/
 # The SMTP server of the mail alarm (MailHelp's port 25, so root here); the mails it gets go to
 # $RUN/mail.log. Debian's python3 has the python3-aiosmtpd package.
 /usr/bin/python3 -u -m aiosmtpd -n -l 127.0.0.1:25 > "$RUN/mail.log" 2>&1 &
+
+# A printer for the print jobs (Mono's print preview needs one): CUPS with its PDF queue (root).
+if command -v cupsd >/dev/null && ! lpstat -p PDF >/dev/null 2>&1; then
+    pgrep -x cupsd >/dev/null || cupsd || true
+    for i in $(seq 50); do lpstat -r 2>/dev/null | grep -q "is running" && break; sleep 0.1; done
+    lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd 2>/dev/null && lpoptions -d PDF >/dev/null || true
+fi
 
 # A first start gets settings whose serial port is the recorder stand-in's pty.
 CFG="$OUT/DSRTree/Config"
