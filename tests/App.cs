@@ -109,6 +109,35 @@ namespace BelvoRia.Tests
             Run(() => m.Invoke(GUIPublic.frameWork, new object[] { GUIPublic.frameWork, EventArgs.Empty }), timeoutMs);
         }
 
+        /// <summary>
+        /// A form's or control's field by name (the designer's controls are private).
+        /// </summary>
+        public static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        /// <summary>
+        /// A file of the program's DSRTree\Config folder.
+        /// </summary>
+        public static string Config(string name)
+        {
+            return Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config), name);
+        }
+
+        /// <summary>
+        /// The recorder list (NetDSRList.xml) holding these recorders (serial number, port) on
+        /// 127.0.0.1, as the list's Add does.
+        /// </summary>
+        public static void List(params object[] snPort)
+        {
+            NetFileManager list = new NetFileManager();
+            list.Init();
+            for (int i = 0; i < snPort.Length; i += 2)
+                list.Insert(new DSRIDInfo((string)snPort[i], "Room " + snPort[i], "127.0.0.1", snPort[i + 1].ToString(), CommMode.LAN, "", 0, 0, 0));
+            list.SaveToXml(list.GetNetDSRFileName());
+        }
+
         public static void Wait(Func<bool> cond, int timeoutMs, string what)
         {
             DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);

@@ -39,21 +39,9 @@ namespace BelvoRia.Tests
                 using (new Answers())
                     App.Click("menuItemDisconnect_Click");
                 App.Run(() => { s.eCommMode = mode; s.useNetView = net; GUIPublic.CurDSR = cur; });
-                List();
+                App.List();
             }
             Assert.False(LANCommandSet.LanOnLine);
-        }
-
-        /// <summary>
-        /// The recorder list (NetDSRList.xml) holding these recorders on 127.0.0.1.
-        /// </summary>
-        static void List(params object[] snPort)
-        {
-            NetFileManager list = new NetFileManager();
-            list.Init();
-            for (int i = 0; i < snPort.Length; i += 2)
-                list.Insert(new DSRIDInfo((string)snPort[i], "", "127.0.0.1", snPort[i + 1].ToString(), CommMode.LAN, "", 0, 0, 0));
-            list.SaveToXml(list.GetNetDSRFileName());
         }
 
         /// <summary>
@@ -92,7 +80,7 @@ namespace BelvoRia.Tests
             using (RecorderStandIn rec = new RecorderStandIn("LAN0001:TH"))
                 InLanMode(() =>
                 {
-                    List("LAN0001", rec.TcpPort);
+                    App.List("LAN0001", rec.TcpPort);
                     Assert.Equal(1, Connect("LAN0001"));
                     Assert.True(LANCommandSet.LanOnLine);
                     Assert.Equal(CCommState.在线, GUIPublic.objDSRState.通信状态);
@@ -110,7 +98,7 @@ namespace BelvoRia.Tests
             using (RecorderStandIn rec = new RecorderStandIn("LAN0002:TH-HIGH"))
                 InLanMode(() =>
                 {
-                    List("LAN0002", rec.TcpPort);
+                    App.List("LAN0002", rec.TcpPort);
                     Connect("LAN0002");
                     string dir = App.Run(() => GUIPublic.GetDataFilePath());
                     if (Directory.Exists(dir)) Directory.Delete(dir, true);
@@ -152,7 +140,7 @@ namespace BelvoRia.Tests
             using (RecorderStandIn rec = new RecorderStandIn("LAN0003:TH"))
                 InLanMode(() =>
                 {
-                    List();
+                    App.List();
                     frmSelectDSR sel = App.Run(() => { frmSelectDSR f = new frmSelectDSR(); f.Show(); return f; });
                     Action<string> press = name => App.Run(() => ((Button)typeof(frmSelectDSR).GetField(name, Any).GetValue(sel)).PerformClick());
                     try
@@ -195,14 +183,14 @@ namespace BelvoRia.Tests
                     free.Start();
                     int dead = ((IPEndPoint)free.LocalEndpoint).Port;
                     free.Stop();
-                    List("LAN0004", dead);
+                    App.List("LAN0004", dead);
                     // The pick, then the connect failure's message.
                     Assert.Equal(2, Connect("LAN0004"));
                     Assert.False(LANCommandSet.LanOnLine);
                     Assert.Equal(CCommState.断开, GUIPublic.objDSRState.通信状态);
                     // A recorder that started recording by itself refuses to clear (ERROR!): the
                     // failure is shown, the link stays.
-                    List("LAN0004", rec.TcpPort);
+                    App.List("LAN0004", rec.TcpPort);
                     Assert.Equal(1, Connect("LAN0004"));
                     rec.Send("@LAN0004!AT+StartRecord");
                     using (Answers a = new Answers(DialogResult.Yes, DialogResult.OK))

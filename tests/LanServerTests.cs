@@ -1,12 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using BelvoRia.Controls;
 using BelvoRia.Forms;
@@ -60,7 +57,7 @@ namespace BelvoRia.Tests
                     held = new TcpClient("127.0.0.1", port);
                     App.Wait(() => GUIPublic.ClientConnectObj.GetClientList().Count == 1, 10000, "client online");
                     string rows = "";
-                    using (new Steps(f => { foreach (ListViewItem i in ((ListView)Field(f, "lvClient")).Items) rows += i.SubItems[1].Text + ":" + i.SubItems[2].Text + ";"; }))
+                    using (Answers.Do(f => { foreach (ListViewItem i in App.Field<ListView>(f, "lvClient").Items) rows += i.SubItems[1].Text + ":" + i.SubItems[2].Text + ";"; f.Close(); }))
                         App.Click("menuItemViewOnlineClient_Click");
                     Assert.Equal("127.0.0.1:" + ((IPEndPoint)held.Client.LocalEndPoint).Port + ";", rows);
 
@@ -100,7 +97,7 @@ namespace BelvoRia.Tests
                     App.Click("menuItemStartServer_Click");
                     Assert.Equal(1, a.Answered);
                 }
-                Assert.False(((MenuItem)Field(GUIPublic.frameWork, "menuItemStartServer")).Checked);
+                Assert.False(App.Field<MenuItem>(GUIPublic.frameWork, "menuItemStartServer").Checked);
                 busy.Stop();
                 App.Click("menuItemStartServer_Click");
                 Assert.StartsWith("SN,NG,", Ask(port, @"nobody,x,ReadDSRSN\r\n"));
@@ -120,10 +117,10 @@ namespace BelvoRia.Tests
             File.Delete(file);
             try
             {
-                using (new Steps(
+                using (Answers.Do(
                     m =>
                     {
-                        LANUserList list = (LANUserList)Field(m, "LANUserList1");
+                        LANUserList list = App.Field<LANUserList>(m, "LANUserList1");
                         Press(m, "btnAdd");
                         Press(m, "btnAdd");
                         list.SelectRow("alice");
@@ -166,14 +163,9 @@ namespace BelvoRia.Tests
             info.DialogResult = DialogResult.OK;
         }
 
-        static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-        }
-
         static void Press(Form f, string button)
         {
-            ((Button)Field(f, button)).PerformClick();
+            App.Field<Button>(f, button).PerformClick();
         }
 
         static int FreePort()
@@ -206,43 +198,5 @@ namespace BelvoRia.Tests
         /// Runs the next step on each modal dialog that opens, on the UI thread; a step may open
         /// further dialogs, which the next steps get. A dialog its step leaves open is closed.
         /// </summary>
-        sealed class Steps : IDisposable
-        {
-            Thread watcher;
-            volatile bool stop;
-
-            public Steps(params Action<Form>[] steps)
-            {
-                List<Form> seen = new List<Form>();
-                watcher = new Thread(() =>
-                {
-                    int i = 0;
-                    while (!stop && i < steps.Length)
-                    {
-                        Thread.Sleep(200);
-                        try
-                        {
-                            foreach (Form f in Application.OpenForms)
-                            {
-                                if (f == GUIPublic.frameWork || f == GUIPublic.frmpro || !f.Visible || !f.Modal || seen.Contains(f)) continue;
-                                seen.Add(f);
-                                Action<Form> step = steps[i++];
-                                f.BeginInvoke(new MethodInvoker(() => { step(f); if (f.Visible && f.DialogResult == DialogResult.None) f.Close(); }));
-                                break;
-                            }
-                        }
-                        catch (InvalidOperationException) { }
-                    }
-                });
-                watcher.IsBackground = true;
-                watcher.Start();
-            }
-
-            public void Dispose()
-            {
-                stop = true;
-                watcher.Join(2000);
-            }
-        }
     }
 }

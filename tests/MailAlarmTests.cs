@@ -4,7 +4,6 @@ using System.Data;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,8 +13,6 @@ namespace BelvoRia.Tests
 {
     public class MailAlarmTests
     {
-        static string FmtFile { get { return Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config), GUIPublic.mailFmtSettingsFileName); } }
-
         static MailFmtSettings Format(string smtpServer)
         {
             MailFmtSettings fmt = new MailFmtSettings();
@@ -44,7 +41,7 @@ namespace BelvoRia.Tests
             using (SmtpSink smtp = new SmtpSink("127.0.0.25"))
             {
                 App.Ensure();
-                File.WriteAllText(FmtFile, Xml(Format("127.0.0.25")));
+                File.WriteAllText(App.Config(GUIPublic.mailFmtSettingsFileName), Xml(Format("127.0.0.25")));
                 string mailLogDir = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Alarm), "Mail");
                 if (Directory.Exists(mailLogDir)) Directory.Delete(mailLogDir, true);
                 NetFileManager list = new NetFileManager();
@@ -107,14 +104,14 @@ namespace BelvoRia.Tests
             fmt.NextSendInterval = 5;
             fmt.NextSendCnt = 2;
             fmt.NormalInterval = 7;
-            File.WriteAllText(FmtFile, Xml(fmt));
-            File.SetLastWriteTime(FmtFile, DateTime.Now.AddMinutes(-1));
-            DateTime written = File.GetLastWriteTime(FmtFile);
+            File.WriteAllText(App.Config(GUIPublic.mailFmtSettingsFileName), Xml(fmt));
+            File.SetLastWriteTime(App.Config(GUIPublic.mailFmtSettingsFileName), DateTime.Now.AddMinutes(-1));
+            DateTime written = File.GetLastWriteTime(App.Config(GUIPublic.mailFmtSettingsFileName));
             // The menu loads the file into frmMailSetting; OK saves what the dialog holds.
             using (new Answers(DialogResult.OK))
                 App.Click("menuItemMailFmt_Click");
-            Assert.True(File.GetLastWriteTime(FmtFile) > written);
-            Assert.Equal(Xml(fmt), Xml(MailFmtSettings.LoadFromXML(FmtFile)));
+            Assert.True(File.GetLastWriteTime(App.Config(GUIPublic.mailFmtSettingsFileName)) > written);
+            Assert.Equal(Xml(fmt), Xml(MailFmtSettings.LoadFromXML(App.Config(GUIPublic.mailFmtSettingsFileName))));
         }
 
         [Fact]

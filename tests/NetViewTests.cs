@@ -17,18 +17,6 @@ namespace BelvoRia.Tests
     /// </summary>
     public class NetViewTests
     {
-        /// <summary>
-        /// Lists the recorders in NetDSRList.xml as the view's Add does: IP 127.0.0.1, the port.
-        /// </summary>
-        static void List(params object[] snPort)
-        {
-            NetFileManager list = new NetFileManager();
-            list.Init();
-            for (int i = 0; i < snPort.Length; i += 2)
-                list.Insert(new DSRIDInfo((string)snPort[i], "Room " + snPort[i], "127.0.0.1", snPort[i + 1].ToString(), CommMode.LAN, "", 0, 0, 0));
-            list.SaveToXml(list.GetNetDSRFileName());
-        }
-
         static string Text(uoScreen tile, string label)
         {
             return ((Label)typeof(uoScreen).GetField(label, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tile)).Text;
@@ -70,7 +58,7 @@ namespace BelvoRia.Tests
                     s.useBeep = (bool)old[7];
                     s.useSound = (bool)old[8];
                 });
-                List();
+                App.List();
             }
         }
 
@@ -87,7 +75,7 @@ namespace BelvoRia.Tests
                 free.Start();
                 int deadPort = ((IPEndPoint)free.LocalEndpoint).Port;
                 free.Stop();
-                List("NV0001", rec.TcpPort, "NV0009", deadPort, "NV0002", rec.TcpPort);
+                App.List("NV0001", rec.TcpPort, "NV0009", deadPort, "NV0002", rec.TcpPort);
                 rec.Send("@NV0001!AT+StandInValue=Temperature,21.5");
                 rec.Send("@NV0001!AT+StandInValue=Humidity,40");
                 rec.Send("@NV0002!AT+StandInValue=Temperature,-5.5");
@@ -131,7 +119,7 @@ namespace BelvoRia.Tests
             using (RecorderStandIn rec = new RecorderStandIn("NV0003:TH"))
             {
                 App.Ensure();
-                List("NV0003", rec.TcpPort);
+                App.List("NV0003", rec.TcpPort);
                 // The timer waits ten minutes: each poll below is one tick.
                 WithView(600, false, view =>
                 {

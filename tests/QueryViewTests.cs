@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -61,11 +60,6 @@ namespace BelvoRia.Tests
             return file;
         }
 
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-        }
-
         static void Call(object o, string name, params object[] args)
         {
             o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
@@ -81,49 +75,10 @@ namespace BelvoRia.Tests
             return null;
         }
 
-        /// <summary>
-        /// Acts on the dialogs a step opens, in order, on their own thread, as a user fills them in.
-        /// </summary>
-        static Thread OnDialogs(params Action<Form>[] acts)
-        {
-            Thread t = new Thread(() =>
-            {
-                Form last = null;
-                DateTime end = DateTime.Now.AddSeconds(30);
-                for (int i = 0; i < acts.Length && DateTime.Now < end; Thread.Sleep(200))
-                {
-                    Form f = null;
-                    try
-                    {
-                        foreach (Form o in Application.OpenForms)
-                            if (o != last && o != GUIPublic.frameWork && o.Visible && o.Modal) f = o;
-                    }
-                    catch { }
-                    if (f == null) continue;
-                    Action<Form> act = acts[i++];
-                    last = f;
-                    f.Invoke(new MethodInvoker(() => act(f)));
-                }
-            });
-            t.IsBackground = true;
-            t.Start();
-            return t;
-        }
-
-        /// <summary>Types a path into a file dialog's name box and presses Save.</summary>
-        static Action<Form> SaveAs(string path)
-        {
-            return f =>
-            {
-                Find<ComboBox>(f, c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                Find<Button>(f, b => b.Text.Replace("&", "") == "Save").PerformClick();
-            };
-        }
-
         static TreeNode Node(string text)
         {
             GUIPublic.frameWork.RefreshTree(DSRPathType.Root);
-            return GUIPublic.frameWork.SeekNode(Field<TreeView>(GUIPublic.frameWork, "treeFileFold").Nodes, text);
+            return GUIPublic.frameWork.SeekNode(App.Field<TreeView>(GUIPublic.frameWork, "treeFileFold").Nodes, text);
         }
 
         /// <summary>Opens the file by a double-click on its node in the file tree.</summary>
@@ -144,22 +99,22 @@ namespace BelvoRia.Tests
             App.Run(() =>
             {
                 Assert.True(chart.Visible);
-                ListView list = Field<ListView>(chart, "listView1");
+                ListView list = App.Field<ListView>(chart, "listView1");
                 Assert.Equal(new string[] { "26.0", "20.0", "22.8" }, new string[] { list.Items[0].SubItems[5].Text, list.Items[0].SubItems[6].Text, list.Items[0].SubItems[7].Text });
                 Assert.Equal(new string[] { "50", "40", "45" }, new string[] { list.Items[1].SubItems[5].Text, list.Items[1].SubItems[6].Text, list.Items[1].SubItems[7].Text });
-                Assert.Equal(30, ((DataTable)Field<DataGrid>(chart, "dataGrid1").DataSource).Rows.Count);
-                Assert.Equal(GUIPublic.rm.GetString("TXT_WWD_BeginTime") + ":2024-03-01 08:00:00", Field<Label>(chart, "lblBegTime").Text);
+                Assert.Equal(30, ((DataTable)App.Field<DataGrid>(chart, "dataGrid1").DataSource).Rows.Count);
+                Assert.Equal(GUIPublic.rm.GetString("TXT_WWD_BeginTime") + ":2024-03-01 08:00:00", App.Field<Label>(chart, "lblBegTime").Text);
 
-                Field<DateTimePicker>(chart, "dtBeg").Value = Beg.AddMinutes(8);
-                Field<DateTimePicker>(chart, "dtEnd").Value = Beg.AddMinutes(12);
+                App.Field<DateTimePicker>(chart, "dtBeg").Value = Beg.AddMinutes(8);
+                App.Field<DateTimePicker>(chart, "dtEnd").Value = Beg.AddMinutes(12);
                 Call(chart, "buttonRefresh_Click", chart, EventArgs.Empty);
-                DataTable rows = (DataTable)Field<DataGrid>(chart, "dataGrid1").DataSource;
+                DataTable rows = (DataTable)App.Field<DataGrid>(chart, "dataGrid1").DataSource;
                 Assert.Equal(5, rows.Rows.Count);
                 Assert.Equal(Beg.AddMinutes(8), rows.Rows[0]["采集时间"]);
                 Assert.Equal(Beg.AddMinutes(12), rows.Rows[4]["采集时间"]);
                 Assert.Equal("25.0", list.Items[0].SubItems[5].Text);
                 Assert.Equal("21.0", list.Items[0].SubItems[6].Text);
-                Assert.Equal(GUIPublic.rm.GetString("TXT_WWD_EndTime") + ":2024-03-01 08:12:00", Field<Label>(chart, "lblEndTime").Text);
+                Assert.Equal(GUIPublic.rm.GetString("TXT_WWD_EndTime") + ":2024-03-01 08:12:00", App.Field<Label>(chart, "lblEndTime").Text);
             });
         }
 
@@ -167,11 +122,10 @@ namespace BelvoRia.Tests
         public void ExportWritesTheChartImageAndTheGridInEachFormat()
         {
             frmChart chart = Open(MakeFile("DSR0009", Beg, 30));
-            TabControl tabs = Field<TabControl>(chart, "tabControl1");
+            TabControl tabs = App.Field<TabControl>(chart, "tabControl1");
             string png = Path.Combine(tmp, "chart.png");
-            Thread t = OnDialogs(SaveAs(png));
-            App.Run(() => Call(chart, "buttonExport_Click", chart, EventArgs.Empty));
-            t.Join();
+            using (Answers.Do(Answers.SaveAs(png)))
+                App.Run(() => Call(chart, "buttonExport_Click", chart, EventArgs.Empty));
             using (System.Drawing.Image img = System.Drawing.Image.FromFile(png))
                 Assert.True(img.Width > 100);
 
@@ -179,9 +133,8 @@ namespace BelvoRia.Tests
             foreach (string ext in new string[] { "xls", "doc", "txt", "csv" })
             {
                 string file = Path.Combine(tmp, "grid." + ext);
-                t = OnDialogs(SaveAs(file));
-                App.Run(() => Call(chart, "buttonExport_Click", chart, EventArgs.Empty));
-                t.Join();
+                using (Answers.Do(Answers.SaveAs(file)))
+                    App.Run(() => Call(chart, "buttonExport_Click", chart, EventArgs.Empty));
                 string text = File.ReadAllText(file);
                 Assert.Contains(GUIPublic.rm.GetString("TXT_WWD_BeginTime") + ":2024-03-01 08:00:00", text);
                 Assert.Contains(GUIPublic.rm.GetString("TXT_WWD_TotalPoints") + ":30", text);
@@ -203,15 +156,14 @@ namespace BelvoRia.Tests
             string[] old = { s.strMergeFileResultPath, s.strFileBeginTime, s.strFileEndTime };
             try
             {
-                Thread t = OnDialogs(f =>
+                using (Answers.Do(f =>
                 {
-                    Field<TextBox>(f, "txtPath").Text = tmp;
-                    Field<DateTimePicker>(f, "dtBegin").Value = Beg;
-                    Field<DateTimePicker>(f, "dtEnd").Value = Beg.AddHours(1);
-                    Field<Button>(f, "btnOK").PerformClick();
-                });
-                App.Click("menuItemMergeFileParam_Click");
-                t.Join();
+                    App.Field<TextBox>(f, "txtPath").Text = tmp;
+                    App.Field<DateTimePicker>(f, "dtBegin").Value = Beg;
+                    App.Field<DateTimePicker>(f, "dtEnd").Value = Beg.AddHours(1);
+                    App.Field<Button>(f, "btnOK").PerformClick();
+                }))
+                    App.Click("menuItemMergeFileParam_Click");
                 Assert.Equal("2024-03-01 09:00:00", s.strFileEndTime);
                 App.Click("menuItemMergeFile_Click");
 
@@ -240,13 +192,12 @@ namespace BelvoRia.Tests
             foreach (string name in new string[] { "Cellar", "DSR0009" })
             {
                 App.Run(() => GUIPublic.SelectedTreeNode = Node("Download"));
-                Thread t = OnDialogs(f =>
+                using (Answers.Do(f =>
                 {
-                    Field<TextBox>(f, "txtName").Text = name;
-                    Field<Button>(f, "btnOK").PerformClick();
-                });
-                App.Click("menuItemCreateFold_Click");
-                t.Join();
+                    App.Field<TextBox>(f, "txtName").Text = name;
+                    App.Field<Button>(f, "btnOK").PerformClick();
+                }))
+                    App.Click("menuItemCreateFold_Click");
                 // The new node stands for the folder of its name, also when that folder exists.
                 App.Run(() => Assert.Equal(Download(name), ((DirectoryInfo)GUIPublic.SelectedTreeNode.LastNode.Tag).FullName));
             }

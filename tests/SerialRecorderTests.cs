@@ -37,37 +37,12 @@ namespace BelvoRia.Tests
             }
         }
 
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-        }
-
         /// <summary>
         /// A dialog step: its OK/Save/Open button, as the user clicks it.
         /// </summary>
         static void Accept(Form f)
         {
-            (f.AcceptButton ?? Field<Button>(f, "btnOK")).PerformClick();
-        }
-
-        /// <summary>
-        /// A file dialog step: the path typed as the file name, then Save.
-        /// </summary>
-        static void SaveAs(Form f, string path)
-        {
-            Func<Control, ComboBox> name = null;
-            name = c =>
-            {
-                foreach (Control k in c.Controls)
-                {
-                    ComboBox b = k as ComboBox ?? name(k);
-                    if (b != null && b.DropDownStyle == ComboBoxStyle.DropDown)
-                        return b;
-                }
-                return null;
-            };
-            name(f).Text = path;
-            Accept(f);
+            (f.AcceptButton ?? App.Field<Button>(f, "btnOK")).PerformClick();
         }
 
         static void Connect(RecorderStandIn rec, bool netView = false)
@@ -101,9 +76,9 @@ namespace BelvoRia.Tests
             {
                 using (Answers.Do(f =>
                 {
-                    Field<ComboBox>(f, "cboPort").Text = "/tmp/ttyH8";
-                    Field<ComboBox>(f, "cboBaud").Text = "19200";
-                    Field<NumericUpDown>(f, "numTimeOut").Value = 4000;
+                    App.Field<ComboBox>(f, "cboPort").Text = "/tmp/ttyH8";
+                    App.Field<ComboBox>(f, "cboBaud").Text = "19200";
+                    App.Field<NumericUpDown>(f, "numTimeOut").Value = 4000;
                     Accept(f);
                 }))
                     App.Click("menuItemComConfig_Click");
@@ -142,7 +117,7 @@ namespace BelvoRia.Tests
                 {
                     using (Answers.Do(f =>
                     {
-                        Field<Controls.uoNetList>(f, "uoNetList1").SelectRow("DSR0002");
+                        App.Field<Controls.uoNetList>(f, "uoNetList1").SelectRow("DSR0002");
                         Accept(f);
                     }))
                         Connect(rec, netView: true);
@@ -157,7 +132,7 @@ namespace BelvoRia.Tests
                     rec.Send("@DSR0002!AT+StartRecord");
                     App.Click("menuItem11_Click");
                     Assert.Equal(CWorkState.记录, GUIPublic.objDSRState.工作状态);
-                    Assert.Contains(GUIPublic.GetStringFromEnum(CWorkState.记录), App.Run(() => Field<StatusBarPanel>(GUIPublic.frameWork, "sbpWorkState").Text));
+                    Assert.Contains(GUIPublic.GetStringFromEnum(CWorkState.记录), App.Run(() => App.Field<StatusBarPanel>(GUIPublic.frameWork, "sbpWorkState").Text));
                 }
                 finally
                 {
@@ -192,7 +167,7 @@ namespace BelvoRia.Tests
 
         static Collector Shown()
         {
-            return App.Run(() => Field<uoWindow>(GUIPublic.frameWork, "uoWindow1").GetCollector());
+            return App.Run(() => App.Field<uoWindow>(GUIPublic.frameWork, "uoWindow1").GetCollector());
         }
 
         [Fact]
@@ -213,15 +188,15 @@ namespace BelvoRia.Tests
                         c.通道集合[0].报警上限 = 8.5;
                     });
                     using (new Answers(DialogResult.Yes))
-                        App.Run(() => Field<Button>(Field<uoWindow>(GUIPublic.frameWork, "uoWindow1"), "btnConfirm").PerformClick());
+                        App.Run(() => App.Field<Button>(App.Field<uoWindow>(GUIPublic.frameWork, "uoWindow1"), "btnConfirm").PerformClick());
                     Assert.Equal("00:00:30", Value(rec, "AT+TakeRecordSet", "StoreTime"));
                     Assert.Equal("8.5", Value(rec, "AT+TakeParamSet", "TemperatureUpLimit"));
 
                     // File > Save writes the parameters where the user says.
                     File.Delete(saved);
-                    using (Answers.Do(f => SaveAs(f, saved), f => f.DialogResult = DialogResult.OK))
+                    using (Answers.Do(Answers.SaveAs(saved), f => f.DialogResult = DialogResult.OK))
                         App.Click("menuItemSaveFile_Click");
-                    Assert.Equal("Cold room", App.Run(() => Field<uoWindow>(GUIPublic.frameWork, "uoWindow1").ReadCollectorFromFile(saved).用户名称));
+                    Assert.Equal("Cold room", App.Run(() => App.Field<uoWindow>(GUIPublic.frameWork, "uoWindow1").ReadCollectorFromFile(saved).用户名称));
                 }
                 finally
                 {
@@ -312,11 +287,11 @@ namespace BelvoRia.Tests
                         Assert.Equal(40.5, (double)r["温度"]);
                         Assert.Equal(66, Convert.ToInt32(r["湿度"]));
                     }
-                    Assert.NotNull(App.Run(() => GUIPublic.frameWork.SeekNode(Field<TreeView>(GUIPublic.frameWork, "treeFileFold").Nodes, Path.GetFileNameWithoutExtension(file))));
-                    Assert.True(App.Run(() => Field<System.Windows.Forms.Timer>(GUIPublic.frameWork, "timerDSRState").Enabled));
+                    Assert.NotNull(App.Run(() => GUIPublic.frameWork.SeekNode(App.Field<TreeView>(GUIPublic.frameWork, "treeFileFold").Nodes, Path.GetFileNameWithoutExtension(file))));
+                    Assert.True(App.Run(() => App.Field<System.Windows.Forms.Timer>(GUIPublic.frameWork, "timerDSRState").Enabled));
 
                     // Saving the parameters next does not reuse the download's file name and type.
-                    using (Answers.Do(f => SaveAs(f, Path.Combine(dir, "params")), f => f.DialogResult = DialogResult.OK))
+                    using (Answers.Do(Answers.SaveAs(Path.Combine(dir, "params")), f => f.DialogResult = DialogResult.OK))
                         App.Click("menuItemSaveFile_Click");
                     Assert.True(File.Exists(Path.Combine(dir, "params.dsrp")));
                     Assert.Equal(n, Rows(file).Rows.Count);
@@ -345,8 +320,8 @@ namespace BelvoRia.Tests
                     App.Click("timerMonitor_Tick");
                     Assert.Equal(2, GUIPublic.realDataFile.RowCount());
                     Assert.Equal(ShowChartMode.MonitorMode, GUIPublic.chartQuery.ChartMode);
-                    Assert.Equal(2, App.Run(() => Field<Dundas.Charting.WinControl.Chart>(GUIPublic.chartQuery, "chart1").Series[0].Points.Count));
-                    Assert.Contains("40.5", App.Run(() => Field<StatusBar>(GUIPublic.frameWork, "statusBar1").Panels[9].Text));
+                    Assert.Equal(2, App.Run(() => App.Field<Dundas.Charting.WinControl.Chart>(GUIPublic.chartQuery, "chart1").Series[0].Points.Count));
+                    Assert.Contains("40.5", App.Run(() => App.Field<StatusBar>(GUIPublic.frameWork, "statusBar1").Panels[9].Text));
                     using (Answers.Do(f => f.DialogResult = DialogResult.Yes, Accept))
                         App.Click("menuItemStopWatch_Click");
                     string file = Directory.GetFiles(dir, "*.dsrf")[0];
@@ -535,7 +510,7 @@ namespace BelvoRia.Tests
                     string shown = null;
                     using (Answers.Do(f => f.DialogResult = DialogResult.Yes, f =>
                     {
-                        shown = Field<string>(f, "msgbox_text");
+                        shown = App.Field<string>(f, "msgbox_text");
                         f.DialogResult = DialogResult.OK;
                     }))
                         App.Click("menuItemDelRecord_Click");

@@ -51,8 +51,6 @@ namespace BelvoRia.Tests
     /// </summary>
     public class SmsAlarmTests : IDisposable
     {
-        static string Config(string name) { return Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config), name); }
-
         static T Find<T>(Form f, string name) where T : Control { return (T)f.Controls.Find(name, true)[0]; }
 
         public SmsAlarmTests()
@@ -72,7 +70,7 @@ namespace BelvoRia.Tests
                 SmsTerm.smsterm = null;
                 GUIPublic.mobileDataFile.Init();
                 foreach (string f in new string[] { GUIPublic.smsSettingsFileName, GUIPublic.smsFmtSettingsFileName, "NetMobileList.xml" })
-                    File.Delete(Config(f));
+                    File.Delete(App.Config(f));
                 GUIPublic.mobileDataFile.GetMobileTable().Rows.Clear();
             });
         }
@@ -95,7 +93,7 @@ namespace BelvoRia.Tests
             using (RecorderStandIn rec = new RecorderStandIn("DSR0012:THDP"))
             using (ModemStandIn modem = new ModemStandIn())
             {
-                File.WriteAllText(Config(GUIPublic.smsSettingsFileName), "<SmsTermSettings><port>" + modem.Pty + "</port></SmsTermSettings>");
+                File.WriteAllText(App.Config(GUIPublic.smsSettingsFileName), "<SmsTermSettings><port>" + modem.Pty + "</port></SmsTermSettings>");
                 // The format through its dialog: an own template, one SMS on the first alarm.
                 string preview = null;
                 using (Answers.Do(f =>
@@ -177,7 +175,7 @@ namespace BelvoRia.Tests
                 }))
                     App.Click("menuItemSMSSettings_Click");
                 SmsTerm.SmsTermSettings saved;
-                using (Stream s = File.OpenRead(Config(GUIPublic.smsSettingsFileName)))
+                using (Stream s = File.OpenRead(App.Config(GUIPublic.smsSettingsFileName)))
                     saved = SmsTerm.SmsTermSettings.LoadFromXML(s);
                 Assert.Equal(modem.Pty, saved.port);
                 Assert.Equal("TEXT", saved.strSMSMode);

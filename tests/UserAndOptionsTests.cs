@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -15,11 +14,6 @@ namespace BelvoRia.Tests
     /// </summary>
     public class UserAndOptionsTests
     {
-        static string Config(string name)
-        {
-            return Path.Combine(App.Dir, "DSRTree", "Config", name);
-        }
-
         /// <summary>
         /// Keeps the settings and user files as found; at the end closes the program, puts them
         /// back and forgets the logged-in user (the next start is a fresh process for a user).
@@ -32,7 +26,7 @@ namespace BelvoRia.Tests
             public Saved()
             {
                 for (int i = 0; i < names.Length; i++)
-                    if (File.Exists(Config(names[i]))) data[i] = File.ReadAllBytes(Config(names[i]));
+                    if (File.Exists(App.Config(names[i]))) data[i] = File.ReadAllBytes(App.Config(names[i]));
             }
 
             public void Dispose()
@@ -40,15 +34,10 @@ namespace BelvoRia.Tests
                 App.CloseDialogs();
                 App.Stop();
                 for (int i = 0; i < names.Length; i++)
-                    if (data[i] != null) File.WriteAllBytes(Config(names[i]), data[i]);
-                    else File.Delete(Config(names[i]));
+                    if (data[i] != null) File.WriteAllBytes(App.Config(names[i]), data[i]);
+                    else File.Delete(App.Config(names[i]));
                 GUIPublic.gCurrentUserInfo = new UserLoginInfo();
             }
-        }
-
-        static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
         static Form Find(Func<Form, bool> kind)
@@ -78,8 +67,8 @@ namespace BelvoRia.Tests
             f.BeginInvoke(new MethodInvoker(() =>
             {
                 for (int i = 0; i < boxAndText.Length; i += 2)
-                    ((TextBox)Field(f, boxAndText[i])).Text = boxAndText[i + 1];
-                ((Button)Field(f, "btnOK")).PerformClick();
+                    App.Field<TextBox>(f, boxAndText[i]).Text = boxAndText[i + 1];
+                App.Field<Button>(f, "btnOK").PerformClick();
             }));
             return f;
         }
@@ -90,7 +79,7 @@ namespace BelvoRia.Tests
         static string Box(DialogResult answer)
         {
             Form box = WaitFor(f => f.GetType().Name == "MessageBoxForm");
-            string text = (string)Field(box, "msgbox_text");
+            string text = App.Field<string>(box, "msgbox_text");
             box.BeginInvoke(new MethodInvoker(() => box.DialogResult = answer));
             App.Wait(() => !box.Visible, 10000, "message box closed");
             return text;
@@ -138,7 +127,7 @@ namespace BelvoRia.Tests
 
         static MenuItem Menu(string name)
         {
-            return App.Run(() => (MenuItem)Field(GUIPublic.frameWork, name));
+            return App.Run(() => App.Field<MenuItem>(GUIPublic.frameWork, name));
         }
 
         static void UserManagementOnWithTheDefaultAccount()
@@ -146,8 +135,8 @@ namespace BelvoRia.Tests
             App.Ensure();
             if (!Menu("menuItemUseUserManagment").Checked)
                 App.Click("menuItemUseUserManagment_Click");
-            Assert.Contains("<useManagment>true</useManagment>", File.ReadAllText(Config(GUIPublic.settingsFileName)));
-            File.Delete(Config(GUIPublic.UserSettingsFileName));
+            Assert.Contains("<useManagment>true</useManagment>", File.ReadAllText(App.Config(GUIPublic.settingsFileName)));
+            File.Delete(App.Config(GUIPublic.UserSettingsFileName));
         }
 
         [Fact]
@@ -186,7 +175,7 @@ namespace BelvoRia.Tests
                 });
 
                 StartAndLogIn("oper1", "wrong", "oper1", "pw1");
-                string file = File.ReadAllText(Config(GUIPublic.UserSettingsFileName));
+                string file = File.ReadAllText(App.Config(GUIPublic.UserSettingsFileName));
                 Assert.Contains(">oper1<", file);
                 Assert.DoesNotContain(">pw1<", file);
                 Assert.Equal(UserAccountType.ENUM_ACCOUNT_OPERATOR, GUIPublic.gCurrentUserInfo.UserLevel);
@@ -211,10 +200,10 @@ namespace BelvoRia.Tests
                     Form f = WaitFor(g => g is frmLanguage);
                     f.BeginInvoke(new MethodInvoker(() =>
                     {
-                        ListBox list = (ListBox)Field(f, "lbxLanguage");
+                        ListBox list = App.Field<ListBox>(f, "lbxLanguage");
                         foreach (CultureInfo ci in list.Items)
                             if (ci.Name == "zh-TW") list.SelectedItem = ci;
-                        ((Button)Field(f, "btnOK")).PerformClick();
+                        App.Field<Button>(f, "btnOK").PerformClick();
                     }));
                     // Restart later: the language is saved already.
                     Assert.Contains("Restart now?", Box(DialogResult.Cancel));
