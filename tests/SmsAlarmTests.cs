@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -11,39 +10,13 @@ namespace BelvoRia.Tests
     /// The GSM modem stand-in (stubs/GsmModem) on one end of a socat pty pair; Pty is the end the
     /// program opens, Messages the lines of what it was sent.
     /// </summary>
-    public sealed class ModemStandIn : IDisposable
+    public sealed class ModemStandIn : PtyStandIn
     {
-        Process socat, modem;
-        string dir = Path.Combine(Path.GetTempPath(), "sms" + Guid.NewGuid().ToString("N").Substring(0, 8));
-        string log;
-        public string Pty;
-
-        public ModemStandIn()
+        public ModemStandIn() : base("GsmModem.exe", "--log sms.log")
         {
-            Directory.CreateDirectory(dir);
-            Pty = Path.Combine(dir, "b");
-            string a = Path.Combine(dir, "a");
-            log = Path.Combine(dir, "sms.log");
-            socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + a + " pty,raw,echo=0,link=" + Pty) { UseShellExecute = false });
-            App.Wait(() => File.Exists(a) && File.Exists(Pty), 10000, "socat pty pair");
-            modem = Process.Start(new ProcessStartInfo("mono", "GsmModem.exe --tty " + a + " --log " + log)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory
-            });
-            string ready = modem.StandardOutput.ReadLine();
-            if (ready == null || !ready.StartsWith("ready")) throw new Exception("modem stand-in: " + ready);
         }
 
-        public string[] Messages { get { return File.Exists(log) ? File.ReadAllLines(log) : new string[0]; } }
-
-        public void Dispose()
-        {
-            foreach (Process p in new Process[] { modem, socat })
-                try { if (p != null && !p.HasExited) p.Kill(); p.WaitForExit(5000); } catch { }
-            try { Directory.Delete(dir, true); } catch { }
-        }
+        public string[] Messages { get { string log = Path.Combine(dir, "sms.log"); return File.Exists(log) ? File.ReadAllLines(log) : new string[0]; } }
     }
 
     /// <summary>
