@@ -37,7 +37,6 @@
 // The value holds, in live readings and in new records, until it is changed or cleared.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Net;
@@ -488,7 +487,7 @@ namespace DsrRecorder
 			}
 			if (tty != null)
 			{
-				FileStream rx = OpenTty(tty);
+				FileStream rx = Tty.Open(tty);
 				Start(() => ServeTty(tty, rx));
 			}
 			Start(() =>
@@ -536,20 +535,6 @@ namespace DsrRecorder
 		}
 
 		/// <summary>
-		/// SerialPort.Open fails on a pty under Mono, so stty sets the line and a FileStream reads.
-		/// </summary>
-		static FileStream OpenTty(string dev)
-		{
-			ProcessStartInfo psi = new ProcessStartInfo("stty", "-F " + dev + " raw -echo 9600");
-			psi.UseShellExecute = false;
-			Process p = Process.Start(psi);
-			p.WaitForExit();
-			if (p.ExitCode != 0)
-				throw new IOException("stty failed on " + dev);
-			return new FileStream(dev, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
-		}
-
-		/// <summary>
 		/// Serves the tty; when it fails (socat gone) it opens it again every second.
 		/// </summary>
 		static void ServeTty(string dev, FileStream rx)
@@ -559,7 +544,7 @@ namespace DsrRecorder
 				try
 				{
 					if (rx == null)
-						rx = OpenTty(dev);
+						rx = Tty.Open(dev);
 					using (FileStream tx = new FileStream(dev, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
 						new Link(tx).Run(rx);
 				}

@@ -30,7 +30,6 @@
 // an SMS-SUBMIT in hex whose TPDU octets match the length, whose data coding is not UCS2 (08) or
 // whose number is empty, and an empty text-mode number.
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -58,14 +57,14 @@ namespace GsmModem
 				Console.Error.WriteLine("usage: mono GsmModem.exe --tty DEVICE [--log FILE] [--centre NUMBER]");
 				return 1;
 			}
-			FileStream rx = OpenTty(tty);
+			FileStream rx = DsrRecorder.Tty.Open(tty);
 			Console.WriteLine("ready tty=" + tty);
 			while (true)
 			{
 				try
 				{
 					if (rx == null)
-						rx = OpenTty(tty);
+						rx = DsrRecorder.Tty.Open(tty);
 					using (tx = new FileStream(tty, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
 						Serve(rx);
 				}
@@ -79,20 +78,6 @@ namespace GsmModem
 				rx = null;
 				Thread.Sleep(1000);
 			}
-		}
-
-		/// <summary>
-		/// SerialPort.Open fails on a pty under Mono, so stty sets the line and a FileStream reads.
-		/// </summary>
-		static FileStream OpenTty(string dev)
-		{
-			ProcessStartInfo psi = new ProcessStartInfo("stty", "-F " + dev + " raw -echo 9600");
-			psi.UseShellExecute = false;
-			Process p = Process.Start(psi);
-			p.WaitForExit();
-			if (p.ExitCode != 0)
-				throw new IOException("stty failed on " + dev);
-			return new FileStream(dev, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
 		}
 
 		static void Write(string s)
