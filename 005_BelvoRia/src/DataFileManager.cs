@@ -49,6 +49,8 @@ namespace BelvoRia
 			// The Jet 4.0 OLE DB provider loads only in a 32-bit process. The database file comes
 			// from strWebPublishDataBase.
 			string strConn="Provider=Microsoft.Jet.OLEDB.4.0;"+"Data Source="+strFilePath;
+			// Mono has no OLE DB: the finalizer of its half-made connection would end the process.
+			if (Type.GetType("Mono.Runtime") != null) throw new NotSupportedException("OLE DB");
 			OleDbConnection objConn = new OleDbConnection(strConn);
 			return objConn;
 		}

@@ -820,7 +820,8 @@ namespace BelvoRia
 			if(BaseTerm.dsrterm.settings.useLed && LEDDisTerm.ledterm != null)
 			{
 				LEDDisTerm.ledterm.bOnline = false;
-				axLEDTerm1.FinalRelease();
+				// Under Mono the control is never made (frmMain.2.cs): there is nothing to release.
+				if (Type.GetType("Mono.Runtime") == null) axLEDTerm1.FinalRelease();
 			}
 		}
 
