@@ -101,15 +101,23 @@ namespace BelvoRia.Tests
             fmt.strProxyUserID = "proxyuser";
             fmt.strProxyUserPwd = "proxypwd";
             fmt.NeedNextAlarm = fmt.NeedReset = true;
+            fmt.FirstSendCnt = 0;
             fmt.NextSendInterval = 5;
             fmt.NextSendCnt = 2;
             fmt.NormalInterval = 7;
             File.WriteAllText(App.Config(GUIPublic.mailFmtSettingsFileName), Xml(fmt));
             File.SetLastWriteTime(App.Config(GUIPublic.mailFmtSettingsFileName), DateTime.Now.AddMinutes(-1));
             DateTime written = File.GetLastWriteTime(App.Config(GUIPublic.mailFmtSettingsFileName));
-            // The menu loads the file into frmMailSetting; OK saves what the dialog holds.
-            using (new Answers(DialogResult.OK))
+            // The menu loads the file into frmMailSetting; OK saves what the dialog holds, and a
+            // count typed into a box still at its first value is what the box shows.
+            using (Answers.Do(f =>
+            {
+                foreach (Control c in App.Field<NumericUpDown>(f, "numFirstSendCnt").Controls)
+                    if (c is TextBox) c.Text = "1";
+                f.DialogResult = DialogResult.OK;
+            }))
                 App.Click("menuItemMailFmt_Click");
+            fmt.FirstSendCnt = 1;
             Assert.True(File.GetLastWriteTime(App.Config(GUIPublic.mailFmtSettingsFileName)) > written);
             Assert.Equal(Xml(fmt), Xml(MailFmtSettings.LoadFromXML(App.Config(GUIPublic.mailFmtSettingsFileName))));
         }

@@ -139,6 +139,8 @@ namespace BelvoRia.Tests
         {
             using (ModemStandIn modem = new ModemStandIn())
             {
+                // The port is open in PDU mode; OK applies the text mode to it.
+                App.Run(() => OpenPort(modem, 0));
                 using (Answers.Do(f =>
                 {
                     Find<ComboBox>(f, "cboPort").Text = modem.Pty;
@@ -154,11 +156,7 @@ namespace BelvoRia.Tests
                 Assert.Equal("TEXT", saved.strSMSMode);
                 Assert.Equal("1", saved.strCountryCode);
 
-                App.Run(() =>
-                {
-                    OpenPort(modem, 1);
-                    SmsCommandSet.SendContext(saved.SmsCenterNO, "2065550123", "Room 7: Temp 30.5 C", saved.strSMSMode, saved.strCountryCode);
-                });
+                App.Run(() => SmsCommandSet.SendContext(saved.SmsCenterNO, "2065550123", "Room 7: Temp 30.5 C", saved.strSMSMode, saved.strCountryCode));
                 Assert.Equal(new[] { "TEXT\t2065550123\tRoom 7: Temp 30.5 C" }, modem.Messages);
             }
         }

@@ -702,7 +702,7 @@ namespace BelvoRia
 
 			fmt.bUseProxyServer = chkProxy.Checked;
 			fmt.strProxyServer = txtProxyServer.Text.Trim();
-			fmt.intProxyPort = (int)numProxyPort.Value;
+			fmt.intProxyPort = Count(numProxyPort);
 			fmt.strProxyType = cboProxyType.Text;
 			fmt.strProxyUserID = txtProxyUser.Text.Trim();
 			fmt.strProxyUserPwd = txtProxyPwd.Text;
@@ -714,16 +714,26 @@ namespace BelvoRia
 			fmt.NeedFirstAlarm = cbxFirst.Checked;
 			fmt.NeedNextAlarm = cbxSecond.Checked;
 			fmt.NeedReset = cbxNormal.Checked;
-			fmt.FirstSendCnt = (int)numFirstSendCnt.Value;
-			fmt.NextSendInterval = (int)numNextSendInterval.Value;
-			fmt.NextSendCnt = (int)numNextSendCnt.Value;
-			fmt.NormalInterval = (int)numNormalInterval.Value;
+			fmt.FirstSendCnt = Count(numFirstSendCnt);
+			fmt.NextSendInterval = Count(numNextSendInterval);
+			fmt.NextSendCnt = Count(numNextSendCnt);
+			fmt.NormalInterval = Count(numNormalInterval);
 			return fmt;
 		}
 
 		private static void SetCount(NumericUpDown num, int value)
 		{
 			num.Value = Math.Max(num.Minimum, Math.Min(num.Maximum, value));
+		}
+
+		/// <summary>
+		/// 框中显示的数：Mono 的 NumericUpDown 在框还是初值时会丢掉第一次键入，Value 仍是旧值。
+		/// </summary>
+		private static int Count(NumericUpDown num)
+		{
+			decimal d;
+			if (!decimal.TryParse(num.Text, out d)) d = num.Value;
+			return (int)Math.Max(num.Minimum, Math.Min(num.Maximum, d));
 		}
 
 		private void chkProxy_CheckedChanged(object sender, System.EventArgs e)
