@@ -33,6 +33,8 @@ namespace BelvoRia.Tests
                 Assert.Equal(CWorkState.待机, GUIPublic.objDSRState.工作状态);
                 Assert.Equal("DSR0001", GUIPublic.objCollector.序列号);
                 Assert.Equal("TH", GUIPublic.objCollector.标识信息);
+                // The property panel's state grid shows the state read.
+                Assert.Same(GUIPublic.objDSRState, App.Run(() => App.Field<uoWindow>(GUIPublic.frameWork, "uoWindow1").GetDSRState()));
                 App.Click("menuItemDisconnect_Click");
             }
         }
@@ -279,6 +281,7 @@ namespace BelvoRia.Tests
                         App.Click("menuItemDownload_Click");
                     App.Wait(() => Directory.Exists(dir) && Directory.GetFiles(dir, "*.dsrpp").Length == 1, 20000, "downloaded file");
                     App.Wait(() => App.Run(() => GUIPublic.chartQuery.Visible && GUIPublic.chartQuery.ChartMode == ShowChartMode.QueryMode), 10000, "chart of the download");
+                    Assert.StartsWith("Downloaded " + n + " point(s).", App.Run(() => App.Field<StatusBarPanel>(GUIPublic.frameWork, "sbpComm").Text));
                     string file = Directory.GetFiles(dir, "*.dsrf")[0];
                     DataTable rows = Rows(file);
                     Assert.Equal(n, rows.Rows.Count);
@@ -314,10 +317,13 @@ namespace BelvoRia.Tests
                 Connect(rec);
                 try
                 {
-                    App.Run(() => BaseTerm.dsrterm.settings.useRealTimeDataCollect = true);
+                    // With web publish on, the Access write fails under Mono and the watch goes on.
+                    App.Run(() => BaseTerm.dsrterm.settings.useRealTimeDataCollect = BaseTerm.dsrterm.settings.useWebPublish = true);
                     App.Click("menuItemStartWatch_Click");
                     App.Click("timerMonitor_Tick");
                     App.Click("timerMonitor_Tick");
+                    GC.Collect();
+                    GC.WaitForPendingFinalizers();
                     Assert.Equal(2, GUIPublic.realDataFile.RowCount());
                     Assert.Equal(ShowChartMode.MonitorMode, GUIPublic.chartQuery.ChartMode);
                     Assert.Equal(2, App.Run(() => App.Field<Dundas.Charting.WinControl.Chart>(GUIPublic.chartQuery, "chart1").Series[0].Points.Count));
@@ -328,11 +334,14 @@ namespace BelvoRia.Tests
                     DataTable rows = Rows(file);
                     Assert.Equal(2, rows.Rows.Count);
                     Assert.Equal(40.5, (double)rows.Rows[1]["温度"]);
+                    // Whole seconds, as the recorder's records: the query view's cursor finds them.
+                    foreach (DataRow r in rows.Rows)
+                        Assert.Equal(0, ((DateTime)r["采集时间"]).Ticks % TimeSpan.TicksPerSecond);
                     Assert.Equal(0, GUIPublic.realDataFile.RowCount());
                 }
                 finally
                 {
-                    App.Run(() => BaseTerm.dsrterm.settings.useRealTimeDataCollect = false);
+                    App.Run(() => BaseTerm.dsrterm.settings.useRealTimeDataCollect = BaseTerm.dsrterm.settings.useWebPublish = false);
                     App.Click("menuItemDisconnect_Click");
                 }
             }

@@ -205,11 +205,21 @@ namespace BelvoRia
         public static void AddRealData(Hashtable ht, Collector obj)
         {
             RouteValueObject[] ri = RealValues(ht, obj);
-            DateTime now = DateTime.Now;
+            DateTime now = ReadingTime();
             GUIPublic.realDataFile.Insert(ri, now, false);
             GUIPublic.frameWork.SetRealPoint(ri, now);
             if (GUIPublic.chartQuery != null && !GUIPublic.chartQuery.IsDisposed && GUIPublic.chartQuery.ChartMode == ShowChartMode.MonitorMode)
                 GUIPublic.chartQuery.AddPoint(ri, now);
+        }
+
+        /// <summary>
+        /// The time of a live reading in whole seconds, as the recorder stamps its records: the
+        /// query view's cursor finds rows by the second.
+        /// </summary>
+        public static DateTime ReadingTime()
+        {
+            DateTime now = DateTime.Now;
+            return now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
         }
 
         /// <summary>

@@ -206,8 +206,17 @@ namespace BelvoRia
 			
 
 			// Export writes the form values into the shared LEDDisTerm.ledterm.settings object, so
-			// the saved file and the live settings match.
-			Export();
+			// the saved file and the live settings match. A baud or address that is not a number is
+			// reported, and the dialog stays open.
+			try
+			{
+				Export();
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message);
+				return;
+			}
 
 			// Export runs before the stream opens, so a port, baud or address that fails to parse
 			// throws before the settings file is truncated by FileMode.Create.
@@ -230,7 +239,7 @@ namespace BelvoRia
 			s.port=comboBoxPort.Text;
 			s.baudRate=Int32.Parse(comboBoxBaud.Text);
 			// Address must be an integer string after trimming; an empty box throws a
-			// FormatException.
+			// FormatException, which OK reports.
 			s.nAddress=Convert.ToInt32(txtLedAddress.Text.Trim());
 			s.bUseLedAddress=chkLedAddress.Checked;
 		}
@@ -282,11 +291,18 @@ namespace BelvoRia
 
 		/// <summary>
 		/// Export also runs on every close, including Cancel, so edits reach the in-memory settings
-		/// even when they are not saved to disk. A non-numeric address or baud throws here.
+		/// even when they are not saved to disk. A baud or address that is not a number keeps its
+		/// value (Cancel after OK reported it).
 		/// </summary>
 		private void LEDSettingsForm_Closed(object sender, System.EventArgs e)
 		{
-			Export();
+			try
+			{
+				Export();
+			}
+			catch (FormatException)
+			{
+			}
 		}
 
 		private void LEDSettingsForm_Load(object sender, System.EventArgs e)

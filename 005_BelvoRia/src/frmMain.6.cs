@@ -98,7 +98,7 @@ namespace BelvoRia
 				strLogInfo += "Time frame:" + strFileName + "\r\n";
 				strLogInfo += "Records interval:" + GUIPublic.objCollector.记录间隔.ToString();
 				LogBase.log.WriteLog( strLogInfo  );
-				this.sbpComm.Text = GUIPublic.rm.GetString("TXT_PHS_DownData") + "[" + nDownRowCnt.ToString() + "]" + GUIPublic.rm.GetString("TXT_WWD_Record");
+				this.sbpComm.Text = GUIPublic.rm.GetString("TXT_PHS_DownData").Replace("{count}", nDownRowCnt.ToString());
 				RefreshTree(DSRPathType.Download);
 				// The download file node is found by its name without extension, because tree
 				// nodes for files show that form. The first node with matching text anywhere in
@@ -881,6 +881,7 @@ namespace BelvoRia
 		public void SetDSRState(DSRState dsrState)
 		{
             //显示画面
+			uoWindow1.SetDSRState(dsrState);
 			if(dsrState.电池状态 == CBatterState.低电)
 			{
 				sbpBatterState.Icon = iconLowBattery;

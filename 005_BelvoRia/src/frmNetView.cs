@@ -511,7 +511,7 @@ namespace BelvoRia
 				CommandSet.FillSysState(LANCommandSet.TakeValues(tagDSRCMDID.enumCmd_TakeSysState, info.SN, GUIPublic.rm.GetString("CMD_TAK_SysState")), state);
 				CommandSet.FillRecordInfo(LANCommandSet.TakeValues(tagDSRCMDID.enumCmd_cmdTakeRecordInfo, info.SN, GUIPublic.rm.GetString("CMD_TAK_RecordInfo")), state);
 				Hashtable ht = LANCommandSet.TakeValues(tagDSRCMDID.enumCmd_cmdTakeRealData, info.SN, "");
-				now = DateTime.Now;
+				now = CommandSet.ReadingTime();
 				rtVals = CommandSet.RealValues(ht, screen.DSRProp);
 				screen.DSRCurState = state;
 				screen.CommError = CommErrorCnt;

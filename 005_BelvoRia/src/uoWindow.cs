@@ -292,6 +292,8 @@ namespace BelvoRia
             try
             {
                 propertyGrid2.SelectedObject = o;
+                // Mono keeps the selected row's old text when the same state object is set again.
+                propertyGrid2.Refresh();
                 return 0;
             }
             finally
