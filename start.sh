@@ -6,7 +6,7 @@
 # Arguments go to the program (a .dsrf file to open). The stand-ins stop when the program ends.
 set -e
 cd "$(dirname "$0")"
-OUT=005_BelvoRia/bin/Debug/net48
+OUT=$PWD/005_BelvoRia/bin/Debug/net48
 [ -f "$OUT/BelvoRia.exe" ] || dotnet build BelvoRia.slnx
 RUN=${BELVORIA_RUN:-/tmp/belvoria}
 DSR_TCP_PORT=${DSR_TCP_PORT:-4001}
@@ -50,4 +50,7 @@ if [ ! -f "$CFG/MailFmtSettings.xml" ]; then
     echo "<MailFmtSettings><strsmtpSrv>127.0.0.1</strsmtpSrv></MailFmtSettings>" > "$CFG/MailFmtSettings.xml"
 fi
 
-MONO_IOMAP=all mono "$OUT/BelvoRia.exe" "$@"
+MONO_IOMAP=all mono "$OUT/BelvoRia.exe" "$@" || true
+# Log On Again, deleting a user and the language prompt restart the program (Application.Restart):
+# the stand-ins stay until the restarted program ends too.
+while pgrep -f "$OUT/BelvoRia.exe" >/dev/null; do sleep 1; done
