@@ -16,16 +16,14 @@
 //   --centre        the SMS centre number AT+CSCA? answers (default +8613800100500).
 // When the tty is open it prints one line "ready tty=DEVICE" on stdout.
 //
-// The dialogue, as a modem with echo on (its default) answers it: each command line is echoed with
+// The dialogue, as a modem with echo on answers it: each command line is echoed with
 // CR LF (empty lines are not), the body after "> " byte by byte, then "\r\n<result>\r\n".
-//   AT, ATE0, ATE1, ATH                -> OK
-//   AT+CMGF=0 / AT+CMGF=1              -> OK (0 PDU mode, the default; 1 text mode); AT+CMGF? -> +CMGF: n
-//   AT+CSCA?                           -> +CSCA: "<centre>",145 then OK; AT+CSCA="<number>"[,type] -> OK
+//   AT+CMGF=0 / AT+CMGF=1              -> OK (0 PDU mode, the default; 1 text mode)
+//   AT+CSCA?                           -> +CSCA: "<centre>",145 then OK
 //   AT+CMGS=<length>    (PDU mode)     -> "\r\n> ", then the PDU in hex ended by Ctrl-Z
 //   AT+CMGS="<number>"  (text mode)    -> "\r\n> ", then the text ended by Ctrl-Z
-//                                         (ESC instead of Ctrl-Z cancels: OK)
 //   after Ctrl-Z                       -> the body is echoed, then +CMGS: <reference> and OK
-//   ATD<number>;                       -> OK (a voice call; ATH hangs up)
+//   ATD<number>;                       -> OK (a voice call); ATH (hang up) -> OK
 // Anything else gets ERROR: an unknown command, AT+CMGS in the other mode's form, a PDU that is not
 // an SMS-SUBMIT in hex whose TPDU octets match the length, whose data coding is not UCS2 (08) or
 // whose number is empty, and an empty text-mode number.
@@ -41,7 +39,7 @@ namespace GsmModem
 	{
 		static string tty, logFile, centre = "+8613800100500";
 		static FileStream tx;
-		static bool echo = true, textMode = false;
+		static bool textMode = false;
 		static int reference = 0;
 
 		static int Main(string[] args)
@@ -94,7 +92,7 @@ namespace GsmModem
 
 		/// <summary>
 		/// Reads bytes until the input ends: command lines end in CR; after a "> " prompt the body
-		/// ends in Ctrl-Z (26) or is cancelled by ESC (27).
+		/// ends in Ctrl-Z (26).
 		/// </summary>
 		static void Serve(Stream rx)
 		{
@@ -113,16 +111,10 @@ namespace GsmModem
 						continue;
 					if (pendingCmgs != null)
 					{
-						if (echo) Write(c.ToString());
+						Write(c.ToString());
 						if (c == (char)26)
 						{
 							Body(pendingCmgs, line.ToString());
-							pendingCmgs = null;
-							line.Length = 0;
-						}
-						else if (c == (char)27)
-						{
-							Result("OK");
 							pendingCmgs = null;
 							line.Length = 0;
 						}
@@ -135,7 +127,7 @@ namespace GsmModem
 						line.Length = 0;
 						if (cmd.Length == 0)
 							continue;
-						if (echo) Write(cmd + "\r\n");
+						Write(cmd + "\r\n");
 						pendingCmgs = Command(cmd);
 					}
 					else if (c != '\n')
@@ -149,30 +141,16 @@ namespace GsmModem
 		static string Command(string cmd)
 		{
 			string u = cmd.ToUpperInvariant();
-			if (u == "AT" || u == "ATH" || u == "ATE0" || u == "ATE1")
-			{
-				if (u == "ATE0") echo = false;
-				if (u == "ATE1") echo = true;
+			if (u == "ATH")
 				Result("OK");
-			}
 			else if (u == "AT+CMGF=0" || u == "AT+CMGF=1")
 			{
 				textMode = u.EndsWith("1");
 				Result("OK");
 			}
-			else if (u == "AT+CMGF?")
-			{
-				Result("+CMGF: " + (textMode ? 1 : 0));
-				Result("OK");
-			}
 			else if (u == "AT+CSCA?")
 			{
 				Result("+CSCA: \"" + centre + "\",145");
-				Result("OK");
-			}
-			else if (u.StartsWith("AT+CSCA=\"") && u.IndexOf('"', 9) > 9)
-			{
-				centre = cmd.Substring(9, cmd.IndexOf('"', 9) - 9);
 				Result("OK");
 			}
 			else if (u.StartsWith("AT+CMGS="))
