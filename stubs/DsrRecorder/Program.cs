@@ -21,15 +21,14 @@
 // "\r\nOK!\r\n"; AT+StopDownload during it ends the stream at once. Lines that do not start with
 // "AT+" (such as the "OK" BaseTerm sends after a download) get no reply.
 //
-// Each recorder keeps its identity, settings (every Set* value, read back by TakeRecordSet and
-// TakeParamSet), work state (1 standby, 2 record, 3 calibrate), battery, clock (SetTime moves it)
-// and records. While recording it takes a record every StoreTime, stamped by its clock; FinishMode
-// 0 keeps the last StoreNum records (first in, first out), 1 and 2 stop when StoreNum are stored,
-// and a booked start (StartMode 2) also stops at FinishTime (a delayed start, StartMode 1, waits
-// StartDelayTime minutes). While recording, the Set commands (but SetTime, which the program sends
-// at every connect) and ClearRecord get ERROR!. EnterSleep stops work like BackStandby and the
-// stand-in still answers. The live reading is a slow sine of time around 22.0 C, 55 % and a third
-// channel (air pressure 990 hPa, 20 Pa for THDP types, 800 ppm for CO2 types, 21.0 C for TT types).
+// Each recorder keeps its identity, settings (every Set* value, kept as written and read back by
+// TakeRecordSet and TakeParamSet), work state (1 standby, 2 record, 3 calibrate), battery, clock
+// (SetTime moves it) and records. From StartRecord on it takes a record every StoreTime, stamped by
+// its clock, until its memory is full. While recording, the Set commands (but SetTime, which the
+// program sends at every connect) and ClearRecord get ERROR!. EnterSleep stops work like
+// BackStandby and the stand-in still answers. The live reading is a slow sine of time around
+// 22.0 C, 55 % and a third channel (air pressure 990 hPa, 20 Pa for THDP types, 800 ppm for CO2
+// types, 21.0 C for TT types).
 //
 // Tests force a reading with one extra line, sent like any command (on the tty or over TCP):
 //   [@SN!]AT+StandInValue=Temperature,40.5   (Meter, Temperature or Humidity; "Battery,2" = low)
@@ -98,11 +97,6 @@ namespace DsrRecorder
 		DateTime Clock()
 		{
 			return DateTime.Now + clockOffset;
-		}
-
-		int Setting(string key)
-		{
-			return int.Parse(settings[key], Inv);
 		}
 
 		/// <summary>
@@ -181,10 +175,7 @@ namespace DsrRecorder
 						records.Clear();
 						workState = 2;
 						DateTime now = Clock();
-						now = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
-						ParseTime(settings["StartTime"], out time);
-						int startMode = Setting("StartMode");
-						nextTake = startMode == 1 ? now.AddMinutes(Setting("StartDelayTime")) : startMode == 2 && time > now ? time : now;
+						nextTake = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
 						Tick();
 						return true;
 					case "BackStandby":
@@ -268,8 +259,8 @@ namespace DsrRecorder
 		{
 			lock (this)
 			{
-				DateTime now = Clock(), finish;
-				if (workState != 2 || now < nextTake)
+				DateTime now = Clock();
+				if (workState != 2 || now < nextTake || records.Count >= TotalMem)
 					return;
 				records.Add(new Record { Time = nextTake, Meter = Reading("Meter"), Temperature = Reading("Temperature"), Humidity = Reading("Humidity") });
 				TimeSpan interval = TimeSpan.Parse(settings["StoreTime"], Inv);
@@ -277,14 +268,6 @@ namespace DsrRecorder
 				// After the clock was set ahead, go on from now.
 				if (nextTake <= now)
 					nextTake = now + interval;
-				ParseTime(settings["FinishTime"], out finish);
-				if (Setting("FinishMode") == 0)
-				{
-					if (records.Count > Setting("StoreNum"))
-						records.RemoveAt(0);
-				}
-				else if (records.Count >= Setting("StoreNum") || Setting("StartMode") == 2 && nextTake > finish)
-					workState = 1;
 			}
 		}
 
@@ -292,17 +275,6 @@ namespace DsrRecorder
 		{
 			lock (this)
 				return new List<Record>(records);
-		}
-
-		/// <summary>
-		/// After a complete download the sent records go when DelAfterSend is 1.
-		/// </summary>
-		public void Downloaded(List<Record> sent)
-		{
-			lock (this)
-				if (settings["DelAfterSend"] == "1")
-					foreach (Record r in sent)
-						records.Remove(r);
 		}
 
 		/// <summary>
@@ -419,8 +391,7 @@ namespace DsrRecorder
 			{
 				List<Record> recs = r.Records();
 				Write(Encoding.ASCII.GetBytes("AT+TakeRecordData\r\n"));
-				int i;
-				for (i = 0; i < recs.Count && !stopDownload; i += 10)
+				for (int i = 0; i < recs.Count && !stopDownload; i += 10)
 				{
 					int n = Math.Min(10, recs.Count - i);
 					byte[] packet = new byte[1 + 6 * n];
@@ -431,8 +402,6 @@ namespace DsrRecorder
 					Thread.Sleep(5);
 				}
 				Write(Encoding.ASCII.GetBytes("\r\nOK!\r\n"));
-				if (i >= recs.Count)
-					r.Downloaded(recs);
 			}
 			catch (Exception)
 			{
