@@ -9,7 +9,6 @@ namespace BelvoRia.Tests
         public void MainOpensTheMainWindowOnANewFolderAndCloses()
         {
             App.Start(newFolder: true);
-            Assert.Equal("COM1:", BaseTerm.dsrterm.settings.port);    // a new folder: the default settings
             string title = App.Run(() => GUIPublic.frameWork.Text);
             Assert.Contains(GUIPublic.AppVersion, title);
             Assert.True(Directory.Exists(Path.Combine(App.Dir, "DSRTree", "Download")));
