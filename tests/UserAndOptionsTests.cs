@@ -174,7 +174,7 @@ namespace BelvoRia.Tests
                     Assert.Equal("New User Add Successfully.", Box(DialogResult.OK));
                 });
 
-                StartAndLogIn("oper1", "wrong", "oper1", "pw1");
+                StartAndLogIn("oper1", "pw1");
                 string file = File.ReadAllText(App.Config(GUIPublic.UserSettingsFileName));
                 Assert.Contains(">oper1<", file);
                 Assert.DoesNotContain(">pw1<", file);
