@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -136,6 +138,18 @@ namespace BelvoRia.Tests
             for (int i = 0; i < snPort.Length; i += 2)
                 list.Insert(new DSRIDInfo((string)snPort[i], "Room " + snPort[i], "127.0.0.1", snPort[i + 1].ToString(), CommMode.LAN, "", 0, 0, 0));
             list.SaveToXml(list.GetNetDSRFileName());
+        }
+
+        /// <summary>
+        /// A port of 127.0.0.1 that nothing listens on.
+        /// </summary>
+        public static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
         }
 
         public static void Wait(Func<bool> cond, int timeoutMs, string what)

@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using BelvoRia.Controls;
@@ -179,11 +177,7 @@ namespace BelvoRia.Tests
             using (RecorderStandIn rec = new RecorderStandIn("LAN0004:TH"))
                 InLanMode(() =>
                 {
-                    TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-                    free.Start();
-                    int dead = ((IPEndPoint)free.LocalEndpoint).Port;
-                    free.Stop();
-                    App.List("LAN0004", dead);
+                    App.List("LAN0004", App.FreePort());
                     // The pick, then the connect failure's message.
                     Assert.Equal(2, Connect("LAN0004"));
                     Assert.False(LANCommandSet.LanOnLine);

@@ -23,7 +23,7 @@ namespace BelvoRia.Tests
             using (RecorderStandIn rec = new RecorderStandIn("DSR0001:TH", "DSR0002:TH"))
             {
                 App.Ensure();
-                int port = FreePort();
+                int port = App.FreePort();
                 App.Run(() =>
                 {
                     if (GUIPublic.netView != null) GUIPublic.netView.Close();
@@ -82,7 +82,7 @@ namespace BelvoRia.Tests
         public void StartOnABusyPortFailsAndCanBeStartedAgain()
         {
             App.Ensure();
-            int port = FreePort();
+            int port = App.FreePort();
             TcpListener busy = new TcpListener(IPAddress.Loopback, port);
             busy.Start();
             try
@@ -166,15 +166,6 @@ namespace BelvoRia.Tests
         static void Press(Form f, string button)
         {
             App.Field<Button>(f, button).PerformClick();
-        }
-
-        static int FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
         }
 
         static string Ask(int port, string request)

@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -71,11 +69,7 @@ namespace BelvoRia.Tests
                 string export = Path.Combine(Path.GetTempPath(), "nvx" + Guid.NewGuid().ToString("N").Substring(0, 8));
                 string saved = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Download), "NV0001");
                 if (Directory.Exists(saved)) Directory.Delete(saved, true);
-                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                int deadPort = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-                App.List("NV0001", rec.TcpPort, "NV0009", deadPort, "NV0002", rec.TcpPort);
+                App.List("NV0001", rec.TcpPort, "NV0009", App.FreePort(), "NV0002", rec.TcpPort);
                 rec.Send("@NV0001!AT+StandInValue=Temperature,21.5");
                 rec.Send("@NV0001!AT+StandInValue=Humidity,40");
                 rec.Send("@NV0002!AT+StandInValue=Temperature,-5.5");
