@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -412,21 +411,13 @@ namespace BelvoRia.Tests
         /// <summary>
         /// A pty pair with no recorder on its far end; the test reads and answers there itself.
         /// </summary>
-        sealed class MuteLine : IDisposable
+        sealed class MuteLine : PtyStandIn
         {
-            readonly Process socat;
-            readonly string dir = Path.Combine(Path.GetTempPath(), "h8line" + Guid.NewGuid().ToString("N").Substring(0, 8));
-            public readonly string Pty;
             FileStream far;
 
-            public MuteLine()
+            public MuteLine() : base(null, null)
             {
-                Directory.CreateDirectory(dir);
-                Pty = Path.Combine(dir, "b");
-                string a = Path.Combine(dir, "a");
-                socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + a + " pty,raw,echo=0,link=" + Pty) { UseShellExecute = false });
-                App.Wait(() => File.Exists(a) && File.Exists(Pty), 10000, "socat pty pair");
-                far = new FileStream(a, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+                far = new FileStream(Far, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
             }
 
             /// <summary>
@@ -444,11 +435,10 @@ namespace BelvoRia.Tests
                 }) { IsBackground = true }.Start();
             }
 
-            public void Dispose()
+            public override void Dispose()
             {
-                try { if (!socat.HasExited) socat.Kill(); socat.WaitForExit(5000); } catch { }
+                base.Dispose();
                 try { far.Close(); } catch { }
-                try { Directory.Delete(dir, true); } catch { }
             }
         }
 
