@@ -1,7 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -40,63 +40,29 @@ namespace BelvoRia.Tests
             }
         }
 
-        static Form Find(Func<Form, bool> kind)
-        {
-            try
-            {
-                foreach (Form f in Application.OpenForms)
-                    if (f.Visible && kind(f)) return f;
-            }
-            catch (InvalidOperationException) { }
-            return null;
-        }
-
-        static Form WaitFor(Func<Form, bool> kind)
-        {
-            Form found = null;
-            App.Wait(() => (found = Find(kind)) != null, 30000, "dialog shown");
-            return found;
-        }
-
         /// <summary>
-        /// Fills the named text boxes of the next dialog of type T and clicks its OK, on its thread.
+        /// A dialog step for Answers: fills the named text boxes and clicks the dialog's OK.
         /// </summary>
-        static Form Fill<T>(params string[] boxAndText) where T : Form
+        static Action<Form> Fill(params string[] boxAndText)
         {
-            Form f = WaitFor(g => g is T);
-            f.BeginInvoke(new MethodInvoker(() =>
+            return f =>
             {
                 for (int i = 0; i < boxAndText.Length; i += 2)
                     App.Field<TextBox>(f, boxAndText[i]).Text = boxAndText[i + 1];
                 App.Field<Button>(f, "btnOK").PerformClick();
-            }));
-            return f;
+            };
         }
 
         /// <summary>
-        /// Answers the next message box and returns its text.
+        /// A message box step for Answers: adds the box's text to shown and answers it.
         /// </summary>
-        static string Box(DialogResult answer)
+        static Action<Form> Box(List<string> shown, DialogResult answer)
         {
-            Form box = WaitFor(f => f.GetType().Name == "MessageBoxForm");
-            string text = App.Field<string>(box, "msgbox_text");
-            box.BeginInvoke(new MethodInvoker(() => box.DialogResult = answer));
-            App.Wait(() => !box.Visible, 10000, "message box closed");
-            return text;
-        }
-
-        /// <summary>
-        /// Runs a main-window handler while play answers the dialogs it opens from this thread.
-        /// </summary>
-        static void Click(string handler, Action play)
-        {
-            Exception error = null;
-            Thread t = new Thread(() => { try { play(); } catch (Exception e) { error = e; App.CloseDialogs(); } });
-            t.IsBackground = true;
-            t.Start();
-            App.Click(handler);
-            t.Join(30000);
-            if (error != null) throw error;
+            return f =>
+            {
+                shown.Add(App.Field<string>(f, "msgbox_text"));
+                f.DialogResult = answer;
+            };
         }
 
         /// <summary>
@@ -106,23 +72,31 @@ namespace BelvoRia.Tests
         static void StartAndLogIn(params string[] userAndPassword)
         {
             App.Stop();
-            Exception error = null;
-            Thread t = new Thread(() => { try { App.Start(); } catch (Exception e) { error = e; } });
-            t.IsBackground = true;
-            t.Start();
-            for (int i = 0; i < userAndPassword.Length; i += 2)
+            List<string> shown = new List<string>();
+            int tries = 0;
+            bool mainHidden = true, loginStays = true;
+            Action<Form>[] steps = new Action<Form>[userAndPassword.Length / 2];
+            // The login dialog: each try clicks OK; a refused one's message box is the next step
+            // and is answered while the click waits for it.
+            steps[0] = login =>
             {
-                Form login = WaitFor(g => g is Login);
-                Assert.False(GUIPublic.frameWork.Visible);
-                Fill<Login>("txtUserName", userAndPassword[i], "txtPassword", userAndPassword[i + 1]);
-                if (i + 2 < userAndPassword.Length)
+                for (int i = 0; i < userAndPassword.Length; i += 2, tries++)
                 {
-                    Assert.Equal("The user name or the password is wrong.", Box(DialogResult.OK));
-                    Assert.True(login.Visible);
+                    mainHidden &= !GUIPublic.frameWork.Visible;
+                    loginStays &= login.Visible;
+                    Fill("txtUserName", userAndPassword[i], "txtPassword", userAndPassword[i + 1])(login);
                 }
-            }
-            t.Join(40000);
-            if (error != null) throw error;
+            };
+            for (int i = 1; i < steps.Length; i++)
+                steps[i] = Box(shown, DialogResult.OK);
+            using (Answers.Do(steps))
+                App.Start();
+            Assert.Equal(userAndPassword.Length / 2, tries);
+            Assert.True(mainHidden);
+            Assert.True(loginStays);
+            Assert.Equal(steps.Length - 1, shown.Count);
+            foreach (string text in shown)
+                Assert.Equal("The user name or the password is wrong.", text);
         }
 
         static MenuItem Menu(string name)
@@ -167,12 +141,11 @@ namespace BelvoRia.Tests
             {
                 UserManagementOnWithTheDefaultAccount();
                 StartAndLogIn("Admin", "123456");
-                Click("menuItemUserManagermant_Click", () =>
-                {
-                    // The user type offered first is an operator ("Users").
-                    Fill<frmUserManagement>("txtAddName", "oper1", "txtAddPwd", "pw1", "txtAddPwd2", "pw1");
-                    Assert.Equal("New User Add Successfully.", Box(DialogResult.OK));
-                });
+                // The user type offered first is an operator ("Users").
+                List<string> shown = new List<string>();
+                using (Answers.Do(Fill("txtAddName", "oper1", "txtAddPwd", "pw1", "txtAddPwd2", "pw1"), Box(shown, DialogResult.OK)))
+                    App.Click("menuItemUserManagermant_Click");
+                Assert.Equal(new[] { "New User Add Successfully." }, shown);
 
                 StartAndLogIn("oper1", "pw1");
                 string file = File.ReadAllText(App.Config(GUIPublic.UserSettingsFileName));
@@ -194,20 +167,20 @@ namespace BelvoRia.Tests
                 App.Click("menuItemUseWebPublish_Click");
                 Assert.Equal(web, Menu("menuItemWEBPublishParam").Visible);
                 string db = Path.Combine(Path.GetTempPath(), "web.mdb");
-                Click("menuItemWEBPublishParam_Click", () => Fill<frmWebPublish>("txtDataBase", db));
-                Click("menuItemLanguage_Click", () =>
+                using (Answers.Do(Fill("txtDataBase", db)))
+                    App.Click("menuItemWEBPublishParam_Click");
+                List<string> shown = new List<string>();
+                // Restart later: the language is saved already.
+                using (Answers.Do(f =>
                 {
-                    Form f = WaitFor(g => g is frmLanguage);
-                    f.BeginInvoke(new MethodInvoker(() =>
-                    {
-                        ListBox list = App.Field<ListBox>(f, "lbxLanguage");
-                        foreach (CultureInfo ci in list.Items)
-                            if (ci.Name == "zh-TW") list.SelectedItem = ci;
-                        App.Field<Button>(f, "btnOK").PerformClick();
-                    }));
-                    // Restart later: the language is saved already.
-                    Assert.Contains("Restart now?", Box(DialogResult.Cancel));
-                });
+                    ListBox list = App.Field<ListBox>(f, "lbxLanguage");
+                    foreach (CultureInfo ci in list.Items)
+                        if (ci.Name == "zh-TW") list.SelectedItem = ci;
+                    App.Field<Button>(f, "btnOK").PerformClick();
+                }, Box(shown, DialogResult.Cancel)))
+                    App.Click("menuItemLanguage_Click");
+                Assert.Single(shown);
+                Assert.Contains("Restart now?", shown[0]);
 
                 App.Start();
                 Assert.Equal(web, Menu("menuItemUseWebPublish").Checked);
