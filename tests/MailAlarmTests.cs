@@ -33,23 +33,26 @@ namespace BelvoRia.Tests
             return Encoding.UTF8.GetString(s.ToArray());
         }
 
-        [Fact]
-        public void AnAlarmInTheNetworkViewArrivesAsAMail()
+        /// <summary>
+        /// The stand-in's recorder (SN:TYPE) at 99 C in the network view, with Send E-mail and the
+        /// mail alarm on and the mails to smtpServer; the view stays open until done() holds.
+        /// Returns the row of the alarm log that closing the view saved.
+        /// </summary>
+        static DataRow AlarmInTheNetworkView(string recorder, string room, string smtpServer, Func<bool> done)
         {
-            // MailHelp's port is 25: the server listens on a loopback address of its own.
-            using (RecorderStandIn rec = new RecorderStandIn("DSR0013:TH"))
-            using (SmtpSink smtp = new SmtpSink("127.0.0.25"))
+            string sn = recorder.Split(':')[0];
+            using (RecorderStandIn rec = new RecorderStandIn(recorder))
             {
                 App.Ensure();
-                File.WriteAllText(App.Config(GUIPublic.mailFmtSettingsFileName), Xml(Format("127.0.0.25")));
+                File.WriteAllText(App.Config(GUIPublic.mailFmtSettingsFileName), Xml(Format(smtpServer)));
                 string mailLogDir = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Alarm), "Mail");
                 if (Directory.Exists(mailLogDir)) Directory.Delete(mailLogDir, true);
                 NetFileManager list = new NetFileManager();
                 list.Init();
                 list.RowsClear();
-                list.Insert(new DSRIDInfo("DSR0013", "Room 13", "127.0.0.1", rec.TcpPort.ToString(), CommMode.LAN, "", 0, 0, 1));
+                list.Insert(new DSRIDInfo(sn, room, "127.0.0.1", rec.TcpPort.ToString(), CommMode.LAN, "", 0, 0, 1));
                 list.SaveToXml(list.GetNetDSRFileName());
-                rec.Send("@DSR0013!AT+StandInValue=Temperature,99");
+                rec.Send("@" + sn + "!AT+StandInValue=Temperature,99");
 
                 BaseTerm.CommBaseTermSettings st = BaseTerm.dsrterm.settings;
                 bool useMail = st.useMail;
@@ -58,7 +61,7 @@ namespace BelvoRia.Tests
                 {
                     App.Run(() => { st.useMail = true; st.NetScanInterval = 1; });
                     App.Click("menuItemNetView_Click");
-                    App.Wait(() => smtp.Count > 0, 30000, "alarm mail");
+                    App.Wait(done, 30000, "alarm mail");
                 }
                 finally
                 {
@@ -71,9 +74,18 @@ namespace BelvoRia.Tests
                     list.RowsClear();
                     list.SaveToXml(list.GetNetDSRFileName());
                 }
+                return new AlarmMailManager().ReadFromXml(Directory.GetFiles(mailLogDir)[0]).Tables[0].Rows[0];
+            }
+        }
 
-                // The alarm log saved when the view closed holds the row, sent, with the mail's text.
-                DataRow row = new AlarmMailManager().ReadFromXml(Directory.GetFiles(mailLogDir)[0]).Tables[0].Rows[0];
+        [Fact]
+        public void AnAlarmInTheNetworkViewArrivesAsAMail()
+        {
+            // MailHelp's port is 25: the server listens on a loopback address of its own.
+            using (SmtpSink smtp = new SmtpSink("127.0.0.25"))
+            {
+                DataRow row = AlarmInTheNetworkView("DSR0013:TH", "Room 13", "127.0.0.25", () => smtp.Count > 0);
+                // The alarm log holds the row, sent, with the mail's text.
                 Assert.True((bool)row["发送标志"]);
                 SmtpSink.Mail m = smtp.Mails[0];
                 Assert.Equal("DSR alarm", m.Subject);
@@ -127,36 +139,16 @@ namespace BelvoRia.Tests
         {
             App.Ensure();
             // A THDP recorder (差压 channel) in alarm; nothing listens on port 25 of this address.
-            Collector obj = new Collector();
-            obj.标识信息 = "THDP";
-            App.Run(() => GUIPublic.frameWork.InitObjRouteSettings(ref obj));
-            RouteValueObject[] vals = { new RouteValueObject(150, "Pa"), new RouteValueObject(20, "C"), new RouteValueObject(50, "%") };
-            AlarmMailManager log = new AlarmMailManager();
-            log.Init();
-            log.RowsClear();
-            MailFmtSettings fmt = Format("127.0.0.26");
-            log.Insert(obj, new DSRIDInfo("DSR0026", "Room 26", "127.0.0.1", "1", CommMode.LAN, "", 0, 0, 1), vals, DateTime.Now, fmt);
-
             string logFile = Path.Combine(App.Dir, "ZALVOVIKLog.Log");
-            int lines = File.Exists(logFile) ? File.ReadAllLines(logFile).Length : 0;
-            Type t = typeof(MailHelp).Assembly.GetType("BelvoRia.EmailSupport");
-            t.GetField("myMailAlarmLog").SetValue(null, log);
-            object mail = Activator.CreateInstance(t);
-            try
-            {
-                t.GetMethod("SetValue", new[] { typeof(MailFmtSettings).MakeByRefType() }).Invoke(mail, new object[] { fmt });
-                t.GetMethod("OpenEmailAlarm").Invoke(mail, new object[] { true });
-                string msg = "";
-                App.Wait(() => { lock (log) return log.GetNextNeedSendMsg(ref msg) == -1; }, 30000, "both tries");
-            }
-            finally
-            {
-                t.GetMethod("StopEmail").Invoke(mail, null);
-                t.GetField("myMailAlarmLog").SetValue(null, null);
-            }
-            string[] added = File.ReadAllLines(logFile);
+            string error = GUIPublic.rm.GetString("TXT_MSG_MailError");
+            Func<string[]> log = () => File.Exists(logFile) ? File.ReadAllLines(logFile) : new string[0];
+            Func<int> errors = () => Array.FindAll(log(), l => l.Contains(error)).Length;
+            int lines = log().Length, failed = errors();
+            DataRow row = AlarmInTheNetworkView("DSR0026:THDP", "Room 26", "127.0.0.26", () => errors() >= failed + 2);
+            Assert.False((bool)row["发送标志"]);
+            string[] added = log();
             Assert.Equal(lines + 2, added.Length);
-            Assert.Contains(GUIPublic.rm.GetString("TXT_MSG_MailError"), added[lines]);
+            Assert.Contains(error, added[lines]);
         }
     }
 
