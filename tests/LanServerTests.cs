@@ -184,10 +184,5 @@ namespace BelvoRia.Tests
             int n = s.Read(r, 0, r.Length);
             return Encoding.Unicode.GetString(r, 0, n);
         }
-
-        /// <summary>
-        /// Runs the next step on each modal dialog that opens, on the UI thread; a step may open
-        /// further dialogs, which the next steps get. A dialog its step leaves open is closed.
-        /// </summary>
     }
 }
