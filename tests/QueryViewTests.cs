@@ -8,7 +8,7 @@ using Xunit;
 namespace BelvoRia.Tests
 {
     /// <summary>
-    /// J9-J11: a .dsrf opened into the query view, its time-range refresh and exports, the file
+    /// A .dsrf opened into the query view, its time-range refresh and exports, the file
     /// tree's new folder and delete, and the merge of a recorder's files.
     /// </summary>
     public class QueryViewTests : IDisposable

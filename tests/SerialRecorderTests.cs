@@ -10,8 +10,8 @@ using Xunit;
 namespace BelvoRia.Tests
 {
     /// <summary>
-    /// The serial recorder jobs (PLAN.md J2-J8, J21) through the main window's handlers against
-    /// the recorder stand-in on a pty.
+    /// The serial recorder jobs through the main window's handlers against the recorder stand-in
+    /// on a pty.
     /// </summary>
     public class SerialRecorderTests
     {

@@ -20,7 +20,7 @@ namespace BelvoRia.Tests
     }
 
     /// <summary>
-    /// J13: the SMS alarm through the modem stand-in.
+    /// The SMS alarm through the modem stand-in.
     /// </summary>
     public class SmsAlarmTests : IDisposable
     {
