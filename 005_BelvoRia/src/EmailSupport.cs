@@ -111,17 +111,27 @@ namespace BelvoRia
             strProxyType = mailFmt.strProxyType; 
 
             //更改值
-            objMailParam.IsProxy = bUseProxyServer;
-            objMailParam.NoticeMailAddress =  strRecMailAddress+","+strMailCC;
-            objMailParam.ProxyIP = strProxyServer;
-            objMailParam.ProxyPort = intProxyPort;
-            objMailParam.ProxyPWD = strProxyUserPwd;
+            objMailParam = GetMailParam(mailFmt);
+        }
+
+        /// <summary>
+        /// 由邮件设置得到发送参数（邮件设置的测试邮件也用它）
+        /// </summary>
+        public static MailParams GetMailParam(MailFmtSettings mailFmt)
+        {
+            MailParams objMailParam = new MailParams();
+            objMailParam.IsProxy = mailFmt.bUseProxyServer;
+            objMailParam.NoticeMailAddress = mailFmt.strRecMailAddress + "," + mailFmt.strCC;
+            objMailParam.ProxyIP = mailFmt.strProxyServer;
+            objMailParam.ProxyPort = mailFmt.intProxyPort;
+            objMailParam.ProxyPWD = mailFmt.strProxyUserPwd;
             objMailParam.ProxyType = MailProxyType.HTTP;
-            objMailParam.ProxyUID = strProxyUserID;
-            objMailParam.SendMailAccount = strSendMailAddress;
-            objMailParam.SendMailPWD = strSendUserPassword;
-            objMailParam.SendMailSmtpAdd = strsmtpSrv;
+            objMailParam.ProxyUID = mailFmt.strProxyUserID;
+            objMailParam.SendMailAccount = mailFmt.strSendMailAddress;
+            objMailParam.SendMailPWD = mailFmt.strSendUserPassword;
+            objMailParam.SendMailSmtpAdd = mailFmt.strsmtpSrv;
             objMailParam.SendMailSmtpPort = 25 ;
+            return objMailParam;
         }
 
         /// <summary>

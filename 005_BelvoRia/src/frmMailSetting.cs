@@ -755,30 +755,16 @@ namespace BelvoRia
 		}
 
 		/// <summary>
-		/// 用界面上的值发一封测试邮件，参数的填法与 EmailSupport.SetValue 相同。
+		/// 用界面上的值发一封测试邮件，参数与邮件告警的相同（EmailSupport.GetMailParam）。
 		/// </summary>
 		private void btnTest_Click(object sender, System.EventArgs e)
 		{
 			MailFmtSettings s = ReadControls(new MailFmtSettings());
-
-			MailParams p = new MailParams();
-			p.IsProxy = s.bUseProxyServer;
-			p.NoticeMailAddress = s.strRecMailAddress + "," + s.strCC;
-			p.ProxyIP = s.strProxyServer;
-			p.ProxyPort = s.intProxyPort;
-			p.ProxyPWD = s.strProxyUserPwd;
-			p.ProxyType = MailProxyType.HTTP;
-			p.ProxyUID = s.strProxyUserID;
-			p.SendMailAccount = s.strSendMailAddress;
-			p.SendMailPWD = s.strSendUserPassword;
-			p.SendMailSmtpAdd = s.strsmtpSrv;
-			p.SendMailSmtpPort = 25;
-
 			this.Cursor = Cursors.WaitCursor;
 			try
 			{
 				MailHelp mail = new MailHelp();
-				mail.MailInfoParam = p;
+				mail.MailInfoParam = EmailSupport.GetMailParam(s);
 				mail.SendMail(GUIPublic.rm.GetString("TXT_MAILTEST_SUBJECT"), GUIPublic.rm.GetString("TXT_MAILTEST_BODY"), "");
 				MessageBox.Show(GUIPublic.rm.GetString("TXT_MAILTEST_RESULT"));
 			}

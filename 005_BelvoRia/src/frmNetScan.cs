@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
+using static BelvoRia.BaseTerm;
 
 namespace BelvoRia
 {
@@ -181,7 +182,7 @@ namespace BelvoRia
 		private void frmNetScan_Load(object sender, System.EventArgs e)
 		{
 			//功能
-			BaseTerm.CommBaseTermSettings settings = BaseTerm.dsrterm.settings;
+			CommBaseTermSettings settings = dsrterm.settings;
 			//5.1搜网间隔
 			this.numScan.Value = (decimal)settings.NetScanInterval;
 		}
@@ -191,7 +192,7 @@ namespace BelvoRia
 			//获取配置目录
 			string path = System.IO.Path.Combine(BelvoRia.GUIPublic.GetRootPath(BelvoRia.DSRPathType.Config),BelvoRia.GUIPublic.settingsFileName);
 			//功能
-			BaseTerm.CommBaseTermSettings settings = BaseTerm.dsrterm.settings;
+			CommBaseTermSettings settings = dsrterm.settings;
 			//5.1搜网间隔
 			double fValue = (double)(double)this.numScan.Value;
 			//当输入小于3秒则设置为3秒，否这则使用当前数值

@@ -360,13 +360,6 @@ namespace BelvoRia
 			}
 			cmbAddLevel.SelectedIndex = (int)UserAccountType.ENUM_ACCOUNT_OPERATOR;
 			txtAlterName.Text = GUIPublic.gCurrentUserInfo.userName;
-			//操作员只能修改自己的密码
-			if (GUIPublic.gCurrentUserInfo.UserLevel == UserAccountType.ENUM_ACCOUNT_OPERATOR)
-			{
-				tabControl1.TabPages.Remove(tabPageAdd);
-				tabControl1.TabPages.Remove(tabPageDel);
-				txtAlterName.ReadOnly = true;
-			}
 		}
 
 		private void btnOK_Click(object sender, System.EventArgs e)

@@ -76,7 +76,7 @@ namespace BelvoRia.Controls
             this.lblSD.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.lblSD.Location = new System.Drawing.Point(3, 89);
             this.lblSD.Name = "lblSD";
-            this.lblSD.Size = new System.Drawing.Size(157, 51);
+            this.lblSD.Size = new System.Drawing.Size(157, 47);
             this.lblSD.TabIndex = 5;
             this.lblSD.Text = "000.0";
             this.lblSD.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -87,7 +87,7 @@ namespace BelvoRia.Controls
             this.lblWDDW.Font = new System.Drawing.Font("Microsoft Sans Serif", 24F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblWDDW.Location = new System.Drawing.Point(158, 42);
             this.lblWDDW.Name = "lblWDDW";
-            this.lblWDDW.Size = new System.Drawing.Size(90, 51);
+            this.lblWDDW.Size = new System.Drawing.Size(90, 47);
             this.lblWDDW.TabIndex = 8;
             this.lblWDDW.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lblWDDW.UseWaitCursor = true;
@@ -172,7 +172,7 @@ namespace BelvoRia.Controls
             this.lblTime.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblTime.Location = new System.Drawing.Point(184, 200);
             this.lblTime.Name = "lblTime";
-            this.lblTime.Size = new System.Drawing.Size(64, 17);
+            this.lblTime.Size = new System.Drawing.Size(64, 16);
             this.lblTime.TabIndex = 21;
             this.lblTime.Text = "00:00";
             this.lblTime.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
@@ -194,7 +194,7 @@ namespace BelvoRia.Controls
             this.lblDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblDate.Location = new System.Drawing.Point(159, 184);
             this.lblDate.Name = "lblDate";
-            this.lblDate.Size = new System.Drawing.Size(97, 17);
+            this.lblDate.Size = new System.Drawing.Size(97, 16);
             this.lblDate.TabIndex = 24;
             this.lblDate.Text = "0000.00.00";
             this.lblDate.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
@@ -206,7 +206,7 @@ namespace BelvoRia.Controls
             this.lblWD.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.lblWD.Location = new System.Drawing.Point(3, 42);
             this.lblWD.Name = "lblWD";
-            this.lblWD.Size = new System.Drawing.Size(157, 51);
+            this.lblWD.Size = new System.Drawing.Size(157, 47);
             this.lblWD.TabIndex = 25;
             this.lblWD.Text = "000.0";
             this.lblWD.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -218,7 +218,7 @@ namespace BelvoRia.Controls
             this.lblSDDW.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lblSDDW.Location = new System.Drawing.Point(158, 89);
             this.lblSDDW.Name = "lblSDDW";
-            this.lblSDDW.Size = new System.Drawing.Size(90, 51);
+            this.lblSDDW.Size = new System.Drawing.Size(90, 47);
             this.lblSDDW.TabIndex = 9;
             this.lblSDDW.Text = "%RH";
             this.lblSDDW.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -230,7 +230,7 @@ namespace BelvoRia.Controls
             this.lblAirpress.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.lblAirpress.Location = new System.Drawing.Point(3, 136);
             this.lblAirpress.Name = "lblAirpress";
-            this.lblAirpress.Size = new System.Drawing.Size(157, 51);
+            this.lblAirpress.Size = new System.Drawing.Size(157, 47);
             this.lblAirpress.TabIndex = 26;
             this.lblAirpress.Text = "000.0";
             this.lblAirpress.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -242,7 +242,7 @@ namespace BelvoRia.Controls
             this.lblAirDW.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lblAirDW.Location = new System.Drawing.Point(158, 136);
             this.lblAirDW.Name = "lblAirDW";
-            this.lblAirDW.Size = new System.Drawing.Size(90, 51);
+            this.lblAirDW.Size = new System.Drawing.Size(90, 47);
             this.lblAirDW.TabIndex = 27;
             this.lblAirDW.Text = "hPa";
             this.lblAirDW.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
