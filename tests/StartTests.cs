@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -15,6 +17,26 @@ namespace BelvoRia.Tests
             App.Stop();
             Assert.False(App.Running);
             Assert.Null(App.MainError);
+        }
+
+        [Fact]
+        public void AStartThatCannotOpenTheDisplayEndsWithThatError()
+        {
+            ProcessStartInfo start = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelvoRia.exe"))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            start.EnvironmentVariables["DISPLAY"] = ":4999";
+            using (Process p = Process.Start(start))
+            {
+                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                p.WaitForExit();
+                Assert.NotEqual(0, p.ExitCode);
+                Assert.Contains("Could not open display", output);
+                Assert.DoesNotContain("NullReferenceException", output);
+            }
         }
     }
 }

@@ -74,14 +74,13 @@ namespace BelvoRia
                     System.Windows.Forms.Application.Run(GUIPublic.frameWork);
                 }
             }
-            catch
-            {
-            }
             finally
             {
                 // This runs even when startup returned early or threw, so the serial link is
-                // closed on every exit path. In LAN mode the port is left as it is.
-                if (BaseTerm.dsrterm.settings.eCommMode == CommMode.SerialPort)
+                // closed on every exit path. In LAN mode the port is left as it is. A start that
+                // ended before dsrterm was made (e.g. no X display) has no link, and its error
+                // goes on from here unchanged.
+                if (BaseTerm.dsrterm != null && BaseTerm.dsrterm.settings.eCommMode == CommMode.SerialPort)
                 {
                     BaseTerm.dsrterm.Close();
                 }
