@@ -322,7 +322,6 @@ namespace BelvoRia.Tests
                     App.Click("timerMonitor_Tick");
                     App.Click("timerMonitor_Tick");
                     GC.Collect();
-                    GC.WaitForPendingFinalizers();
                     Assert.Equal(2, GUIPublic.realDataFile.RowCount());
                     Assert.Equal(ShowChartMode.MonitorMode, GUIPublic.chartQuery.ChartMode);
                     Assert.Equal(2, App.Run(() => App.Field<Dundas.Charting.WinControl.Chart>(GUIPublic.chartQuery, "chart1").Series[0].Points.Count));

@@ -31,8 +31,10 @@ namespace BelvoRia.Tests
             start.EnvironmentVariables["DISPLAY"] = ":4999";
             using (Process p = Process.Start(start))
             {
+                bool ended = p.WaitForExit(30000);
+                if (!ended) p.Kill();
+                Assert.True(ended);
                 string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-                p.WaitForExit();
                 Assert.NotEqual(0, p.ExitCode);
                 Assert.Contains("Could not open display", output);
                 Assert.DoesNotContain("NullReferenceException", output);
