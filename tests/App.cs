@@ -20,6 +20,12 @@ namespace BelvoRia.Tests
         static Thread uiThread;
         public static Exception MainError;
 
+        // The run ends by closing the program, as a user does, before the test domain is unloaded.
+        static App()
+        {
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => Stop();
+        }
+
         public static string Dir { get { return Application.StartupPath; } }
 
         public static bool Running { get { return uiThread != null && uiThread.IsAlive; } }

@@ -97,7 +97,7 @@ namespace BelvoRia.Tests
                         Assert.Equal(21.5, Convert.ToDouble(r["温度"]));
                     string[] xls = Directory.GetFiles(export, "NV0001_*.xls");
                     Assert.Single(xls);
-                    Assert.Equal(rows.Rows.Count, Regex.Matches(File.ReadAllText(xls[0]), "21.5").Count);
+                    Assert.Equal(rows.Rows.Count, Regex.Matches(File.ReadAllText(xls[0]), @"21\.5").Count);
                     Assert.Single(Directory.GetFiles(export, "NV0002_*.xls"));
                 }
                 finally
