@@ -31,6 +31,36 @@ namespace BelvoRia.Tests
         }
 
         [Fact]
+        public void FifoGivesEachItemToOneOfTwoConsumers()
+        {
+            // BaseTerm's queue of sent commands is popped by its reader and by the sender.
+            var fifo = new Fifo(3);
+            const int n = 100000;
+            int[] got = new int[2];
+            Exception err = null;
+            Thread[] consumers = new Thread[2];
+            for (int i = 0; i < 2; i++)
+            {
+                int k = i;
+                consumers[k] = new Thread(() =>
+                {
+                    try
+                    {
+                        while (!"end".Equals(fifo.Pop())) got[k]++;
+                    }
+                    catch (Exception e) { err = e; }
+                }) { IsBackground = true };
+                consumers[k].Start();
+            }
+            for (int i = 0; i < n; i++) fifo.Push(i);
+            fifo.Push("end");
+            fifo.Push("end");
+            Assert.True(consumers[0].Join(20000) && consumers[1].Join(20000));
+            Assert.Null(err);
+            Assert.Equal(n, got[0] + got[1]);
+        }
+
+        [Fact]
         public void LogBaseAppendsLinesThatReadBack()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".Log");

@@ -45,19 +45,25 @@ namespace ZALRERIX.FifoBase
 		public void Push(Object o)
 		{
 			// Blocks only at the limit; the write event is set by each Pop, so one Pop can release
-			// one waiting producer.
-			if (m_iCurrentCount >= m_iMaxCount)
-				m_eventWriteAsync.WaitOne();
-
-			lock (this)
+			// one waiting producer. The limit is checked and the count raised under the lock, so
+			// producers never pass the limit together.
+			while (true)
 			{
-				m_queue.Enqueue(o);
+				lock (this)
+				{
+					if (m_iCurrentCount < m_iMaxCount)
+					{
+						m_queue.Enqueue(o);
+
+						if (Interlocked.Increment(ref m_iCurrentCount) >= m_iMaxCount)
+							m_eventWriteAsync.Reset();
+
+						m_eventReadAsync.Set();
+						return;
+					}
+				}
+				m_eventWriteAsync.WaitOne();
 			}
-
-			if (Interlocked.Increment(ref m_iCurrentCount) >= m_iMaxCount)
-				m_eventWriteAsync.Reset();
-
-			m_eventReadAsync.Set();
 		}
 
 		public Object Pop()
@@ -65,30 +71,38 @@ namespace ZALRERIX.FifoBase
 			Object o;
 
 			// Blocks while the count is zero or below; a read event left set by an earlier Push
-			// (its item already taken) only makes it look again.
-			while (m_iCurrentCount <= 0)
-				m_eventReadAsync.WaitOne();
-
-			lock(this)
+			// (its item already taken) only makes it look again. The count is checked and taken
+			// down under the lock, so two consumers never take the same last item.
+			while (true)
 			{
-				o = m_queue.Dequeue();
+				lock(this)
+				{
+					if (m_iCurrentCount > 0)
+					{
+						o = m_queue.Dequeue();
+
+						if (Interlocked.Decrement(ref m_iCurrentCount) <= 0)
+							m_eventReadAsync.Reset();
+
+						m_eventWriteAsync.Set();
+						return o;
+					}
+				}
+				m_eventReadAsync.WaitOne();
 			}
-
-			if (Interlocked.Decrement(ref m_iCurrentCount) <= 0)
-				m_eventReadAsync.Reset();
-
-			m_eventWriteAsync.Set();
-
-			return o;
 		}
 
 		public Object Peek()
 		{
-			// Returns null when empty instead of blocking or throwing.
-			if (m_iCurrentCount <= 0)
-				return null;
+			// Returns null when empty instead of blocking or throwing; under the lock, so a Pop
+			// cannot take the last item between the check and the look.
+			lock (this)
+			{
+				if (m_iCurrentCount <= 0)
+					return null;
 
-			return m_queue.Peek();
+				return m_queue.Peek();
+			}
 		}
 
 		public int Count
