@@ -54,6 +54,14 @@ namespace BelvoRia.Tests
                     Assert.Equal("DSR9999\r\nNot Exist!", Ask(port, @"@DSR9999!ReadRealData\r\n"));
 
                     App.Wait(() => GUIPublic.ClientConnectObj.GetClientList().Count == 0, 10000, "closed clients gone");
+                    // A client that resets its connection goes too.
+                    using (TcpClient reset = new TcpClient("127.0.0.1", port))
+                    {
+                        App.Wait(() => GUIPublic.ClientConnectObj.GetClientList().Count == 1, 10000, "client online");
+                        reset.Client.LingerState = new LingerOption(true, 0);
+                        reset.Client.Close();
+                    }
+                    App.Wait(() => GUIPublic.ClientConnectObj.GetClientList().Count == 0, 10000, "reset client gone");
                     held = new TcpClient("127.0.0.1", port);
                     App.Wait(() => GUIPublic.ClientConnectObj.GetClientList().Count == 1, 10000, "client online");
                     string rows = "";
@@ -146,6 +154,8 @@ namespace BelvoRia.Tests
                 Assert.Equal("alice", read[0].strUserName);
                 Assert.Equal("pw9", read[0].strUserPWD);
                 Assert.Equal("DSR0003", read[0].DSRSN);
+                // The file does not hold the password as it is.
+                Assert.DoesNotContain("pw9", File.ReadAllText(file));
             }
             finally
             {

@@ -33,8 +33,10 @@ namespace BelvoRia
                     GUIPublic.frameWork.Invoke(GUIPublic.frameWork.myRecvReadDSRSNDelegate, args);
                 }
             }
-            catch
+            catch (Exception e)
             {
+                // The command is lost; the log keeps why.
+                ZALRERIX.LogBase.LogBase.log.WriteLog("LAN server command failure,Reason:" + e.Message);
             }
         }
     }

@@ -3,6 +3,7 @@ using System.Data;
 using System.Xml;
 using System.IO;
 using System.Windows.Forms;
+using DORMETRO.Encrypt;
 
 namespace BelvoRia
 {
@@ -252,7 +253,12 @@ namespace BelvoRia
                 DataSet ds = new DataSet();
                 // A table belongs to at most one DataSet. Adding dtLANUserList itself would tie it
                 // to this set and make the next save throw.
-                ds.Tables.Add(dtLANUserList.Copy());
+                DataTable dt = dtLANUserList.Copy();
+                // The passwords go to the file encrypted (GetLANUserList decrypts them).
+                Encrypt encry = new Encrypt();
+                foreach (DataRow dr in dt.Rows)
+                    dr["密码"] = encry.EncryptString(dr["密码"].ToString());
+                ds.Tables.Add(dt);
                 ds.WriteXml(asFileName, XmlWriteMode.WriteSchema);
             }
             catch (Exception e)
@@ -283,6 +289,14 @@ namespace BelvoRia
             DataSet ds = ReadFromXml(isLANUserFileName);
             if (ds.Tables.Count <= 0) return null;
             DataTable tb = ds.Tables[0];
+            // Passwords are stored encrypted as in the user file. A list saved before that holds
+            // them as plain text, which DecryptString refuses; they are taken as they are.
+            Encrypt encry = new Encrypt();
+            foreach (DataRow dr in tb.Rows)
+            {
+                try { dr["密码"] = encry.DecryptString(dr["密码"].ToString()); }
+                catch { }
+            }
             return tb.Copy();
         }
 

@@ -271,7 +271,9 @@ namespace BelvoRia {
 
                 bytes = System.Text.Encoding.Unicode.GetBytes(strSend);
                 mystream.Write(bytes, 0, bytes.Length);
-            } catch { }
+            } catch (Exception x) {
+                ZALRERIX.LogBase.LogBase.log.WriteLog("LAN server reply failure,Reason:" + x.Message);
+            }
         }
 
         public void RequestRealDataMethod(string strDSRSN, ref TCPUDP.NetObj clientObj) {
@@ -297,7 +299,9 @@ namespace BelvoRia {
                     bytes = System.Text.Encoding.Unicode.GetBytes(message);
                     mystream.Write(bytes, 0, bytes.Length);
                 }
-            } catch { }
+            } catch (Exception x) {
+                ZALRERIX.LogBase.LogBase.log.WriteLog("LAN server reply failure,Reason:" + x.Message);
+            }
         }
 
         public void AddReceiveStringMethod(string myString) {
@@ -332,8 +336,10 @@ namespace BelvoRia {
                     if (strServerIP == "") {
                         name = Dns.GetHostName();
                         ipadrlist = Dns.GetHostEntry(Dns.GetHostName()).AddressList;
+                        // The first IPv4 address, which IPv4 clients can reach.
                         for (int i = 0; i < ipadrlist.Length; i++) {
-                            strServerIP = ipadrlist[i].ToString();
+                            if (strServerIP == "" && ipadrlist[i].AddressFamily == AddressFamily.InterNetwork)
+                                strServerIP = ipadrlist[i].ToString();
                         }
                     }
 

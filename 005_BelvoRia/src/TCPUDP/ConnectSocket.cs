@@ -16,7 +16,8 @@ namespace TCPUDP
         public TcpListener  SocketListen = null ;
         public void HandleConnection()
 		{ 
-
+			NetObj m_NetObj = null;
+			NetworkStream clientStream = null;
 			try
 			{
 				int iRecvCount;//实际Recieve 的字节数。
@@ -28,7 +29,7 @@ namespace TCPUDP
                 TcpClient  client =  SocketListen.AcceptTcpClient() ;
                 // One object per accepted client; it is registered under its remote IP and port
                 // and removed under the same pair after the read loop ends.
-                NetObj m_NetObj = new NetObj(client);
+                m_NetObj = new NetObj(client);
 
                 //取得IP地址
                 IPEndPoint pt = (IPEndPoint)client.Client.RemoteEndPoint;
@@ -44,7 +45,7 @@ namespace TCPUDP
                 BelvoRia.GUIPublic.ClientConnectObj.AddObj(m_NetObj);
 
                 //取得一个从客户端连接对象NetObj传输的 byte  流 。
-                NetworkStream clientStream = m_NetObj.client.GetStream(); //管理服务器和客户端的连接
+                clientStream = m_NetObj.client.GetStream(); //管理服务器和客户端的连接
   
 
                 bool loopAcceptClients = true;
@@ -65,24 +66,27 @@ namespace TCPUDP
                         break;
 					}
 
-                    // The whole buffer is decoded as UTF-16, not just the iRecvCount bytes
-                    // received, so the bytes past the read count are decoded along with the data.
-                    string clientMessage = System.Text.Encoding.Unicode.GetString(bytes, 0, bytes.Length);
+                    // Only the iRecvCount bytes received are decoded as UTF-16.
+                    string clientMessage = System.Text.Encoding.Unicode.GetString(bytes, 0, iRecvCount);
                     BelvoRia.LANProtocol.DecodeBuf(clientMessage, ref m_NetObj); //解析通讯数据
 
 
 				}
-                
-                //清理数据集合和退出线程
-                clientStream.Close();
-                // Any exception on this thread is swallowed by the empty catch and skips this
-                // cleanup.
-                BelvoRia.GUIPublic.ClientConnectObj.RemoveObj(m_NetObj.ip, m_NetObj.port);
-                m_NetObj.client.Close();
-               
             }
-			catch
+			catch (Exception e)
 			{
+				// A reset connection or a failed read or decode ends this client; the server goes
+				// on. StopServer aborts the thread (that exception goes on past this catch, and
+				// RemoveAllObj takes the client).
+				if (m_NetObj != null && !(e is ThreadAbortException))
+					ZALRERIX.LogBase.LogBase.log.WriteLog("LAN server client failure,Reason:" + e.Message);
+			}
+            //清理数据集合和退出线程，连接出错时也清理
+			if (m_NetObj != null)
+			{
+				if (clientStream != null) clientStream.Close();
+				BelvoRia.GUIPublic.ClientConnectObj.RemoveObj(m_NetObj.ip, m_NetObj.port);
+				m_NetObj.client.Close();
 			}
 		}
 

@@ -21,9 +21,8 @@ namespace TCPUDP
                 m_iMaxConnect = int.MaxValue - 1;
             else
                 m_iMaxConnect = nMaxConnect;
-            // Initial capacity uses the raw argument, so a negative value makes the ArrayList
-            // constructor throw.
-            m_ClientList = new ArrayList(nMaxConnect);
+            // With no limit the list starts at the ArrayList's default capacity.
+            m_ClientList = nMaxConnect > 0 ? new ArrayList(nMaxConnect) : new ArrayList();
             m_iCurrentCount = 0;
         }
 
@@ -121,22 +120,24 @@ namespace TCPUDP
                 return false;
             int nFound = -1;
             NetObj netObj = null;
-            for (int i = 0; i < m_iCurrentCount; i++)
-            {
-                if (m_ClientList[i] != null)
-                {
-                    netObj = (NetObj)m_ClientList[i];
-                    if (netObj.port == port && netObj.ip == strIp)
-                    {
-                        nFound = i;
-                        break;
-                    }
-                }
-            }
-            if (nFound < 0)
-                return false;
+            // The lookup and the removal hold the lock together, so another thread's removal
+            // cannot move the entry in between.
             lock (this)
             {
+                for (int i = 0; i < m_iCurrentCount; i++)
+                {
+                    if (m_ClientList[i] != null)
+                    {
+                        netObj = (NetObj)m_ClientList[i];
+                        if (netObj.port == port && netObj.ip == strIp)
+                        {
+                            nFound = i;
+                            break;
+                        }
+                    }
+                }
+                if (nFound < 0)
+                    return false;
                 m_ClientList.RemoveAt(nFound);
                 m_iCurrentCount--;
             }
