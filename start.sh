@@ -22,7 +22,7 @@ mono stubs/DsrRecorder/bin/Debug/net48/DsrRecorder.exe --tty "$RUN/recorder" --t
 socat pty,raw,echo=0,link="$RUN/modem" pty,raw,echo=0,link="$RUN/ttySMS" &
 while [ ! -e "$RUN/modem" ]; do sleep 0.1; done
 mono stubs/GsmModem/bin/Debug/net48/GsmModem.exe --tty "$RUN/modem" --log "$RUN/sms.log" &
-# The SMTP server of the mail alarm (MailHelp's port 25, so root here); the mails it gets go to
+# The SMTP server of the mail alarm (the mail's port 25, so root here); the mails it gets go to
 # $RUN/mail.log. Debian's python3 has the python3-aiosmtpd package.
 /usr/bin/python3 -u -m aiosmtpd -n -l 127.0.0.1:25 > "$RUN/mail.log" 2>&1 &
 

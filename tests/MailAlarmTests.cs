@@ -38,13 +38,15 @@ namespace BelvoRia.Tests
         /// mail alarm on and the mails to smtpServer; the view stays open until done() holds.
         /// Returns the row of the alarm log that closing the view saved.
         /// </summary>
-        static DataRow AlarmInTheNetworkView(string recorder, string room, string smtpServer, Func<bool> done)
+        static DataRow AlarmInTheNetworkView(string recorder, string room, string smtpServer, Func<bool> done, Action<MailFmtSettings> more = null)
         {
             string sn = recorder.Split(':')[0];
             using (RecorderStandIn rec = new RecorderStandIn(recorder))
             {
                 App.Ensure();
-                File.WriteAllText(App.Config(GUIPublic.mailFmtSettingsFileName), Xml(Format(smtpServer)));
+                MailFmtSettings fmt = Format(smtpServer);
+                if (more != null) more(fmt);
+                File.WriteAllText(App.Config(GUIPublic.mailFmtSettingsFileName), Xml(fmt));
                 string mailLogDir = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Alarm), "Mail");
                 if (Directory.Exists(mailLogDir)) Directory.Delete(mailLogDir, true);
                 NetFileManager list = new NetFileManager();
@@ -81,7 +83,7 @@ namespace BelvoRia.Tests
         [Fact]
         public void AnAlarmInTheNetworkViewArrivesAsAMail()
         {
-            // MailHelp's port is 25: the server listens on a loopback address of its own.
+            // The mail's port is 25: the server listens on a loopback address of its own.
             using (SmtpSink smtp = new SmtpSink("127.0.0.25"))
             {
                 DataRow row = AlarmInTheNetworkView("DSR0013:TH", "Room 13", "127.0.0.25", () => smtp.Count > 0);
@@ -93,6 +95,39 @@ namespace BelvoRia.Tests
                 Assert.Equal(row["邮件内容"], m.Body);
                 Assert.StartsWith("[Room 13] ", m.Body);
                 Assert.Contains("99.0", m.Body);
+            }
+        }
+
+        [Fact]
+        public void AMailThroughTheHttpProxyKeepsItsTextAndARefusedRecipientIsNotSent()
+        {
+            int port = App.FreePort();
+            using (SmtpSink smtp = new SmtpSink("127.0.0.1", port, true))
+            {
+                // The server's EHLO reply comes in two parts; a line of the text is a lone dot.
+                Action<MailFmtSettings> proxy = f =>
+                {
+                    f.bUseProxyServer = true;
+                    f.strProxyServer = "127.0.0.1";
+                    f.intProxyPort = port;
+                    f.strSendUserPassword = "secret";
+                    f.MailContextFmt = "Alarm in {" + GUIPublic.rm.GetString("TXT_MSG_Room") + "}\n.\nend";
+                };
+                DataRow row = AlarmInTheNetworkView("DSR0014:TH", "Room 14", "smtp.example.org", () => smtp.Count > 0, proxy);
+                Assert.True((bool)row["发送标志"]);
+                Assert.Equal("CONNECT smtp.example.org:25 HTTP/1.0", smtp.Connect);
+                Assert.Equal("Alarm in Room 14\n.\nend", smtp.Mails[0].Body);
+                Assert.Equal(new[] { "keeper@example.org", "boss@example.org" }, smtp.Mails[0].To);
+
+                // The server refuses the copy's recipient: the mail is not sent, and the log says so.
+                smtp.Reject = "boss@example.org";
+                string logFile = Path.Combine(App.Dir, "ZALVOVIKLog.Log");
+                Func<int> errors = () => File.Exists(logFile) ? File.ReadAllText(logFile).Split(new[] { GUIPublic.rm.GetString("TXT_MSG_MailError") }, StringSplitOptions.None).Length : 0;
+                int failed = errors();
+                row = AlarmInTheNetworkView("DSR0015:TH", "Room 15", "smtp.example.org", () => smtp.Count > 1 || errors() > failed, proxy);
+                Assert.True(smtp.Refused > 0);
+                Assert.Single(smtp.Mails);
+                Assert.False((bool)row["发送标志"]);
             }
         }
 
@@ -153,20 +188,26 @@ namespace BelvoRia.Tests
     }
 
     /// <summary>
-    /// A minimal SMTP server on port 25 (MailHelp's) of a loopback address: it keeps each mail's
-    /// recipients, subject and text.
+    /// A minimal SMTP server on port 25 (the mail's) of a loopback address: it keeps each mail's
+    /// recipients, subject and text. As an HTTP proxy it first takes the CONNECT request, then
+    /// serves as the SMTP server behind it, with AUTH LOGIN and a two-part EHLO reply; it refuses
+    /// the recipient Reject.
     /// </summary>
     sealed class SmtpSink : IDisposable
     {
         public class Mail { public List<string> To = new List<string>(); public string Subject, Body; }
         public List<Mail> Mails = new List<Mail>();
         public int Count { get { lock (Mails) return Mails.Count; } }
+        public string Connect, Reject;
+        public int Refused;
         TcpListener listener;
         Thread thread;
+        bool proxy;
 
-        public SmtpSink(string ip)
+        public SmtpSink(string ip, int port = 25, bool proxy = false)
         {
-            listener = new TcpListener(IPAddress.Parse(ip), 25);
+            this.proxy = proxy;
+            listener = new TcpListener(IPAddress.Parse(ip), port);
             listener.Start();
             thread = new Thread(Serve) { IsBackground = true };
             thread.Start();
@@ -181,16 +222,48 @@ namespace BelvoRia.Tests
                     {
                         StreamReader r = new StreamReader(c.GetStream(), Encoding.ASCII);
                         StreamWriter w = new StreamWriter(c.GetStream(), Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
+                        if (proxy)
+                        {
+                            Connect = r.ReadLine();
+                            while (r.ReadLine() != "") { }
+                            w.Write("HTTP/1.0 200 Connection established\r\n\r\n");
+                            Thread.Sleep(200);
+                        }
                         w.WriteLine("220 sink");
                         Mail m = new Mail();
+                        int login = 0;
                         for (string l = r.ReadLine(); l != null && !l.StartsWith("QUIT"); l = r.ReadLine())
                         {
-                            if (l.StartsWith("RCPT TO:")) m.To.Add(l.Substring(8).Trim('<', '>', ' '));
+                            if (proxy && l.StartsWith("EHLO"))
+                            {
+                                w.WriteLine("250-sink");
+                                Thread.Sleep(200);
+                                w.WriteLine("250 AUTH LOGIN");
+                                continue;
+                            }
+                            if (proxy && (l.StartsWith("AUTH LOGIN") || login > 0))
+                            {
+                                w.WriteLine(++login < 3 ? "334 go on" : "235 ok");
+                                if (login == 3) login = 0;
+                                continue;
+                            }
+                            if (l.StartsWith("RCPT TO:"))
+                            {
+                                string to = l.Substring(8).Trim('<', '>', ' ');
+                                if (to == Reject)
+                                {
+                                    Refused++;
+                                    w.WriteLine("550 no such user");
+                                    continue;
+                                }
+                                m.To.Add(to);
+                            }
                             if (l == "DATA")
                             {
                                 w.WriteLine("354 go on");
                                 StringBuilder data = new StringBuilder();
-                                for (l = r.ReadLine(); l != null && l != "."; l = r.ReadLine()) data.Append(l).Append('\n');
+                                for (l = r.ReadLine(); l != null && l != "."; l = r.ReadLine())
+                                    data.Append(l.StartsWith(".") ? l.Substring(1) : l).Append('\n');
                                 string text = data.ToString();
                                 int split = text.IndexOf("\n\n");
                                 foreach (string h in text.Substring(0, split).Split('\n'))

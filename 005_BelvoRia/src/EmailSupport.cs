@@ -51,6 +51,7 @@ namespace BelvoRia
         strAttachmentFile= AttachmentFile;     
         strMailHead= MailHead;           
         strMailBody= MailBody;
+        SetMailParam();
         //发送线程启动
         StartEmailThread();
     }
@@ -78,6 +79,8 @@ namespace BelvoRia
             strSendUser = SendUser;
             strSendUserPassword = SendUserPassword;
             strSendMailAddress = SendMailAddress;
+            strRecMailAddress = RecMailAddress;
+            SetMailParam();
         }
         //外部接口
         public void SetValue(string smtpSrv, string SendUser, string SendUserPassword, string RecMailAddress, string SendMailAddress, string AttachmentFile, string MailHead, string MailBody)
@@ -90,6 +93,18 @@ namespace BelvoRia
             strAttachmentFile = AttachmentFile;
             strMailHead = MailHead;
             strMailBody = MailBody;
+            SetMailParam();
+        }
+
+        /// <summary>
+        /// 由帐户设置得到发送参数（如 GetMailParam 由邮件设置）
+        /// </summary>
+        private void SetMailParam()
+        {
+            objMailParam.NoticeMailAddress = strRecMailAddress;
+            objMailParam.SendMailAccount = strSendMailAddress;
+            objMailParam.SendMailPWD = strSendUserPassword;
+            objMailParam.SendMailSmtpAdd = strsmtpSrv;
         }
         public void SetValue(ref MailFmtSettings mailFmt)
         {
@@ -223,8 +238,9 @@ namespace BelvoRia
                 m_mailSendEvent.WaitOne();
                 if (bStartSendMail)
                 {
-                    SendMailProc();
+                    // Cleared before the batch, so a request made while it runs starts another.
                     bStartSendMail = false;
+                    SendMailProc();
                 }
                 else
                 {

@@ -95,12 +95,20 @@ namespace BelvoRia
                 flag = flag + 1;
                 bRet = SendCommand(ref netStream, "MAIL FROM:<" + clsParam.SendMailAccount + ">", "MAIL FROM", "250");
             }
+            if (!bRet)
+            {
+                throw new Exception("邮件发送失败!(MAIL FROM)");
+            }
             bRet = SendCommand(ref netStream, "RCPT TO:<" + mailto[0] + ">", "RCPT TO", "250");
             flag = 0;
             while (!bRet && flag < 5)
             {
                 flag = flag + 1;
                 bRet = SendCommand(ref netStream, "RCPT TO:<" + mailto[0] + ">", "RCPT TO", "250");
+            }
+            if (!bRet)
+            {
+                throw new Exception("邮件发送失败!(RCPT TO:<" + mailto[0] + ">)");
             }
             if (mailto.Length > 1)
             {
@@ -113,6 +121,10 @@ namespace BelvoRia
                         flag = flag + 1;
                         bRet = SendCommand(ref netStream, "RCPT TO:<" + mailto[i] + ">", "RCPT TO", "250");
                     }
+                    if (!bRet)
+                    {
+                        throw new Exception("邮件发送失败!(RCPT TO:<" + mailto[i] + ">)");
+                    }
                 }
             }
             bRet = SendCommand(ref netStream, "DATA", "DATA", "354");//发送包含以回车换行[CRLF]序列结尾的数据 
@@ -122,24 +134,42 @@ namespace BelvoRia
                 flag = flag + 1;
                 bRet = SendCommand(ref netStream, "DATA", "DATA", "354");//发送包含以回车换行[CRLF]序列结尾的数据 
             }
+            if (!bRet)
+            {
+                throw new Exception("邮件发送失败!(DATA)");
+            }
             StringBuilder buff = new StringBuilder();
-            buff.Append("Subject: " + subject).Append("\nDate: " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"))
-                .Append("\nFrom: <" + clsParam.SendMailAccount + ">").Append("\nTo: " + mailto[0]);
+            buff.Append("Subject: " + subject).Append("\r\nDate: " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"))
+                .Append("\r\nFrom: <" + clsParam.SendMailAccount + ">").Append("\r\nTo: " + mailto[0]);
             if (mailto.Length > 1)
             {
-                buff.Append("\nCc: ");
+                buff.Append("\r\nCc: ");
                 for (int i = 1; i < mailto.Length; i++)
                 {
                     buff.Append(mailto[i] + ";");
                 }
             }
-            buff.Append("\nBcc: a@b.com\n\n");
-            bRet = SendCommand(ref netStream, buff.ToString() + msg + "\n\r\n.\r\n", "信已发出,服务器", "250", false);
-            flag = 0;
-            while (!bRet && flag < 5)
+            if (File.Exists(attachpath))
             {
-                flag = flag + 1;
-                bRet = SendCommand(ref netStream, buff.ToString() + msg + "\n\r\n.\r\n", "信已发出,服务器", "250", false);
+                //附件：multipart/mixed，内容在前，附件以 Base64 在后
+                string boundary = "=_Part_" + DateTime.Now.Ticks;
+                buff.Append("\r\nMIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=\"" + boundary + "\"");
+                msg = "--" + boundary + "\r\nContent-Type: text/plain\r\n\r\n" + msg
+                    + "\r\n--" + boundary + "\r\nContent-Type: application/octet-stream; name=\"" + Path.GetFileName(attachpath)
+                    + "\"\r\nContent-Transfer-Encoding: base64\r\nContent-Disposition: attachment; filename=\"" + Path.GetFileName(attachpath) + "\"\r\n\r\n"
+                    + Convert.ToBase64String(File.ReadAllBytes(attachpath), Base64FormattingOptions.InsertLineBreaks)
+                    + "\r\n--" + boundary + "--";
+            }
+            buff.Append("\r\n\r\n");
+            // Every line ends in CR LF, and a line that starts with "." gets a second one, so no
+            // line of the text ends the DATA phase early.
+            string data = (buff.ToString() + msg).Replace("\r\n", "\n").Replace("\n", "\r\n").Replace("\r\n.", "\r\n..");
+            // Sent once: a reply without 250 means the server refused the message, and outside
+            // the DATA phase a second copy would be read as commands.
+            bRet = SendCommand(ref netStream, data + "\r\n.\r\n", "信已发出,服务器", "250", false);
+            if (!bRet)
+            {
+                throw new Exception("邮件发送失败!");
             }
         }
 
@@ -210,8 +240,17 @@ namespace BelvoRia
         private string ReadFromNetStream(ref NetworkStream NetStream)
         {
             byte[] RecvBuff = new byte[512];
-            NetStream.Read(RecvBuff, 0, RecvBuff.Length);
-            return Encoding.Default.GetString(RecvBuff);
+            string strMessage = "";
+            // A reply ends with a line that is a code followed by a space, e.g. "250 OK" after
+            // "250-..." lines, or with an empty line (the proxy's HTTP reply); it may come in
+            // several reads.
+            do
+            {
+                int n = NetStream.Read(RecvBuff, 0, RecvBuff.Length);
+                if (n <= 0) break;
+                strMessage += Encoding.Default.GetString(RecvBuff, 0, n);
+            } while (!System.Text.RegularExpressions.Regex.IsMatch(strMessage, "(^|\n)(\\d{3}( [^\r\n]*)?)?\r\n$"));
+            return strMessage;
         }
 
         /// <summary>
@@ -343,7 +382,7 @@ namespace BelvoRia
                     System.Net.Mail.SmtpClient smtp = new System.Net.Mail.SmtpClient();
                     //初始化SMTP的连接
                     smtp.Credentials = new NetworkCredential(clsParam.SendMailAccount, clsParam.SendMailPWD);
-                    smtp.Port = 25;
+                    smtp.Port = clsParam.SendMailSmtpPort;
                     smtp.Host = clsParam.SendMailSmtpAdd;
                     smtp.EnableSsl = false;
                     //设置发件人的地址
