@@ -71,7 +71,8 @@ namespace BelvoRia.Tests
                 string preview = null;
                 using (Answers.Do(f =>
                 {
-                    Find<TextBox>(f, "txtSmsContextFmt").Text = "ALARM {" + GUIPublic.rm.GetString("TXT_MSG_Room") + "} {" + GUIPublic.rm.GetString("TXT_MSG_Route") + "1}";
+                    // The template starts with a channel's slot.
+                    Find<TextBox>(f, "txtSmsContextFmt").Text = "{" + GUIPublic.rm.GetString("TXT_MSG_Route") + "1} ALARM {" + GUIPublic.rm.GetString("TXT_MSG_Room") + "}";
                     Find<CheckBox>(f, "cbxFirst").Checked = true;
                     Find<NumericUpDown>(f, "numFirstSendCnt").Value = 1;
                     preview = Find<TextBox>(f, "txtContextPriview").Text;
@@ -128,7 +129,7 @@ namespace BelvoRia.Tests
                 DataRow row = new AlarmSmsManager().ReadFromXml(Directory.GetFiles(smsLogDir)[0]).Tables[0].Rows[0];
                 Assert.True((bool)row["SENDFLAG"]);
                 string sms = (string)row["SMS"];
-                Assert.StartsWith("ALARM Room 12 ", sms);
+                Assert.EndsWith(" ALARM Room 12", sms);
                 Assert.Contains("99.0", sms);
                 Assert.Equal(new[] { "PDU\t+8613912345678\t" + sms, "PDU\t+8613800000001\t" + sms }, modem.Messages);
             }
@@ -178,6 +179,11 @@ namespace BelvoRia.Tests
                     SmsCommandSet.SendContext("", "13912345678", "y", "TEXT", "86");
                 });
                 Assert.Equal(new[] { "TEXT\t13912345678\ty" }, modem.Messages);
+
+                // The modem's line gone: the failed write is reported, not a reply's time-out.
+                modem.Dispose();
+                string timeOut = GUIPublic.rm.GetString("CMD_ERR_TimeOut");
+                App.Run(() => Assert.NotEqual(timeOut, Assert.ThrowsAny<Exception>(() => SmsCommandSet.SendContext("", "13912345678", "z", "TEXT", "86")).Message));
             }
         }
     }

@@ -217,7 +217,7 @@ namespace BelvoRia
                     // 处理模板中通道描述替换
                     string strTmpRoute = fmt.MailRouteFmt;
                     // Channel i fills the numbered Route slot i of the template.
-                    if (strMsg.IndexOf("{" + GUIPublic.rm.GetString("TXT_MSG_Route") + i.ToString() + "}") > 0)
+                    if (strMsg.IndexOf("{" + GUIPublic.rm.GetString("TXT_MSG_Route") + i.ToString() + "}") >= 0)
                     {
                         // Mail keeps the full display name; only the SMS version shortens it.
                         string strName = GUIPublic.GetStringFromEnum(obj.通道集合[i].通道类型);
@@ -251,7 +251,7 @@ namespace BelvoRia
                 }
                 // A slot 2 left over on devices with fewer than three channels is blanked with a
                 // space.
-                if (strMsg.IndexOf("{" + GUIPublic.rm.GetString("TXT_MSG_Route") + "2}") > 0)
+                if (strMsg.IndexOf("{" + GUIPublic.rm.GetString("TXT_MSG_Route") + "2}") >= 0)
                 {
                     strMsg = strMsg.Replace("{" + GUIPublic.rm.GetString("TXT_MSG_Route") + "2}", " ");
                 }

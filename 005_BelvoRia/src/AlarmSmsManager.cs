@@ -243,7 +243,7 @@ namespace BelvoRia
                     // Each channel fills its own numbered slot in the template, e.g. channel 0
                     // fills the Route placeholder ending in "0". The route template is only
                     // expanded when that slot is present.
-                    if (strMsg.IndexOf("{" + GUIPublic.rm.GetString("TXT_MSG_Route") + i.ToString() + "}") > 0)
+                    if (strMsg.IndexOf("{" + GUIPublic.rm.GetString("TXT_MSG_Route") + i.ToString() + "}") >= 0)
                     {
                         // The display name is cut to fit a short SMS. A name longer than 4
                         // characters keeps 4 characters for 温度, 4 plus "2" for 温度2, and 3 for the
@@ -305,7 +305,7 @@ namespace BelvoRia
 
                 // A slot 2 left over when the device has fewer than three channels is blanked with
                 // a space.
-                if (strMsg.IndexOf("{" + GUIPublic.rm.GetString("TXT_MSG_Route") + "2}") > 0)
+                if (strMsg.IndexOf("{" + GUIPublic.rm.GetString("TXT_MSG_Route") + "2}") >= 0)
                 {
                     strMsg = strMsg.Replace("{" + GUIPublic.rm.GetString("TXT_MSG_Route") + "2}", " ");
                 }

@@ -39,6 +39,7 @@ namespace BelvoRia {
 		/// </summary>
 		public  int Init(ref string strCommCfgFile)
 		{
+			FileStream fs = null;
 			try
 			{
                 string strFileName = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config), strCommCfgFile);
@@ -46,7 +47,7 @@ namespace BelvoRia {
                 if (finfo.Exists)
                 {
                     strCommCfgFile = finfo.Name;
-                    FileStream fs = finfo.OpenRead();
+                    fs = finfo.OpenRead();
                     settings = CommBaseTermSettings.LoadFromXML(fs);
                     if (settings == null)
                     {
@@ -70,6 +71,7 @@ namespace BelvoRia {
 			}
 			catch
 			{
+				if (fs != null) fs.Close();
 				settings = new CommBaseTermSettings();  //实例化串口变量,使用默认值
 				settings.lineBreakStr = "<CR><LF>";
 				settings.breakLineOnStr = true;
@@ -200,7 +202,8 @@ namespace BelvoRia {
                                 CmdHandler ch = obj.m_Processor;
                                 //将发送数据传出去
                                 ArrayList al = (ArrayList)retSingleObject.Clone();
-                                if (!sendedQueue.IsEmpty()) 
+                                // Only a SendOffCmd ends here; the other styles are popped below.
+                                if (!sendedQueue.IsEmpty() && obj.m_OverStyle == ZALVOVIKCmdOverStyle.SendOffCmd)
                                     sendedQueue.Pop();
                                 GUIPublic.frameWork.Invoke(ch, new object[] { al.Clone(), obj.m_ProcessorParm });
                             }
@@ -291,7 +294,17 @@ namespace BelvoRia {
                         if (preCmd.m_OverCmdStr == cmd.m_CmdStr)
                         {
                             sendedQueue.Push(cmd);
-                            SendString(cmdStr);
+                            try
+                            {
+                                SendString(cmdStr);
+                            }
+                            catch
+                            {
+                                // Neither the pending command nor its off command can go on.
+                                sendedQueue.Pop();
+                                sendedQueue.Pop();
+                                throw;
+                            }
                             blShowMsg = true;
                             sendedQueue.Pop();
                         }
@@ -418,7 +431,7 @@ namespace BelvoRia {
 		}
 		/// <summary>
 		/// Each char is cut to its low byte and CR LF is appended, e.g. "RD" becomes 52 44 0D 0A.
-		/// Exceptions from base.Send end here and do not reach the caller.
+		/// Exceptions from base.Send reach the caller, which takes its command back.
 		/// </summary>
 		private void SendString(string s)
 		{ 
@@ -441,6 +454,7 @@ namespace BelvoRia {
             catch (Exception e)
             {
                 string s1 = e.Message;
+                throw;
             }
 		}
 		#endregion
@@ -567,8 +581,9 @@ namespace BelvoRia {
 			{
 				ArrayList cur = (ArrayList)retList[0];
 				int beginIdx = strCmdWord.IndexOf(cur[0].ToString());
+				// The first line is the echo of the command word: it is the one removed.
 				if (beginIdx >= 0)
-					cur.RemoveAt(beginIdx);
+					cur.RemoveAt(0);
 				else
 				{
 					if (cur.Count==1 && cur[0].ToString()=="ERROR!")

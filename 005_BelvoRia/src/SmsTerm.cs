@@ -140,7 +140,17 @@ namespace BelvoRia
             if ((sendc.m_OverCmdStr==cmd.m_CmdStr))                //只能发送OffCmd
             {
               sendedQueue.Push(cmd) ;
-              SendString(sCmd);
+              try
+              {
+                SendString(sCmd);
+              }
+              catch
+              {
+                // Neither the pending command nor its off command can go on.
+                sendedQueue.Pop();
+                sendedQueue.Pop();
+                throw;
+              }
               SuccendOfSend=true;
               sendedQueue.Pop();
             }
@@ -263,7 +273,9 @@ namespace BelvoRia
       }
       catch(Exception e)
       {
+        // The caller takes its command back from the queue.
         string ss = e.Message ;
+        throw;
       }
 
     }
@@ -448,9 +460,9 @@ namespace BelvoRia
               {
                 CmdHandler cm=revc.m_Processor;
                 System.Collections.ArrayList sro =(System.Collections.ArrayList)retSingleObject.Clone();
-                // The command is popped before its handler runs on the UI thread, so callers
-                // polling sendedQueue see it finished.
-                if(!sendedQueue.IsEmpty())sendedQueue.Pop();
+                // A SendOffCmd is popped before its handler runs on the UI thread, so callers
+                // polling sendedQueue see it finished; the other styles are popped below.
+                if(!sendedQueue.IsEmpty() && revc.m_OverStyle==ZALVOVIKCmdOverStyle.SendOffCmd)sendedQueue.Pop();
                 GUIPublic.frameWork.Invoke(cm,(object)(sro.Clone()),(object)(revc.m_ProcessorParm)) ;
               }
               switch(revc.m_OverStyle)
