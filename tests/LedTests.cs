@@ -36,6 +36,15 @@ namespace BelvoRia.Tests
             Assert.True(stillOpen);
             using (Stream s = File.OpenRead(file))
                 Assert.Equal(7, LEDDisTerm.LEDTermSettings.LoadFromXML(s).nAddress);
+
+            // Cancel leaves the settings as they were.
+            using (Answers.Do(f =>
+            {
+                App.Field<TextBox>(f, "txtLedAddress").Text = "9";
+                App.Field<Button>(f, "btnCancel").PerformClick();
+            }))
+                App.Click("menuItemLEDSettings_Click");
+            Assert.Equal(7, LEDDisTerm.ledterm.settings.nAddress);
         }
 
         [Fact]

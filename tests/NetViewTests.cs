@@ -131,7 +131,15 @@ namespace BelvoRia.Tests
                     Assert.True(poll());
                     rec.Send("@NV0003!AT+StandInValue=Temperature");
                     Assert.False(poll());
+
+                    // The scan interval: OK keeps the one typed, Cancel does not.
+                    Button scan = App.Field<Button>(view, "btnScan");
+                    foreach (string button in new[] { "btnOK", "btnCancel" })
+                        using (Answers.Do(f => { App.Field<NumericUpDown>(f, "numScan").Value = button == "btnOK" ? 5 : 9; App.Field<Button>(f, button).PerformClick(); }))
+                            App.Run(() => scan.PerformClick());
+                    Assert.Equal(5, BaseTerm.dsrterm.settings.NetScanInterval);
                 });
+                App.Run(() => BaseTerm.CommBaseTermSettings.SaveSetting2File());
             }
         }
     }

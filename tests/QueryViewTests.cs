@@ -25,7 +25,7 @@ namespace BelvoRia.Tests
         public void Dispose()
         {
             App.Run(() => { if (!GUIPublic.chartQuery.IsDisposed && GUIPublic.chartQuery.Visible) GUIPublic.chartQuery.Close(); });
-            foreach (string sn in new string[] { "DSR0009", "DSR0010", "Cellar" })
+            foreach (string sn in new string[] { "DSR0009", "DSR0010", "DSR0011", "Cellar" })
                 if (Directory.Exists(Download(sn))) Directory.Delete(Download(sn), true);
             Directory.Delete(tmp, true);
             // The tree's selection goes back to its root, as at the start (a disconnect opens it).
@@ -38,13 +38,14 @@ namespace BelvoRia.Tests
         }
 
         /// <summary>
-        /// Makes a TH recorder's .dsrf + .dsrpp in its download folder as a download does: n records
-        /// every minute from beg, temperature 20 + i % 7 and humidity 40 + i % 11.
+        /// Makes a recorder's .dsrf + .dsrpp in its download folder as a download does: n records
+        /// every minute from beg, its first channel 20 + i % 7 and its second 40 + i % 11 (TH:
+        /// temperature and humidity; TT: two temperatures).
         /// </summary>
-        static string MakeFile(string sn, DateTime beg, int n)
+        static string MakeFile(string sn, DateTime beg, int n, string type = "TH")
         {
             Collector c = new Collector();
-            c.标识信息 = "TH";
+            c.标识信息 = type;
             c.序列号 = sn;
             App.Run(() => GUIPublic.frameWork.InitObjRouteSettings(ref c));
             c.记录间隔 = TimeSpan.FromSeconds(60);
@@ -115,7 +116,20 @@ namespace BelvoRia.Tests
                 Assert.Equal("25.0", list.Items[0].SubItems[5].Text);
                 Assert.Equal("21.0", list.Items[0].SubItems[6].Text);
                 Assert.Equal(GUIPublic.rm.GetString("TXT_WWD_EndTime") + ":2024-03-01 08:12:00", App.Field<Label>(chart, "lblEndTime").Text);
+
+                // Row selection: a move to another cell of the row keeps the row selected.
+                App.Field<TabControl>(chart, "tabControl1").SelectedIndex = 1;
+                DataGrid grid = App.Field<DataGrid>(chart, "dataGrid1");
+                grid.CurrentCell = new DataGridCell(2, 0);
+                grid.CurrentCell = new DataGridCell(2, 1);
+                Assert.True(grid.IsSelected(2));
             });
+
+            // A second temperature channel gets its own MKT in the title.
+            frmChart tt = Open(MakeFile("DSR0009", Beg.AddDays(1), 30, "TT"));
+            string title = App.Run(() => App.Field<Dundas.Charting.WinControl.Chart>(tt, "chart1").Titles[2].Text);
+            Assert.Equal(3, title.Split(new[] { "MKT:" }, StringSplitOptions.None).Length);
+            Assert.DoesNotContain("MKT:0.0", title);
         }
 
         [Fact]
@@ -152,6 +166,9 @@ namespace BelvoRia.Tests
         {
             MakeFile("DSR0010", Beg, 30);
             MakeFile("DSR0010", Beg.AddMinutes(30), 20);
+            // A recorder whose second file lost its parameter file: its folder stays as it is.
+            MakeFile("DSR0011", Beg, 10);
+            File.Delete(Path.ChangeExtension(MakeFile("DSR0011", Beg.AddMinutes(10), 10), ".dsrpp"));
             BaseTerm.CommBaseTermSettings s = BaseTerm.dsrterm.settings;
             string[] old = { s.strMergeFileResultPath, s.strFileBeginTime, s.strFileEndTime };
             try
@@ -165,7 +182,12 @@ namespace BelvoRia.Tests
                 }))
                     App.Click("menuItemMergeFileParam_Click");
                 Assert.Equal("2024-03-01 09:00:00", s.strFileEndTime);
-                App.Click("menuItemMergeFile_Click");
+                string shown = null;
+                using (Answers.Do(f => { shown = App.Field<string>(f, "msgbox_text"); f.DialogResult = DialogResult.OK; }))
+                    App.Click("menuItemMergeFile_Click");
+                Assert.Contains(Download("DSR0011"), shown);
+                Assert.Equal(3, Directory.GetFiles(Download("DSR0011")).Length);
+                Assert.False(Directory.Exists(Path.Combine(tmp, "DSR0011")));
 
                 DataSet merged = new DataSet();
                 merged.ReadXml(Path.Combine(Download("DSR0010"), "20240301080000_20240301084900.dsrf"), XmlReadMode.ReadSchema);

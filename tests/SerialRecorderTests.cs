@@ -21,6 +21,11 @@ namespace BelvoRia.Tests
             using (RecorderStandIn rec = new RecorderStandIn("DSR0001:TH"))
             {
                 App.Ensure();
+                // The recorder type's picture in the program's icon folder.
+                string icon = Path.Combine(App.Dir, "icon", "app.icon", "TH.png");
+                Directory.CreateDirectory(Path.GetDirectoryName(icon));
+                using (System.Drawing.Bitmap b = new System.Drawing.Bitmap(3, 2))
+                    b.Save(icon, System.Drawing.Imaging.ImageFormat.Png);
                 App.Run(() =>
                 {
                     BaseTerm.dsrterm.settings.port = rec.Pty;
@@ -32,8 +37,11 @@ namespace BelvoRia.Tests
                 Assert.Equal(CWorkState.待机, GUIPublic.objDSRState.工作状态);
                 Assert.Equal("DSR0001", GUIPublic.objCollector.序列号);
                 Assert.Equal("TH", GUIPublic.objCollector.标识信息);
-                // The property panel's state grid shows the state read.
+                // The property panel's state grid shows the state read, its title the picture.
                 Assert.Same(GUIPublic.objDSRState, App.Run(() => App.Field<uoWindow>(GUIPublic.frameWork, "uoWindow1").GetDSRState()));
+                System.Drawing.Image picture = App.Run(() => App.Field<uoWindow>(GUIPublic.frameWork, "uoWindow1").WDSRIcon);
+                File.Delete(icon);
+                Assert.Equal(new System.Drawing.Size(3, 2), picture.Size);
                 App.Click("menuItemDisconnect_Click");
             }
         }
@@ -297,6 +305,26 @@ namespace BelvoRia.Tests
                         App.Click("menuItemSaveFile_Click");
                     Assert.True(File.Exists(Path.Combine(dir, "params.dsrp")));
                     Assert.Equal(n, Rows(file).Rows.Count);
+
+                    // A file that cannot be written: the failure is shown, and the state timer
+                    // runs again.
+                    Func<Form, string> text = f => App.Field<string>(f, "msgbox_text");
+                    string shown = null;
+                    using (Answers.Do(Answers.SaveAs("/proc/dsr.dsrf"), f => { shown = text(f); f.DialogResult = DialogResult.OK; }))
+                    {
+                        App.Click("menuItemDownload_Click");
+                        App.Wait(() => shown != null, 20000, "failed download shown");
+                    }
+                    Assert.StartsWith(LocalMsgBox.GetText("MSG_TXT_DownloadFailed"), shown);
+                    App.Wait(() => App.Run(() => App.Field<System.Windows.Forms.Timer>(GUIPublic.frameWork, "timerDSRState").Enabled), 10000, "state timer");
+
+                    // The recorder gone before the next download: the same.
+                    rec.Dispose();
+                    shown = null;
+                    using (Answers.Do(f => { shown = text(f); f.DialogResult = DialogResult.OK; }))
+                        App.Click("menuItemDownload_Click");
+                    Assert.StartsWith(LocalMsgBox.GetText("MSG_TXT_DownloadFailed"), shown);
+                    Assert.True(App.Run(() => App.Field<System.Windows.Forms.Timer>(GUIPublic.frameWork, "timerDSRState").Enabled));
                 }
                 finally
                 {
@@ -325,12 +353,17 @@ namespace BelvoRia.Tests
                     Assert.Equal(2, GUIPublic.realDataFile.RowCount());
                     Assert.Equal(ShowChartMode.MonitorMode, GUIPublic.chartQuery.ChartMode);
                     Assert.Equal(2, App.Run(() => App.Field<Dundas.Charting.WinControl.Chart>(GUIPublic.chartQuery, "chart1").Series[0].Points.Count));
+                    // The limit-line button draws the monitor chart again and keeps its live rows.
+                    App.Run(() => typeof(frmChart).GetMethod("toolBarLimitLine_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(GUIPublic.chartQuery, new object[] { null, EventArgs.Empty }));
+                    App.Click("timerMonitor_Tick");
+                    Assert.Equal(3, GUIPublic.realDataFile.RowCount());
+                    Assert.Equal(3, App.Run(() => App.Field<Dundas.Charting.WinControl.Chart>(GUIPublic.chartQuery, "chart1").Series[0].Points.Count));
                     Assert.Contains("40.5", App.Run(() => App.Field<StatusBar>(GUIPublic.frameWork, "statusBar1").Panels[9].Text));
                     using (Answers.Do(f => f.DialogResult = DialogResult.Yes, Accept))
                         App.Click("menuItemStopWatch_Click");
                     string file = Directory.GetFiles(dir, "*.dsrf")[0];
                     DataTable rows = Rows(file);
-                    Assert.Equal(2, rows.Rows.Count);
+                    Assert.Equal(3, rows.Rows.Count);
                     Assert.Equal(40.5, (double)rows.Rows[1]["温度"]);
                     // Whole seconds, as the recorder's records: the query view's cursor finds them.
                     foreach (DataRow r in rows.Rows)

@@ -40,6 +40,7 @@ namespace BelvoRia
             try
             {
                 System.Runtime.Serialization.IFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                f.Binder = new CollectorBinder();
                 Collector p1;
                 p1 = (Collector)f.Deserialize(s);
                 return p1;
@@ -77,8 +78,9 @@ namespace BelvoRia
         /// <returns></returns>
         private void ProcessDirMergeFiles(DirectoryInfo strDir)
         {
-            ProcessDirMergeDsrfFiles(strDir);
-            ProcessDirMergeDsrppFiles(strDir);
+            // The parameter files are merged and moved only when the data files were.
+            if (ProcessDirMergeDsrfFiles(strDir))
+                ProcessDirMergeDsrppFiles(strDir);
         }
 
         private string GetSavedFilePath(FileInfo fo)
@@ -99,7 +101,7 @@ namespace BelvoRia
         /// 处理一个文件下的所有.dsrf文件
         /// </summary>
         /// <param name="strDir"></param>
-        private void ProcessDirMergeDsrfFiles(DirectoryInfo strDir)
+        private bool ProcessDirMergeDsrfFiles(DirectoryInfo strDir)
         {
             BaseTerm.CommBaseTermSettings settings = BaseTerm.dsrterm.settings;
             DateTime dtBegin = DateTime.Parse(settings.strFileBeginTime);
@@ -110,11 +112,18 @@ namespace BelvoRia
             if (fileList.Count > 1)
             {
                 FileInfo fo;
-                bool ok;
+                bool ok = true;
                 foreach (FileInfo rec in fileList)
                 {
                     fo = (FileInfo)rec;
-                    ok = ProcessDirMergeDsrfFiles(fo, ref dsOut);
+                    ok = ProcessDirMergeDsrfFiles(fo, ref dsOut) && ok;
+                }
+                // A file that could not be read or appended leaves the folder as it is: nothing
+                // is written or moved, and the user is told.
+                if (!ok)
+                {
+                    LocalMsgBox.ShowEx("MSG_TXT_MergeFailed", strDir.FullName);
+                    return false;
                 }
 
                 string m_file = fileList[0].Name;
@@ -142,6 +151,7 @@ namespace BelvoRia
                 }
                 catch (Exception ex){}
             }
+            return true;
         }
         private void ProcessDirMergeDsrppFiles(DirectoryInfo strDir)
         {
@@ -203,6 +213,7 @@ namespace BelvoRia
                 if (ds == null)
                 {
                     ds = ds2;
+                    bOK = true;
                 }
                 else
                 {

@@ -110,6 +110,8 @@ namespace BelvoRia
                         throw new Exception(GUIPublic.rm.GetString("EXP_CTL_BookingBeginTimeFailed"));
                     if (DateTime.Parse(定时结束时间) <= DateTime.Now)
                         throw new Exception(GUIPublic.rm.GetString("EXP_CTL_BookingCloseTimeFailed"));
+                    if (DateTime.Parse(定时结束时间) <= DateTime.Parse(定时开始时间))
+                        throw new Exception(GUIPublic.rm.GetString("EXP_CTL_BookingCloseTimeFailed"));
                 }
                 else if (启动方式 == CStartMode.立即启动)
                 {
@@ -538,5 +540,22 @@ namespace BelvoRia
         }
 
         #endregion
+    }
+
+    /// <summary>
+    /// Lets BinaryFormatter build only the types that a saved Collector holds (the program's own,
+    /// enums, the channel list and its colour), so an altered .dsrp or .dsrpp file cannot make it
+    /// build any other type.
+    /// </summary>
+    public class CollectorBinder : System.Runtime.Serialization.SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type t = Type.GetType(typeName + ", " + assemblyName);
+            if (t != null && (t.Assembly == typeof(Collector).Assembly || t.IsEnum
+                || t == typeof(System.Collections.ArrayList) || t == typeof(System.Drawing.Color)))
+                return t;
+            throw new System.Runtime.Serialization.SerializationException(typeName);
+        }
     }
 }

@@ -154,8 +154,12 @@ namespace BelvoRia
 			}
 			catch(Exception ex)
 			{
-				// Errors are only logged, so DownFinish is skipped and no file is written.
+				// No file is written: the error is logged and shown, and DownFinish with no records
+				// ends the download (the state timer runs again).
 				ZALRERIX.LogBase.LogBase.log.WriteLog("Process handle failed,reason:"+ex.Message);
+				GUIPublic.frmpro.HideMsg();
+				LocalMsgBox.ShowEx("MSG_TXT_DownloadFailed", ex.Message);
+				GUIPublic.frameWork.DownFinish(param.ToString(), 0);
 			}
 		}
 

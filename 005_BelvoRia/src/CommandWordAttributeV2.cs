@@ -31,7 +31,7 @@ namespace BelvoRia
 
         public override System.Drawing.Design.UITypeEditorEditStyle GetEditStyle(System.ComponentModel.ITypeDescriptorContext context)
         {
-            return System.Drawing.Design.UITypeEditorEditStyle.None;
+            return System.Drawing.Design.UITypeEditorEditStyle.DropDown;
         }
 
         /// <summary>   
@@ -57,13 +57,13 @@ namespace BelvoRia
                     if (value is System.String)
                     {
                         dateControl.Value = System.DateTime.Parse(value as System.String);
-
+                        editorService.DropDownControl(dateControl);
                         return dateControl.Value.ToString("yyyy-MM-dd HH:mm:ss");
                     }
                     if (value is System.DateTime)
                     {
                         dateControl.Value = (System.DateTime)value;
-
+                        editorService.DropDownControl(dateControl);
                         return dateControl.Value;
                     }
                 }

@@ -296,6 +296,8 @@ namespace BelvoRia
 		//保存数据到数据库
 		private void SaveData2DB(RouteValueObject[] rtVals,DateTime dt)
 		{
+			OleDbConnection conn = null;
+			OleDbDataReader objRead = null;
 			try
 			{
 				//测试临时数据库是否开通
@@ -306,14 +308,13 @@ namespace BelvoRia
 					// is updated if found and inserted otherwise.
 					string strsql="select TOP 1 strDSRSN,strDSRName,strDateTime,strTemp,strHUM,strAirPress,strEquipmentType  from tbl_Data where strDSRSN=?";
 					//打开连接
-                    OleDbConnection conn = CreateConn();
+                    conn = CreateConn();
 					conn.Open();
 
 					OleDbCommand cmd1 = new OleDbCommand(strsql, conn);
 					// OLE DB binds '?' placeholders by position. The parameter names are ignored,
 					// so the AddWithValue order must match the SQL.
-					cmd1.Parameters.AddWithValue("@strDSRSN", objCollector.序列号 + " ");
-					OleDbDataReader objRead;
+					cmd1.Parameters.AddWithValue("@strDSRSN", objCollector.序列号 ?? "");
 					// CloseConnection makes objRead.Close also close conn, so the reader is closed
 					// only after cmd2 has run.
 					objRead = cmd1.ExecuteReader( CommandBehavior.CloseConnection);
@@ -396,6 +397,9 @@ namespace BelvoRia
 			}
 			finally
 			{
+				// Closed here also when a command above fails.
+				if (objRead != null) objRead.Close();
+				if (conn != null) conn.Dispose();
 			}
 		}
 		//从文件导入数据

@@ -42,10 +42,11 @@ namespace BelvoRia
 
 		//点是否在线段上
 		public static bool online(LINESEG l, POINT p) {
-			// Collinearity is tested with exact equality. After that, each product is <= 0 only
-			// when p lies between the endpoints on that axis, endpoints included.
-			return multiply(l.e, p, l.s) == 0 && 
-				( ( p.x - l.s.x ) * (p.x - l.e.x) <= 0 && ( p.y - l.s.y ) * ( p.y - l.e.y ) <= 0 );
+			// Collinearity is tested within EP, as a computed point (an intersection) is rounded.
+			// After that, each product is <= 0 (within EP) only when p lies between the endpoints
+			// on that axis, endpoints included.
+			return System.Math.Abs(multiply(l.e, p, l.s)) < EP && 
+				( ( p.x - l.s.x ) * (p.x - l.e.x) < EP && ( p.y - l.s.y ) * ( p.y - l.e.y ) < EP );
 		}
 
 		//d点绕o点顺时针旋转alpha后的点
@@ -154,8 +155,9 @@ namespace BelvoRia
 			q.x=0; q.y= 0;
 			double	dist;
 			 
+			// Inside when every edge is at least radius away from the centre (taken to lie inside).
 			dist = ptopointset(vcount, polygon, center, ref q); 
-			if( dist < radius || System.Math.Abs(dist-radius) < EP) 
+			if( dist > radius || System.Math.Abs(dist-radius) < EP) 
 				return true; 
 			else
 				return false;
@@ -259,7 +261,7 @@ namespace BelvoRia
 			ll1 = makeline(l1.s, l1.e);
 			ll2 = makeline(l2.s, l2.e);
 			if (lineintersect(ll1, ll2, ref inter))
-				return online(l1, inter);
+				return online(l1, inter) && online(l2, inter);
 			return false;
 		}
 

@@ -223,6 +223,7 @@ namespace BelvoRia
 			System.IO.Stream s=new FileStream(asFileName,System.IO.FileMode.Create,System.IO.FileAccess.ReadWrite);
 			LEDDisTerm.ledterm.settings.SaveAsXML(s);
 			s.Close();
+			DialogResult = DialogResult.OK;
 			Close();
 		}
 
@@ -280,6 +281,7 @@ namespace BelvoRia
 					string s=(string)rk2.GetValue(names[i])+":";
 					cb.Items.Add(s);
 				}
+				rk2.Close();
 
 			}
 			catch
@@ -290,19 +292,12 @@ namespace BelvoRia
 		#endregion
 
 		/// <summary>
-		/// Export also runs on every close, including Cancel, so edits reach the in-memory settings
-		/// even when they are not saved to disk. A baud or address that is not a number keeps its
-		/// value (Cancel after OK reported it).
+		/// Only a close through OK exports; Cancel leaves the in-memory settings as they were.
 		/// </summary>
 		private void LEDSettingsForm_Closed(object sender, System.EventArgs e)
 		{
-			try
-			{
+			if (DialogResult == DialogResult.OK)
 				Export();
-			}
-			catch (FormatException)
-			{
-			}
 		}
 
 		private void LEDSettingsForm_Load(object sender, System.EventArgs e)

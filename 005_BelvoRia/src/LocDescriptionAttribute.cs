@@ -36,9 +36,9 @@ namespace BelvoRia
 
         public void SetDescriptionString(string strDescriptionValue)
         {
-            // Loads the LOC_StorePoints_Desc text and also writes it into the base
-            // DescriptionValue.
-            myDescription = GUIPublic.rm.GetString("LOC_StorePoints_Desc");
+            // The LOC_StorePoints_Desc text followed by the given text (the range of points); it
+            // also goes into the base DescriptionValue.
+            myDescription = GUIPublic.rm.GetString("LOC_StorePoints_Desc") + strDescriptionValue;
             this.DescriptionValue = myDescription;
         }
 	}

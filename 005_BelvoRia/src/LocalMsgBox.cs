@@ -35,6 +35,7 @@ namespace BelvoRia
 			{ "MSG_TXT_DownloadFailed", "Download failed: " },
 			{ "MSG_TXT_EnergySaving", "Failed to set the energy-saving mode: " },
 			{ "MSG_TXT_ExportFileFailed", "Failed to export the file: " },
+			{ "MSG_TXT_MergeFailed", "A file could not be read or appended, so no file of this folder was merged or moved: " },
 			{ "MSG_TXT_NeedSaveRealtimeData", "Save the real-time data to a file?" },
 			{ "MSG_TXT_NoRecordDownload", "The recorder holds no records to download." },
 			{ "MSG_TXT_ParaSavedFailed", "Failed to save the parameters: " },

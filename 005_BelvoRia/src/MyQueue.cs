@@ -32,10 +32,15 @@ namespace BelvoRia
 		}
 		public void Push(object o) 
 		{
-			if (m_iCurrentCount < m_iMaxCount)
+			// The bound is checked and the count raised under the queue's lock, so concurrent
+			// pushes cannot pass the bound together.
+			lock (m_queue.SyncRoot)
 			{
-                m_queue.Enqueue(o);                
-				Interlocked.Increment(ref m_iCurrentCount); // thread-safe
+				if (m_iCurrentCount < m_iMaxCount)
+				{
+					m_queue.Enqueue(o);
+					Interlocked.Increment(ref m_iCurrentCount); // thread-safe
+				}
 			}
 		}
 		/// <summary>
@@ -43,14 +48,18 @@ namespace BelvoRia
 		/// </summary>
 		public object Pop()
 		{
-			if(m_iCurrentCount > 0)
+			// Checked and taken under the lock, so two threads never both take the last item.
+			lock (m_queue.SyncRoot)
 			{
-				object o = m_queue.Dequeue();
-				Interlocked.Decrement(ref m_iCurrentCount); // thread-safe
-				return(o);
+				if(m_iCurrentCount > 0)
+				{
+					object o = m_queue.Dequeue();
+					Interlocked.Decrement(ref m_iCurrentCount); // thread-safe
+					return(o);
+				}
+				else
+					return(null);
 			}
-			else
-				return(null);
 		}
 		public object Peek()
 		{

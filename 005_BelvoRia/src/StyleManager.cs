@@ -118,8 +118,10 @@ namespace BelvoRia
 			{
 				_allowSelectedRow = value;
 
-				// The handler is removed first for the same reason as in the DataGrid setter.
-				_dataGrid.CurrentCellChanged -= new System.EventHandler(dataGrid_CurrentCellChanged);
+				// The handler is removed first for the same reason as in the DataGrid setter; with no
+				// grid yet, the DataGrid setter attaches it later.
+				if(_dataGrid != null)
+					_dataGrid.CurrentCellChanged -= new System.EventHandler(dataGrid_CurrentCellChanged);
 
 				if(value)
 				{
@@ -168,7 +170,8 @@ namespace BelvoRia
 				try
 				{
 				    _dataGrid.Select(_dataGrid.CurrentRowIndex);
-					if(lastSelectIndex != -1)
+					// A move within the same row keeps that row selected.
+					if(lastSelectIndex != -1 && lastSelectIndex != _dataGrid.CurrentRowIndex)
 					{
 						_dataGrid.UnSelect(lastSelectIndex);
 					}
@@ -527,8 +530,8 @@ namespace BelvoRia
                         throw new System.Exception(GUIPublic.rm.GetString("EXP_DBG_ColumnInvalid"));
                     }
 
-                    // The name must match the header text above and the mapping name here.
-                    dgColumn = dtStyle.GridColumnStyles[columnNames[i]];
+                    // The name is the header text; the column is taken by the index found for it.
+                    dgColumn = dtStyle.GridColumnStyles[index];
                     if (dgColumn is DataGridBoolColumn)
                     {
                         (dgColumn as DataGridBoolColumn).ReadOnly = Readonly;
@@ -594,12 +597,11 @@ namespace BelvoRia
                         case FormatIndex.Numeric:
                             dgTcolumn.Format = "N";
                             break;
-                        // hh is a 12-hour clock and HH a 24-hour clock: 14:05:09 shows as 02:05:09
-                        // here and as 14:05:09 under DateTime.
+                        // HH is a 24-hour clock, so 14:05:09 shows as 14:05:09.
                         case FormatIndex.LongDateTime:
                             // The pattern has no placeholders, so string.Format returns it as
                             // written.
-                            dgTcolumn.Format = string.Format("yyyy-MM-dd hh:mm:ss", dgTcolumn.TextBox);
+                            dgTcolumn.Format = string.Format("yyyy-MM-dd HH:mm:ss", dgTcolumn.TextBox);
                             break;
                         case FormatIndex.DateTime:
                             dgTcolumn.Format=string.Format("yyyy-MM-dd HH:mm:ss", dgTcolumn.TextBox);
@@ -611,7 +613,7 @@ namespace BelvoRia
                             dgTcolumn.Format = string.Format("yy-MM-dd", dgTcolumn.TextBox);
                             break;
                         case FormatIndex.Time:
-                            dgTcolumn.Format = string.Format("hh:mm:ss", dgTcolumn.TextBox);
+                            dgTcolumn.Format = string.Format("HH:mm:ss", dgTcolumn.TextBox);
                             break;
                         case FormatIndex.AirPressure:
                             // One decimal with at least one integer digit, e.g. 1013.27 shows as

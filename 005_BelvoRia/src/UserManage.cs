@@ -293,6 +293,8 @@ namespace BelvoRia
                 string strPath = Path.GetDirectoryName(asFileName);
                 string strSaveFileName = Path.Combine(strPath, strFileName);
                 ds.WriteXml(strSaveFileName + ".dat", XmlWriteMode.WriteSchema);
+                //内存中的数据恢复明文，再次保存不会重复加密
+                UnSecurityUserPwd();
             }
             catch (Exception ex)
             {
@@ -351,7 +353,6 @@ namespace BelvoRia
                 UserInfo.UserPwd = "123456";
                 this.Insert(UserInfo);
                 this.SaveToXml(UserFileName);
-                UnSecurityUserPwd();
                 return dtUserInfoDataFile;
             }
             DataSet ds = ReadFromXml(UserFileName);
@@ -366,6 +367,9 @@ namespace BelvoRia
                     UserInfo.UserPwd = "123456";
                     this.Insert(UserInfo);
                     this.SaveToXml(UserFileName);
+                    // The table just saved holds the default account; the empty one read stays
+                    // unused.
+                    return dtUserInfoDataFile;
                 }
 
                 dtUserInfoDataFile.Clear();

@@ -30,10 +30,11 @@ namespace BelvoRia
     {
       sWaveFileName=sWavFileName;
       // Only one player thread runs; a later call just swaps the file name, which the loop picks
-      // up on its next pass.
+      // up on its next pass. The flag is set again here, so a thread still sleeping after
+      // StopPlay goes on playing.
+      ThreadAlive=true;
       if (WaveSoundThread==null || !WaveSoundThread.IsAlive) 
       {
-        ThreadAlive=true;
         WaveSoundThread=new Thread(new ThreadStart(Play));
         WaveSoundThread.Name = "WaveSoundThread" ;
         WaveSoundThread.IsBackground = true ;
@@ -67,8 +68,9 @@ namespace BelvoRia
     /// </summary>
     public static void StopPlay()
     {
-      // This does not silence a looping sound already started; it only ends the thread's loop.
+      // Ends the thread's loop, and a null sound stops the looping one already started.
       ThreadAlive = false;
+      PlaySound(null, IntPtr.Zero, 0);
     }
 
   }

@@ -1425,14 +1425,15 @@ namespace BelvoRia
                 //=====================================================
                 this.OriginAreaPosition = new ElementPosition[obj.通道集合.Count];
                 this.CurrentAreaVisibled = new bool[obj.通道集合.Count];
-                string AppDir = System.IO.Path.Combine(Application.StartupPath, "icon\\app.ico");
+                string AppDir = System.IO.Path.Combine(Application.StartupPath, "icon\\app.icon");
                 string welcomePath = System.IO.Path.Combine(AppDir, "welcome.png");
                 if (File.Exists(welcomePath))
                 {
-                    Stream myStream = new FileStream(welcomePath, FileMode.Open,
-                    FileAccess.Read, FileShare.None);
-                    this.picGuide.Image = System.Drawing.Image.FromStream(myStream);
-                    myStream.Close();
+                    // A copy of the image, as GDI+ needs the stream of an image while it is used.
+                    using (Stream myStream = new FileStream(welcomePath, FileMode.Open,
+                    FileAccess.Read, FileShare.None))
+                    using (System.Drawing.Image image = System.Drawing.Image.FromStream(myStream))
+                        this.picGuide.Image = new System.Drawing.Bitmap(image);
                 }
                 #region 曲线数值显示格式设置
                 fmtValue = new string[objCollector.通道集合.Count];
@@ -1507,9 +1508,9 @@ namespace BelvoRia
         {
             try
             {
-                // The cursor is only re-anchored when data exists (CursorXMinValue > 0), the
-                // anchor index is above zero and a view width is known.
-                if (CursorXMinValue > 0 && AlignChartIndex > 0 && DefaultViewSize > 0)
+                // The cursor is only re-anchored when data exists (CursorXMinValue > 0), there is
+                // an anchor chart (index 0 or above) and a view width is known.
+                if (CursorXMinValue > 0 && AlignChartIndex >= 0 && DefaultViewSize > 0)
                 {
                     chart1.ChartAreas[AlignChartIndex].CursorX.Position = CursorXMinValue;
                     this.chart1.ChartAreas[AlignChartIndex].AxisX.View.SizeType = DateTimeIntervalType.Seconds;
@@ -1638,27 +1639,21 @@ namespace BelvoRia
                 System.Data.DataView view = datatable.DefaultView;
                 DataTable dt1 = view.ToTable();
 
-                // Only the first channel gets a value. For any other index, dMKT keeps whatever
-                // the caller passed in, which is 0 from GetListViewColumnMaxMinAvg, and the method
-                // still returns 1.
-                if (RouteIdx == 0)
+                // Every channel gets a value; the caller shows it for the temperature channels.
+                int iRows = dt1.Rows.Count;
+                for (int i = 0; i < iRows; i++)
                 {
-                    int iRows = dt1.Rows.Count;
-                    for (int i = 0; i < iRows; i++)
-                    {
-                        double iC_F_Data = Convert.ToDouble(dt1.Rows[i][RouteIdx + 2]);
+                    double iC_F_Data = Convert.ToDouble(dt1.Rows[i][RouteIdx + 2]);
 
-                        T1 += Math.Pow(Math.E, h / (R + iC_F_Data));
-                    }
-
-                    // With zero rows this divides by zero. The mean and the result are then NaN
-                    // rather than an exception.
-                    T1 = T1 / iRows;
-                    double ln = Math.Log(T1);
-
-                    dMKT = (float)(h / ln - R);
-
+                    T1 += Math.Pow(Math.E, h / (R + iC_F_Data));
                 }
+
+                // With zero rows this divides by zero. The mean and the result are then NaN
+                // rather than an exception.
+                T1 = T1 / iRows;
+                double ln = Math.Log(T1);
+
+                dMKT = (float)(h / ln - R);
 
                 return 1;
             }
@@ -1838,7 +1833,10 @@ namespace BelvoRia
                     this.dtEnd.Focus();
                     return;
                 }
-                this.RetrieveData();
+                // In monitor mode the grid is the live data set itself (the limit-line button gets
+                // here), so only the chart is drawn again.
+                if (ChartMode != ShowChartMode.MonitorMode)
+                    this.RetrieveData();
                 this.uf_Refresh();
             }
             catch

@@ -78,9 +78,9 @@ namespace BelvoRia
             {
                 // This runs even when startup returned early or threw, so the serial link is
                 // closed on every exit path. In LAN mode the port is left as it is. A start that
-                // ended before dsrterm was made (e.g. no X display) has no link, and its error
-                // goes on from here unchanged.
-                if (BaseTerm.dsrterm != null && BaseTerm.dsrterm.settings.eCommMode == CommMode.SerialPort)
+                // ended before dsrterm was made (e.g. no X display), or whose settings file did not
+                // load, has no link, and its error goes on from here unchanged.
+                if (BaseTerm.dsrterm != null && BaseTerm.dsrterm.settings != null && BaseTerm.dsrterm.settings.eCommMode == CommMode.SerialPort)
                 {
                     BaseTerm.dsrterm.Close();
                 }
@@ -873,7 +873,8 @@ namespace BelvoRia
                     }
                 }
 
-                if (i > 2) throw new Exception(GUIPublic.rm.GetString("EXP_CHT_NotConnect"));
+                // The state reads above end with iConnectCount 4 when all three failed.
+                if (iConnectCount > 3) throw new Exception(GUIPublic.rm.GetString("EXP_CHT_NotConnect"));
                 GUIPublic.frmpro.ShowMsg("PMT_GUAGE_READING", "PMT_GUAGE_STOREPARA");
 
                 //保证 设备工作状态 正常

@@ -607,7 +607,11 @@ namespace BelvoRia
                         GUIPublic.rm.GetString("CMD_OPT_StartRecord"), ref strOptData);
                 }
             }
-            catch { }
+            catch (Exception x)
+            {
+                // As the Start Record menu does: the recorder did not start again.
+                LocalMsgBox.ShowEx("MSG_TXT_StartFailed", x.Message);
+            }
             finally { }
         }
 		#endregion

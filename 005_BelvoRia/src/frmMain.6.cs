@@ -690,9 +690,11 @@ namespace BelvoRia
 			}
 			catch(Exception exp)
 			{
-				// A failure here leaves the timer stopped with the Tag still "Pause". Only a later
-				// DownFinish call restarts it.
-				LocalMsgBox.Show("MSG_TXT_DownloadFailed" + exp.Message);
+				// DownFinish does not run for a download that failed to start, so the state timer
+				// is restarted here as on the early returns.
+				LocalMsgBox.ShowEx("MSG_TXT_DownloadFailed", exp.Message);
+				timerDSRState.Tag = "Running";
+				timerDSRState.Start();
 			}
 			finally
 			{

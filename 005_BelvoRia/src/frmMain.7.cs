@@ -156,14 +156,17 @@ namespace BelvoRia
 
 		private void menuItemSMSSettings_Click(object sender, System.EventArgs e)
 		{
-			// The SMS terminal is created once. If Init fails, the new object remains assigned, so
-			// the next click goes straight to Settings.
+			// The SMS terminal is created once. If Init fails, it is dropped again, so the next
+			// click tries Init anew.
 			if(SmsTerm.smsterm == null)
 			{
 				SmsTerm.smsterm = new SmsTerm();
 				
 				if(SmsTerm.smsterm.Init(ref GUIPublic.smsSettingsFileName) < 0)
+				{
+					SmsTerm.smsterm = null;
 					return;
+				}
 			}
 			SmsTerm.smsterm.Settings();
 
@@ -687,10 +690,13 @@ namespace BelvoRia
 			{
 				LEDDisTerm.ledterm = new LEDDisTerm();
 				
-				// If Init fails, ledterm stays assigned though not initialised. Later calls,
-				// including InitLEDCOM, then skip Init.
+				// If Init fails, ledterm is dropped again, so later calls, including InitLEDCOM,
+				// try Init anew.
 				if(LEDDisTerm.ledterm.Init(ref GUIPublic.LedSettingsFileName) < 0)
+				{
+					LEDDisTerm.ledterm = null;
 					return;
+				}
 			}
 			LEDDisTerm.ledterm.Settings();
 				
@@ -715,7 +721,10 @@ namespace BelvoRia
 						LEDDisTerm.ledterm = new LEDDisTerm();
 
 						if(LEDDisTerm.ledterm.Init(ref GUIPublic.LedSettingsFileName) < 0)
+						{
+							LEDDisTerm.ledterm = null;
 							return false;
+						}
 
 						if(LEDDisTerm.ledterm.settings.port == "")
 						{
@@ -757,15 +766,14 @@ namespace BelvoRia
 					string strData = LEDDisTerm.ledterm.settings.port;
 					int nBaud = LEDDisTerm.ledterm.settings.baudRate;
 
-					// Drops the first three characters of the port name, so "COM5" leaves "5".
+					// Drops the first three characters of the port name, so "COM5:" leaves "5:".
 					strData = strData.Substring(3);
-					// Index of the last character of what remains; the next step drops that
-					// character whenever more than one is left.
+					// Index of the last character of what remains; the next step drops it when it
+					// is the colon that the port list puts after each name.
 					int nPointPos = strData.Length-1;
 
-					// With a single remaining character, as for "COM5", nothing is dropped. With
-					// "COM12" the remainder "12" is cut to "1".
-					if(nPointPos>0)
+					// "COM12:" leaves "12", and "COM12" stays "12".
+					if(nPointPos>0 && strData[nPointPos]==':')
 					{
 						strData = strData.Substring(0,nPointPos);
 					}

@@ -189,6 +189,8 @@ namespace BelvoRia
 
 		private void frmNetScan_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			// Only OK keeps the interval; Cancel and the window's close button leave it.
+			if(this.DialogResult != System.Windows.Forms.DialogResult.OK) return;
 			//获取配置目录
 			string path = System.IO.Path.Combine(BelvoRia.GUIPublic.GetRootPath(BelvoRia.DSRPathType.Config),BelvoRia.GUIPublic.settingsFileName);
 			//功能
@@ -200,9 +202,8 @@ namespace BelvoRia
 			else settings.NetScanInterval = numScan.Value;
 
 			//将设置记录到配置文件中
-			System.IO.Stream strm =  new System.IO.FileStream(path, System.IO.FileMode.Create,System.IO.FileAccess.ReadWrite);
-			BaseTerm.dsrterm.settings.SaveAsXML(strm); 
-			strm.Close();
+			using (System.IO.Stream strm =  new System.IO.FileStream(path, System.IO.FileMode.Create,System.IO.FileAccess.ReadWrite))
+				BaseTerm.dsrterm.settings.SaveAsXML(strm);
 
 		}
 	}

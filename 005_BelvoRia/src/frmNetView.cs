@@ -363,7 +363,9 @@ namespace BelvoRia
 			Stream fs = new FileStream(fName, FileMode.Open, FileAccess.Read, FileShare.Read);
 			try
 			{
-				return (Collector)new BinaryFormatter().Deserialize(fs);
+				BinaryFormatter bf = new BinaryFormatter();
+				bf.Binder = new CollectorBinder();
+				return (Collector)bf.Deserialize(fs);
 			}
 			finally
 			{

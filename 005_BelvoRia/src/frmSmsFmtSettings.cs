@@ -120,6 +120,8 @@ namespace BelvoRia
 				+" {"+GUIPublic.rm.GetString("TXT_MSG_AlarmState")
 				+"} {"+GUIPublic.rm.GetString("TXT_MSG_Route")
 				+"0} {"+GUIPublic.rm.GetString("TXT_MSG_Route")+"1}";
+			// The preview shows the templates filled with sample values.
+			ContextChanged();
 		}
 		#endregion
 

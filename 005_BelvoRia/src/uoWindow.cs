@@ -252,7 +252,7 @@ namespace BelvoRia
                 if (o.标识信息 != null && o.标识信息 != "")
                 {
 
-                    string fpath = Path.Combine(Application.StartupPath, "icon\\app.ico");
+                    string fpath = Path.Combine(Application.StartupPath, "icon\\app.icon");
                     if (!System.IO.Directory.Exists(fpath))
                     {
                         System.IO.Directory.CreateDirectory(fpath);
@@ -260,9 +260,11 @@ namespace BelvoRia
                     string fName = Path.Combine(fpath, o.标识信息 + sExt);//得到路径
                     if (File.Exists(fName))
                     {
-                        Stream sr = new FileStream(fName, FileMode.Open, FileAccess.Read, FileShare.None);
-                        WDSRIcon = System.Drawing.Image.FromStream(sr);
-                        sr.Close();
+                        // A copy of the image, as GDI+ needs the stream of an image while it is
+                        // used; the file is closed also when it does not load.
+                        using (Stream sr = new FileStream(fName, FileMode.Open, FileAccess.Read, FileShare.None))
+                        using (System.Drawing.Image image = System.Drawing.Image.FromStream(sr))
+                            WDSRIcon = new Bitmap(image);
                     }
                     WCaption = strCaption + "[" + o.标识信息 + "]";
 
@@ -341,6 +343,7 @@ namespace BelvoRia
             try
             {
                 IFormatter bf = new BinaryFormatter();
+                bf.Binder = new CollectorBinder();
                 this.SetCollector((Collector)bf.Deserialize(fs));
                 return (Collector)propertyGrid1.SelectedObject;
             }

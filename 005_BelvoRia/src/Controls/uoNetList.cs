@@ -462,17 +462,15 @@ namespace BelvoRia.Controls
 
         private void lvDSRList_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            // Raises the event without a null check, so with no RowFocusChanged subscriber any
-            // selection change throws NullReferenceException; SelectRow and AlarmRow also trigger
-            // this by setting Selected.
-            RowFocusChangedEvent(sender, e);
+            // SelectRow and AlarmRow also raise this by setting Selected.
+            if (RowFocusChangedEvent != null)
+                RowFocusChangedEvent(sender, e);
         }
 
         private void lvDSRList_DoubleClick(object sender, EventArgs e)
         { 
-            // Same as above: a double-click with no RowDoubleClicked subscriber throws
-            // NullReferenceException.
-            RowDoubleClickedEvent(sender, e);
+            if (RowDoubleClickedEvent != null)
+                RowDoubleClickedEvent(sender, e);
         }
      
         #region 操作按钮

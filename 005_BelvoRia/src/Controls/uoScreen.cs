@@ -277,6 +277,7 @@ namespace BelvoRia.Controls
 
         public void SaveData()
         {
+            bool saved = true;
             try
             {
                 if (myDSRProp.序列号 == null)
@@ -300,13 +301,15 @@ namespace BelvoRia.Controls
             }
             catch (Exception e)
             {
+                saved = false;
                 MessageBox.Show(e.ToString());
             }
             finally
             {
-                // Runs on every path, including the early return and a failed save. Rows collected
-                // while recording is switched off are therefore discarded.
-                myRealData.RowsClear();
+                // Runs on every path, including the early return, but a failed save keeps the rows
+                // for the next save. Rows collected while recording is switched off are discarded.
+                if (saved)
+                    myRealData.RowsClear();
             }
         }
 
