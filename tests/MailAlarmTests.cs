@@ -121,10 +121,8 @@ namespace BelvoRia.Tests
 
                 // The server refuses the copy's recipient: the mail is not sent, and the log says so.
                 smtp.Reject = "boss@example.org";
-                string logFile = Path.Combine(App.Dir, "ZALVOVIKLog.Log");
-                Func<int> errors = () => File.Exists(logFile) ? File.ReadAllText(logFile).Split(new[] { GUIPublic.rm.GetString("TXT_MSG_MailError") }, StringSplitOptions.None).Length : 0;
-                int failed = errors();
-                row = AlarmInTheNetworkView("DSR0015:TH", "Room 15", "smtp.example.org", () => smtp.Count > 1 || errors() > failed, proxy);
+                int failed = Errors();
+                row = AlarmInTheNetworkView("DSR0015:TH", "Room 15", "smtp.example.org", () => smtp.Count > 1 || Errors() > failed, proxy);
                 Assert.True(smtp.Refused > 0);
                 Assert.Single(smtp.Mails);
                 Assert.False((bool)row["发送标志"]);
@@ -174,16 +172,26 @@ namespace BelvoRia.Tests
         {
             App.Ensure();
             // A THDP recorder (差压 channel) in alarm; nothing listens on port 25 of this address.
-            string logFile = Path.Combine(App.Dir, "ZALVOVIKLog.Log");
-            string error = GUIPublic.rm.GetString("TXT_MSG_MailError");
-            Func<string[]> log = () => File.Exists(logFile) ? File.ReadAllLines(logFile) : new string[0];
-            Func<int> errors = () => Array.FindAll(log(), l => l.Contains(error)).Length;
-            int lines = log().Length, failed = errors();
-            DataRow row = AlarmInTheNetworkView("DSR0026:THDP", "Room 26", "127.0.0.26", () => errors() >= failed + 2);
+            int lines = Log().Length, failed = Errors();
+            DataRow row = AlarmInTheNetworkView("DSR0026:THDP", "Room 26", "127.0.0.26", () => Errors() >= failed + 2);
             Assert.False((bool)row["发送标志"]);
-            string[] added = log();
+            string[] added = Log();
             Assert.Equal(lines + 2, added.Length);
-            Assert.Contains(error, added[lines]);
+            Assert.Contains(GUIPublic.rm.GetString("TXT_MSG_MailError"), added[lines]);
+        }
+
+        /// <summary>
+        /// The lines of the program's log, and how many tell of a mail that was not sent.
+        /// </summary>
+        static string[] Log()
+        {
+            string file = Path.Combine(App.Dir, "ZALVOVIKLog.Log");
+            return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
+        }
+
+        static int Errors()
+        {
+            return Array.FindAll(Log(), l => l.Contains(GUIPublic.rm.GetString("TXT_MSG_MailError"))).Length;
         }
     }
 
