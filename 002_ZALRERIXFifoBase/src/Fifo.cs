@@ -55,8 +55,12 @@ namespace ZALRERIX.FifoBase
 					{
 						m_queue.Enqueue(o);
 
+						// With room left, another waiting producer goes on too (an event set twice
+						// in a row may wake one thread only).
 						if (Interlocked.Increment(ref m_iCurrentCount) >= m_iMaxCount)
 							m_eventWriteAsync.Reset();
+						else
+							m_eventWriteAsync.Set();
 
 						m_eventReadAsync.Set();
 						return;
@@ -81,8 +85,11 @@ namespace ZALRERIX.FifoBase
 					{
 						o = m_queue.Dequeue();
 
+						// With items left, another waiting consumer takes one too.
 						if (Interlocked.Decrement(ref m_iCurrentCount) <= 0)
 							m_eventReadAsync.Reset();
+						else
+							m_eventReadAsync.Set();
 
 						m_eventWriteAsync.Set();
 						return o;
