@@ -309,6 +309,7 @@ namespace BelvoRia.Tests
                     // A file that cannot be written: the failure is shown, and the state timer
                     // runs again.
                     Func<Form, string> text = f => App.Field<string>(f, "msgbox_text");
+                    Func<bool> timerOn = () => App.Run(() => App.Field<System.Windows.Forms.Timer>(GUIPublic.frameWork, "timerDSRState").Enabled);
                     string shown = null;
                     using (Answers.Do(Answers.SaveAs("/proc/dsr.dsrf"), f => { shown = text(f); f.DialogResult = DialogResult.OK; }))
                     {
@@ -316,7 +317,7 @@ namespace BelvoRia.Tests
                         App.Wait(() => shown != null, 20000, "failed download shown");
                     }
                     Assert.StartsWith(LocalMsgBox.GetText("MSG_TXT_DownloadFailed"), shown);
-                    App.Wait(() => App.Run(() => App.Field<System.Windows.Forms.Timer>(GUIPublic.frameWork, "timerDSRState").Enabled), 10000, "state timer");
+                    App.Wait(timerOn, 10000, "state timer");
 
                     // The recorder gone before the next download: the same.
                     rec.Dispose();
@@ -324,7 +325,7 @@ namespace BelvoRia.Tests
                     using (Answers.Do(f => { shown = text(f); f.DialogResult = DialogResult.OK; }))
                         App.Click("menuItemDownload_Click");
                     Assert.StartsWith(LocalMsgBox.GetText("MSG_TXT_DownloadFailed"), shown);
-                    Assert.True(App.Run(() => App.Field<System.Windows.Forms.Timer>(GUIPublic.frameWork, "timerDSRState").Enabled));
+                    Assert.True(timerOn());
                 }
                 finally
                 {
