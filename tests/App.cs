@@ -147,6 +147,23 @@ namespace BelvoRia.Tests
         }
 
         /// <summary>
+        /// The scheduled download due this minute, then five ticks of its timer: the schedule
+        /// runs once, as a run lets five ticks pass before the next.
+        /// </summary>
+        public static void ScheduledDownload()
+        {
+            Run(() =>
+            {
+                BaseTerm.dsrterm.settings.useAutoDownloadData = true;
+                BaseTerm.dsrterm.settings.gStartDownLoadTime = DateTime.Now.ToString("yyyy-MM-dd ");
+                BaseTerm.dsrterm.settings.gStartDownLoadTimeHour = DateTime.Now.ToString("HH:mm");
+                for (int i = 0; i < 5; i++)
+                    typeof(frmMain).GetMethod("timer1_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(GUIPublic.frameWork, new object[] { null, EventArgs.Empty });
+                BaseTerm.dsrterm.settings.useAutoDownloadData = false;
+            });
+        }
+
+        /// <summary>
         /// A port of 127.0.0.1 that nothing listens on.
         /// </summary>
         public static int FreePort()

@@ -36,7 +36,7 @@ namespace BelvoRia.Tests
             {
                 using (new Answers())
                     App.Click("menuItemDisconnect_Click");
-                App.Run(() => { s.eCommMode = mode; s.useNetView = net; GUIPublic.CurDSR = cur; });
+                App.Run(() => { s.eCommMode = mode; s.useNetView = net; GUIPublic.CurDSR = cur; BaseTerm.CommBaseTermSettings.SaveSetting2File(); });
                 App.List();
             }
             Assert.False(LANCommandSet.LanOnLine);
@@ -129,6 +129,16 @@ namespace BelvoRia.Tests
                     App.Wait(() => App.Run(() => bar.Panels[9].Text).Contains("30.5"), 15000, "live reading");
                     App.Click("menuItemStopWatch_Click");
                     Assert.False(GUIPublic.ChartWatchState);
+
+                    // The scheduled download, when its file cannot be saved (a folder stands at its
+                    // name): the failure is shown and the recorder is left stopped.
+                    File.Delete(files[0]);
+                    string taken = Directory.CreateDirectory(files[0]).FullName, shown = null;
+                    using (Answers.Do(f => { shown = App.Field<string>(f, "msgbox_text"); f.DialogResult = DialogResult.OK; }))
+                        App.ScheduledDownload();
+                    Directory.Delete(taken);
+                    Assert.StartsWith(LocalMsgBox.GetText("MSG_TXT_DownloadFailed"), shown);
+                    Assert.Contains("WorkState=1", rec.Send("@LAN0002!AT+TakeSysState"));
                 });
         }
 

@@ -387,7 +387,7 @@ namespace BelvoRia.Tests
                 string dir1 = DownloadDir("DSR0001"), dir2 = DownloadDir("DSR0002");
                 // DownLoadSave logs a fault of its own or of DownFinish as "Process handle failed".
                 string log = Path.Combine(App.Dir, "ZALVOVIKLog.Log");
-                Func<int> faults = () => File.Exists(log) ? File.ReadAllText(log).Split(new[] { "Process handle failed" }, StringSplitOptions.None).Length : 0;
+                Func<int> faults = () => File.Exists(log) ? File.ReadAllText(log).Split(new[] { "Process handle failed" }, StringSplitOptions.None).Length - 1 : 0;
                 App.Ensure();
                 int logged = faults();
                 foreach (string sn in new[] { "DSR0001", "DSR0002" })
@@ -410,13 +410,7 @@ namespace BelvoRia.Tests
                 Thread.Sleep(2500);
                 try
                 {
-                    App.Run(() =>
-                    {
-                        BaseTerm.dsrterm.settings.useAutoDownloadData = true;
-                        BaseTerm.dsrterm.settings.gStartDownLoadTime = DateTime.Now.ToString("yyyy-MM-dd ");
-                        BaseTerm.dsrterm.settings.gStartDownLoadTimeHour = DateTime.Now.ToString("HH:mm");
-                        typeof(frmMain).GetMethod("timer1_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(GUIPublic.frameWork, new object[] { null, EventArgs.Empty });
-                    });
+                    App.ScheduledDownload();
                     Assert.Equal(DateTime.Now.AddDays(1).ToString("yyyy-MM-dd "), BaseTerm.dsrterm.settings.gStartDownLoadTime);
                     foreach (string dir in new[] { dir1, dir2 })
                     {
@@ -426,12 +420,25 @@ namespace BelvoRia.Tests
                     Assert.Contains("WorkState=2", rec.Send("@DSR0001!AT+TakeSysState"));
                     Assert.Contains("WorkState=2", rec.Send("@DSR0002!AT+TakeSysState"));
                     Assert.Equal(logged, faults());
+
+                    // A save that fails (a folder stands at the file's name) is shown, and that
+                    // recorder is left stopped; the other one records again.
+                    Thread.Sleep(2500);
+                    rec.Send("@DSR0001!AT+BackStandby");
+                    Func<string, string> at = k => DateTime.Parse(Value(rec, "AT+TakeRecordSet", k)).ToString("yyyyMMddHHmmss");
+                    string taken = Directory.CreateDirectory(Path.Combine(dir1, at("RecordStartTime") + "_" + at("RecordEndTime") + ".dsrf")).FullName;
+                    string shown = null;
+                    using (Answers.Do(f => { shown = App.Field<string>(f, "msgbox_text"); f.DialogResult = DialogResult.OK; }))
+                        App.ScheduledDownload();
+                    Directory.Delete(taken);
+                    Assert.StartsWith(LocalMsgBox.GetText("MSG_TXT_DownloadFailed"), shown);
+                    Assert.Contains("WorkState=1", rec.Send("@DSR0001!AT+TakeSysState"));
+                    Assert.Contains("WorkState=2", rec.Send("@DSR0002!AT+TakeSysState"));
                 }
                 finally
                 {
                     App.Run(() =>
                     {
-                        BaseTerm.dsrterm.settings.useAutoDownloadData = false;
                         BaseTerm.dsrterm.settings.useNetView = false;
                         BaseTerm.CommBaseTermSettings.SaveSetting2File();
                         if (!GUIPublic.chartQuery.IsDisposed) GUIPublic.chartQuery.Close();

@@ -566,6 +566,9 @@ namespace BelvoRia
                             break;
                         }
                     } while (count++ < 3600);
+                    // A download that ended with no record saved leaves the logger stopped.
+                    if (!m_nDownLoadCommandRunningFlag && m_nDownRowCnt == 0)
+                        return;
                     count = 0;
                     // Up to three tries to bring the logger into recording. A try ends early once
                     // the state read shows it already recording.

@@ -80,6 +80,7 @@ namespace BelvoRia
 		/// <param name="nDownRowCnt">下载记录数</param>
 		public void DownFinish(string dataFileName , int nDownRowCnt)
 		{
+			m_nDownRowCnt = nDownRowCnt;
 			try
 			{
 				string strFileName = Path.GetFileNameWithoutExtension(dataFileName);
@@ -734,12 +735,14 @@ namespace BelvoRia
 				}
 			
 				m_nDownLoadCommandRunningFlag = true;
+				m_nDownRowCnt = 0;
 			
 				//下载仪器数据
 				int nDownLoadDataCnt =  this.DownLoadProc();
-				// Recording is restarted only when at least one record was downloaded. A failed or
-				// empty download leaves the logger stopped.
-				if(nDownLoadDataCnt>0)
+				// Recording is restarted only when at least one record was downloaded and saved. A
+				// failed or empty download leaves the logger stopped. A serial download is still
+				// running here; AutoStartRecord waits for its DownFinish.
+				if(nDownLoadDataCnt>0 && (m_nDownLoadCommandRunningFlag || m_nDownRowCnt>0))
 				{
 					//顺利下载仪器数据
 					//启动仪器记录

@@ -176,6 +176,8 @@ namespace BelvoRia {
         private int m_nAutoDownLoadCount = 5;
         private bool m_bDownLoadingNow = false;
         private bool m_nDownLoadCommandRunningFlag = false;
+        // The records that the last download saved, as DownFinish gives them (0 when it failed).
+        private int m_nDownRowCnt = 0;
 
         public AddClientIp myDelegateIp;
 
