@@ -42,10 +42,11 @@ namespace BelvoRia
 
 		//点是否在线段上
 		public static bool online(LINESEG l, POINT p) {
-			// Collinearity is tested within EP, as a computed point (an intersection) is rounded.
-			// After that, each product is <= 0 (within EP) only when p lies between the endpoints
-			// on that axis, endpoints included.
-			return System.Math.Abs(multiply(l.e, p, l.s)) < EP && 
+			// Collinearity: p lies within EP of the line (the cross product over the segment's
+			// length), as a computed point (an intersection) is rounded. After that, each product
+			// is <= 0 (within EP) only when p lies between the endpoints on that axis, endpoints
+			// included.
+			return System.Math.Abs(multiply(l.e, p, l.s)) <= EP * dist(l.s, l.e) && 
 				( ( p.x - l.s.x ) * (p.x - l.e.x) < EP && ( p.y - l.s.y ) * ( p.y - l.e.y ) < EP );
 		}
 
