@@ -133,10 +133,11 @@ namespace BelvoRia.Tests
                     // The scheduled download, when its file cannot be saved (a folder stands at its
                     // name): the failure is shown and the recorder is left stopped.
                     File.Delete(files[0]);
-                    string taken = Directory.CreateDirectory(files[0]).FullName, shown = null;
+                    Directory.CreateDirectory(files[0]);
+                    string shown = null;
                     using (Answers.Do(f => { shown = App.Field<string>(f, "msgbox_text"); f.DialogResult = DialogResult.OK; }))
                         App.ScheduledDownload();
-                    Directory.Delete(taken);
+                    Directory.Delete(files[0]);
                     Assert.StartsWith(LocalMsgBox.GetText("MSG_TXT_DownloadFailed"), shown);
                     Assert.Contains("WorkState=1", rec.Send("@LAN0002!AT+TakeSysState"));
                 });
