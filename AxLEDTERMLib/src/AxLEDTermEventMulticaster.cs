@@ -18,10 +18,9 @@ namespace AxLEDTERMLib
 		}
 		public virtual void TimeOut(int lEvent)
 		{
-			_DLEDTermEvents_TimeOutEvent myArgs = new _DLEDTermEvents_TimeOutEvent(lEvent);
 			// Passes the control as sender, so handlers see the AxLEDTerm, not this multicaster,
 			// as the source.
-			parent.RaiseOnTimeOut(parent, myArgs);
+			parent.RaiseOnTimeOut(parent, new _DLEDTermEvents_TimeOutEvent(lEvent));
 		}
 
 	}
