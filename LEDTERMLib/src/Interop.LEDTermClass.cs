@@ -8,7 +8,7 @@ namespace LEDTERMLib
     /// The class is implemented by the registered COM control, which also raises events through
     /// _DLEDTermEvents.
     /// </summary>
-    [ComImport, ComSourceInterfaces("LEDTERMLib._DLEDTermEvents\x0000\x0000"), ClassInterface((short) 0), TypeLibType((short) 34), Guid("FC9397B3-2E20-4557-B23B-BAD10469CEDC")]
+    [ComImport, ComSourceInterfaces("LEDTERMLib._DLEDTermEvents\x0000\x0000"), ClassInterface(ClassInterfaceType.None), TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FControl), Guid("FC9397B3-2E20-4557-B23B-BAD10469CEDC")]
     public class LEDTermClass : _DLEDTerm, LEDTerm, _DLEDTermEvents_Event
     {
         /// <summary>

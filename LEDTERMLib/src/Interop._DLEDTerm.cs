@@ -8,7 +8,7 @@ namespace LEDTERMLib
     /// Dispatch-only interface: calls bind by DispId, so these ids must match the control's type
     /// library, not the order of the members.
     /// </summary>
-    [ComImport, InterfaceType((short) 2), TypeLibType((short) 4112), Guid("8F337B24-D4A0-4079-8798-B59D7E11F2EC")]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable), Guid("8F337B24-D4A0-4079-8798-B59D7E11F2EC")]
     public interface _DLEDTerm
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace LEDTERMLib
     /// event to the control's connection point. It declares no member, as LEDTermClass declares
     /// no event.
     /// </summary>
-    [ComEventInterface(typeof(_DLEDTermEvents), typeof(_DLEDTermEvents_EventProvider)), TypeLibType((short) 0x10), ComVisible(false)]
+    [ComEventInterface(typeof(_DLEDTermEvents), typeof(_DLEDTermEvents_EventProvider)), TypeLibType(TypeLibTypeFlags.FHidden), ComVisible(false)]
     public interface _DLEDTermEvents_Event
     {
     }
