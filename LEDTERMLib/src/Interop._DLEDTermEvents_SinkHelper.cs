@@ -13,12 +13,12 @@ namespace LEDTERMLib
 
         public int m_dwCookie;
 
-        public void TimeOut(int a)
+        public void TimeOut(int lEvent)
         {
             // With no handler attached the event is dropped.
             if (this.m_TimeOutDelegate != null)
             {
-                this.m_TimeOutDelegate(a);
+                this.m_TimeOutDelegate(lEvent);
                 return;
             }
         }

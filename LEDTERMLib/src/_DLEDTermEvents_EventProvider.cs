@@ -9,17 +9,8 @@ namespace LEDTERMLib
         private global::System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
         private void Init()
         {
-            global::System.Runtime.InteropServices.ComTypes.IConnectionPoint pPoint = null;
-            global::System.Guid tmp_guid = new global::System.Guid(new byte[] {
-                30, 193, 28,
-                107, 158, 146,
-                25, 69, 160,
-                221, 193, 251,
-                191, 236, 208,
-                94
-            });
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmp_guid, out pPoint);
-            m_ConnectionPoint = (global::System.Runtime.InteropServices.ComTypes.IConnectionPoint)pPoint;
+            global::System.Guid eventsGuid = typeof(global::LEDTERMLib._DLEDTermEvents).GUID;
+            m_ConnectionPointContainer.FindConnectionPoint(ref eventsGuid, out m_ConnectionPoint);
             m_aEventSinkHelpers = new global::System.Collections.ArrayList();
         }
         public event global::LEDTERMLib._DLEDTermEvents_TimeOutEventHandler TimeOut
@@ -34,14 +25,12 @@ namespace LEDTERMLib
                     if (m_ConnectionPoint == null)
                         Init();
 
-                    global::LEDTERMLib._DLEDTermEvents_SinkHelper tmp_helper = new global::LEDTERMLib._DLEDTermEvents_SinkHelper();
-                    int tmp_cookie;
+                    global::LEDTERMLib._DLEDTermEvents_SinkHelper helper = new global::LEDTERMLib._DLEDTermEvents_SinkHelper();
                     // Advise returns the cookie that Unadvise needs later, so it is stored on the
                     // helper.
-                    m_ConnectionPoint.Advise(tmp_helper, out tmp_cookie);
-                    tmp_helper.m_dwCookie = tmp_cookie;
-                    tmp_helper.m_TimeOutDelegate = value;
-                    m_aEventSinkHelpers.Add(tmp_helper);
+                    m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
+                    helper.m_TimeOutDelegate = value;
+                    m_aEventSinkHelpers.Add(helper);
                 }
             }
 
