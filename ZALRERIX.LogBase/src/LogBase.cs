@@ -25,28 +25,28 @@ namespace ZALRERIX.LogBase
 		{
 			// Opens in append mode, creating the file if absent; each call reopens and closes it,
 			// so no handle stays held between writes.
-			StreamWriter m_w = new StreamWriter( LogFileName, true );
-            m_w.WriteLine("{0} {1}", DateTime.Now.ToString(), sLog );
-			m_w.Close();
+			StreamWriter writer = new StreamWriter( LogFileName, true );
+            writer.WriteLine("{0} {1}", DateTime.Now.ToString(), sLog );
+			writer.Close();
 		}
 
 		public ArrayList ReadLog()
 		{
-			StreamReader m_sr = new StreamReader( LogFileName );
-			string	Line = "";
-			ArrayList l = new ArrayList();
+			StreamReader reader = new StreamReader( LogFileName );
+			string	line = "";
+			ArrayList lines = new ArrayList();
 
 			// Loop ends when ReadLine returns null at end of file; that null is not added, so an
 			// empty file yields an empty list.
-			while ( Line != null )
+			while ( line != null )
 			{
-				Line = m_sr.ReadLine();
-				if ( Line != null )
-					l.Add( Line );
+				line = reader.ReadLine();
+				if ( line != null )
+					lines.Add( line );
 			}
 
-			m_sr.Close();
-			return l;
+			reader.Close();
+			return lines;
 		}
 	}
 }
