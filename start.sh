@@ -6,7 +6,7 @@
 # Arguments go to the program (a .dsrf file to open). The stand-ins stop when the program ends.
 set -e
 cd "$(dirname "$0")"
-OUT=$PWD/005_BelvoRia/bin/Debug/net48
+OUT=$PWD/BelvoRia/bin/Debug/net48
 [ -f "$OUT/BelvoRia.exe" ] || dotnet build BelvoRia.slnx
 RUN=${BELVORIA_RUN:-/tmp/belvoria}
 DSR_TCP_PORT=${DSR_TCP_PORT:-4001}
