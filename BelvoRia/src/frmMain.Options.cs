@@ -828,7 +828,7 @@ namespace BelvoRia
 			if(BaseTerm.dsrterm.settings.useLed && LEDDisTerm.ledterm != null)
 			{
 				LEDDisTerm.ledterm.bOnline = false;
-				// Under Mono the control is never made (frmMain.2.cs): there is nothing to release.
+				// Under Mono the control is never made (frmMain.Designer.cs): there is nothing to release.
 				if (Type.GetType("Mono.Runtime") == null) axLEDTerm1.FinalRelease();
 			}
 		}
