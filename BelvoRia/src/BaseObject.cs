@@ -63,13 +63,13 @@ namespace BelvoRia
 
         public PropertyDescriptorCollection GetProperties()
 		{
-            PropertyDescriptorCollection FlightPropertyCollection = new PropertyDescriptorCollection(null);
+            PropertyDescriptorCollection pds = new PropertyDescriptorCollection(null);
             PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(this, true);
             foreach (PropertyDescriptor pd in pdc)
             {
-                FlightPropertyCollection.Add(new BasePropertyDescriptor(pd));
+                pds.Add(new BasePropertyDescriptor(pd));
             }
-            return FlightPropertyCollection;
+            return pds;
 		}
 
         public Object GetPropertyOwner(PropertyDescriptor pd)

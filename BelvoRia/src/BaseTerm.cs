@@ -171,7 +171,7 @@ namespace BelvoRia {
 		/// <summary>
 		/// Collects the lines of the reply currently being received.
 		/// </summary>
-		private System.Collections.ArrayList retSingleObject = new System.Collections.ArrayList((Int32)20000);
+		private System.Collections.ArrayList retSingleObject = new System.Collections.ArrayList(20000);
 		//存储返回值
 		private System.Collections.ArrayList retList = new System.Collections.ArrayList();
 		private string _lasterror="";
@@ -453,7 +453,6 @@ namespace BelvoRia {
             }
             catch (Exception e)
             {
-                string s1 = e.Message;
                 throw;
             }
 		}
@@ -596,8 +595,7 @@ namespace BelvoRia {
 						 throw new Exception(GUIPublic.rm.GetString("EXP_CMD_ResultMismatch"));
 					}
 				}
-				object reObj = cur.Clone();
-				return reObj;
+				return cur.Clone();
 			}
 			finally
 			{

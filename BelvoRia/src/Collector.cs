@@ -46,9 +46,7 @@ namespace BelvoRia
         private void SetPropertyVisibility(object obj, string propertyName, bool visible)
         {
             Type attributeType = typeof(BrowsableAttribute);
-            PropertyDescriptorCollection pdc = null;
-            pdc = TypeDescriptor.GetProperties(obj);
-            System.ComponentModel.AttributeCollection attrs = pdc[propertyName].Attributes;
+            System.ComponentModel.AttributeCollection attrs = TypeDescriptor.GetProperties(obj)[propertyName].Attributes;
             FieldInfo field = attributeType.GetField("browsable", BindingFlags.NonPublic | BindingFlags.Instance) ?? attributeType.GetField("<Browsable>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
             field.SetValue(attrs[attributeType], visible);
         }
@@ -57,9 +55,7 @@ namespace BelvoRia
         private void SetPropertyReadOnly(object obj, string propertyName, bool readOnly)
         {
             Type t = typeof(ReadOnlyAttribute);
-            PropertyDescriptorCollection pdc = null;
-            pdc = TypeDescriptor.GetProperties(obj);
-            System.ComponentModel.AttributeCollection attrs = pdc[propertyName].Attributes;
+            System.ComponentModel.AttributeCollection attrs = TypeDescriptor.GetProperties(obj)[propertyName].Attributes;
             FieldInfo field = t.GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.CreateInstance) ?? t.GetField("<IsReadOnly>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
             field.SetValue(attrs[t], readOnly);
         }

@@ -79,8 +79,8 @@ namespace BelvoRia
 					// Each record's bytes sit at offsets 1 to 6. The meter and temperature values
 					// are little-endian Int16 in tenths, except CO2 meter values, which are whole
 					// units. For example, bytes 0xE8 0x00 give 232, which is 23.2.
-					int rounum=(int)data[0];
-					for(int j=0,l=1;j<rounum;j++,l++)
+					int nPacketRecords=(int)data[0];
+					for(int j=0,l=1;j<nPacketRecords;j++,l++)
 					{
 						double metervalue ;
 

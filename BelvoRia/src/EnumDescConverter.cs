@@ -20,9 +20,9 @@ namespace BelvoRia
             return (attributes.Length > 0) ? attributes[0].Description : value.ToString(); 
         }
 
-        public static string GetEnumDescription(Type value, string name) 
+        public static string GetEnumDescription(Type enumType, string name) 
         {
-            FieldInfo fi = value.GetField(name);
+            FieldInfo fi = enumType.GetField(name);
             if (fi == null)
                 return name;
 
@@ -30,9 +30,9 @@ namespace BelvoRia
             return (attributes.Length > 0) ? attributes[0].Description : name; 
         }
 
-        public static object GetEnumValue(Type value, string description) 
+        public static object GetEnumValue(Type enumType, string description) 
         {
-            FieldInfo[] fis = value.GetFields(); 
+            FieldInfo[] fis = enumType.GetFields(); 
 
             foreach (FieldInfo fi in fis) 
             { 
@@ -62,11 +62,11 @@ namespace BelvoRia
         }
 
 
-        protected Type myVal;
+        protected Type enumType;
 
         public EnumDescConverter(Type type) : base(type)
         {
-            myVal = type;
+            enumType = type;
         }
 
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType) 
@@ -78,7 +78,7 @@ namespace BelvoRia
             else if (value is string && destinationType == typeof(string))
             {
                 // A string value is taken as a member name and shown by its description.
-                return GetEnumDescription(myVal, (string)value); 
+                return GetEnumDescription(enumType, (string)value); 
             }
             else
             {
@@ -90,7 +90,7 @@ namespace BelvoRia
         { 
             if (value is string)
             {
-                return GetEnumValue(myVal, (string)value); 
+                return GetEnumValue(enumType, (string)value); 
             }
             else if (value is Enum)
             {

@@ -20,8 +20,8 @@ namespace BelvoRia
     /// </summary>
     public void Settings()
     {
-      LEDSettingsForm testForm = new LEDSettingsForm();
-      testForm.ShowDialog();
+      LEDSettingsForm frm = new LEDSettingsForm();
+      frm.ShowDialog();
     }
 
     /// <summary>
@@ -35,8 +35,7 @@ namespace BelvoRia
 			{
 				// A relative name is resolved under the config folder; on success the ref argument
 				// is shortened to the bare file name.
-				string FilePath=Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),strCommCfgFile) ;
-				FileInfo Fileinfo=new FileInfo(FilePath);
+				FileInfo Fileinfo=new FileInfo(Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),strCommCfgFile));
 				if(Fileinfo.Exists)
 				{
 					strCommCfgFile=Fileinfo.Name ;

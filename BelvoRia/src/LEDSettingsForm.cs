@@ -267,9 +267,7 @@ namespace BelvoRia
 		{
 			try
 			{
-				string str=string.Empty;
-				Microsoft.Win32.RegistryKey rk=Microsoft.Win32.Registry.LocalMachine ;
-				Microsoft.Win32.RegistryKey rk2=rk.OpenSubKey("Hardware\\DeviceMap\\SerialComm");
+				Microsoft.Win32.RegistryKey rk2=Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Hardware\\DeviceMap\\SerialComm");
                 
 				int cnt=rk2.ValueCount;
 				string[] names=rk2.GetValueNames();
@@ -278,8 +276,7 @@ namespace BelvoRia
 				cb.Items.Clear();
 				for(int i=0;i<cnt;i++)
 				{
-					string s=(string)rk2.GetValue(names[i])+":";
-					cb.Items.Add(s);
+					cb.Items.Add((string)rk2.GetValue(names[i])+":");
 				}
 				rk2.Close();
 

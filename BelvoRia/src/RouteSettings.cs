@@ -224,10 +224,6 @@ namespace BelvoRia
 
         public AttributeCollection GetAttributes()
         {
-            AttributeCollection attrs;
-
-            attrs = TypeDescriptor.GetAttributes(this, true);
-
             return TypeDescriptor.GetAttributes(this, true);
         }
 
@@ -290,10 +286,9 @@ namespace BelvoRia
                 // For each route create a property descriptor and 
                 // add it to the collection
 
-                RouteCollectionPropertyDescriptor pd = new RouteCollectionPropertyDescriptor(this, i);
                 // Each descriptor is built from this collection and position i, and is rebuilt on
                 // every call. An empty list yields an empty collection.
-                pds.Add(pd);
+                pds.Add(new RouteCollectionPropertyDescriptor(this, i));
 
             }// for
 

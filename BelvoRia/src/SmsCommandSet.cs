@@ -70,8 +70,7 @@ namespace BelvoRia
                 {
                     throw new Exception(SmsTerm.smsterm.GetLastError());
                 }
-                Object obj = SmsTerm.smsterm.GetRetObject(SMSCOMMAND.GetCenterNO);
-                ArrayList array = (System.Collections.ArrayList)obj;
+                ArrayList array = (System.Collections.ArrayList)SmsTerm.smsterm.GetRetObject(SMSCOMMAND.GetCenterNO);
                 // Only the first reply line is used; an empty list throws here and is rewrapped
                 // below.
                 ascenterno = array[0].ToString();
@@ -96,14 +95,13 @@ namespace BelvoRia
             {
                 if (SmsTerm.smsterm.Online == false)
                     throw new Exception(GUIPublic.rm.GetString("TXT_EXP_SMSPORTClosing"));
-                string strMode;
+                string strContent;
                 ZALVOVIKCmd requestCmdset1;
-                ArrayList array;
                 if (strSMSMode == "PDU")
                 {
                     // This call must come first: it also sets sms.nLength, which the length
                     // command below sends.
-                    strMode = GUIPublic.sms.smsDecodedsms(strcenterno, strmobile, strcontext, strCountryCode);
+                    strContent = GUIPublic.sms.EncodePdu(strcenterno, strmobile, strcontext, strCountryCode);
                     strCmd = string.Format(SMSCOMMAND.SetContextLen, GUIPublic.sms.nLength);
                     requestCmdset1 = new ZALVOVIKCmd(strCmd, GUIPublic.rm.GetString("TXT_MSG_SETSMSContentLength"), ZALVOVIKCmdOverStyle.WaitSingObject, false, null);
                     if (!SmsTerm.smsterm.IsSucceedOfCmdRet(SmsTerm.smsterm.SendSMSCmd(requestCmdset1)))
@@ -112,18 +110,18 @@ namespace BelvoRia
                     }
                     // Ctrl-Z (0x1A) ends the message body; the send gets 20 s because the network
                     // reply is slow.
-                    strCmd = String.Format("{0}" + '\x1a', strMode);
+                    strCmd = String.Format("{0}" + '\x1a', strContent);
                     requestCmdset1 = new ZALVOVIKCmd(strCmd, GUIPublic.rm.GetString("TXT_MSG_SendSMSContent"), ZALVOVIKCmdOverStyle.WaitSingObject, false, null, 20000);
                     if (!SmsTerm.smsterm.IsSucceedOfCmdRet(SmsTerm.smsterm.SendSMSCmd(requestCmdset1)))
                     {
                         throw new Exception(SmsTerm.smsterm.GetLastError());
                     }
-                    array = (System.Collections.ArrayList)SmsTerm.smsterm.GetRetObject(strCmd);
+                    SmsTerm.smsterm.GetRetObject(strCmd);
                     return true;
                 }
                 else
                 {
-                    strMode = strcontext;
+                    strContent = strcontext;
                     // In text mode AT+CMGS takes the destination number, quoted, instead of a length.
                     strCmd = string.Format(SMSCOMMAND.SetContextLen, "\"" + strmobile + "\"");
                     requestCmdset1 = new ZALVOVIKCmd(strCmd, GUIPublic.rm.GetString("TXT_MSG_SETSMSContentLength"), ZALVOVIKCmdOverStyle.WaitSingObject, false, null);
@@ -131,13 +129,13 @@ namespace BelvoRia
                     {
                         throw new Exception(SmsTerm.smsterm.GetLastError());
                     }
-                    strCmd = String.Format("{0}" + '\x1a', strMode);
+                    strCmd = String.Format("{0}" + '\x1a', strContent);
                     requestCmdset1 = new ZALVOVIKCmd(strCmd, GUIPublic.rm.GetString("TXT_MSG_SendSMSContent"), ZALVOVIKCmdOverStyle.WaitSingObject, false, null, 20000);
                     if (!SmsTerm.smsterm.IsSucceedOfCmdRet(SmsTerm.smsterm.SendSMSCmd(requestCmdset1)))
                     {
                         throw new Exception(SmsTerm.smsterm.GetLastError());
                     }
-                    array = (System.Collections.ArrayList)SmsTerm.smsterm.GetRetObject(strCmd);
+                    SmsTerm.smsterm.GetRetObject(strCmd);
                     return true;
                 }
             }
@@ -151,7 +149,7 @@ namespace BelvoRia
         /// Voice alarm: dials, waits, then hangs up. Returns true whenever no exception is thrown,
         /// whatever the modem answered.
         /// </summary>
-        public static bool SendContext(string strmobile)
+        public static bool CallMobile(string strmobile)
         {
             String strCmd = "";
             try
@@ -162,13 +160,12 @@ namespace BelvoRia
                 strCmd = "ATD" + strmobile + ";" + "\r\n";
                 //人为超时控制不应低于2000
                 ZALVOVIKCmd requestCmdset1 = new ZALVOVIKCmd(strCmd, GUIPublic.rm.GetString("TXT_MSG_SendSMSContent"), ZALVOVIKCmdOverStyle.WaitSingObject, false, null, 5000);
-                ArrayList array;   
                 // A failed dial is ignored; the wait and hang-up still run so the line is not left
                 // open.
                 if (!SmsTerm.smsterm.IsSucceedOfCmdRet(SmsTerm.smsterm.SendSMSCmd(requestCmdset1)))
                 {
                 }
-                else array = (System.Collections.ArrayList)SmsTerm.smsterm.GetRetObject(strCmd);
+                else SmsTerm.smsterm.GetRetObject(strCmd);
 
                 // Stops after nDialCount passes or as soon as nEndDialFlag becomes nonzero.
                 for (int j = 0; j++ < SmsCommandSet.nDialCount && SmsCommandSet.nEndDialFlag == 0;)
@@ -188,7 +185,7 @@ namespace BelvoRia
                     SmsTerm.smsterm.IsSucceedOfCmdRet(SmsTerm.smsterm.SendSMSCmd(requestCmdset1));
                 }
                 else
-                    array = (System.Collections.ArrayList)SmsTerm.smsterm.GetRetObject(strCmd);
+                    SmsTerm.smsterm.GetRetObject(strCmd);
                 return true;
             }
             catch (Exception em)

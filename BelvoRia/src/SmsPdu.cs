@@ -11,7 +11,7 @@ namespace BelvoRia
 	{
 		/// <summary>
 		/// Octets of the TPDU (the PDU without its SMSC part), the n of AT+CMGS=n; set by
-		/// smsDecodedsms.
+		/// EncodePdu.
 		/// </summary>
 		public int nLength = 0;
 
@@ -30,7 +30,7 @@ namespace BelvoRia
 		/// then gets the country code); an empty centre number lets the modem use the SIM's.
 		/// Text longer than 70 characters is cut to 70, the most one SMS carries in UCS2.
 		/// </summary>
-		public string smsDecodedsms(string centreNo, string mobile, string text, string countryCode)
+		public string EncodePdu(string centreNo, string mobile, string text, string countryCode)
 		{
 			//短信中心：长度、类型 91（国际号码）、号码
 			string smsc = InternationalDigits(centreNo, countryCode);

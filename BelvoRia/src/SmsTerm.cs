@@ -22,8 +22,8 @@ namespace BelvoRia
     /// </summary>
     public void Settings()
     {
-      smsSettingsForm testForm = new smsSettingsForm();
-      testForm.ShowDialog () ;
+      smsSettingsForm frm = new smsSettingsForm();
+      frm.ShowDialog () ;
     }
 
     /// <summary>
@@ -93,10 +93,10 @@ namespace BelvoRia
     /// <param name="e"></param>
     public void ShowException(CommPortException e)
     {
-      LocalMsgBox.ShowEx("MSG_TXT_NULL",((Exception)e).Message,"MSG_CAP_SerialCommError",MessageBoxButtons.OK);
-      if (((Exception)e).InnerException != null )
+      LocalMsgBox.ShowEx("MSG_TXT_NULL",e.Message,"MSG_CAP_SerialCommError",MessageBoxButtons.OK);
+      if (e.InnerException != null )
       {
-        LocalMsgBox.ShowEx("MSG_TXT_NULL",((Exception)e).InnerException.Message,"MSG_CAP_SerialCommError",MessageBoxButtons.OK);
+        LocalMsgBox.ShowEx("MSG_TXT_NULL",e.InnerException.Message,"MSG_CAP_SerialCommError",MessageBoxButtons.OK);
       }
       return ;
     }
@@ -185,26 +185,25 @@ namespace BelvoRia
             sendedQueue.Pop();
             return SendCmdRet.OK ;
           case ZALVOVIKCmdOverStyle.WaitRetValue:
-            int ii=0;
-            int dd=100 ;
+            int count=0;
+            int perTiming=100 ;
             // Polled in 100 ms steps, e.g. 3000 ms gives 30 checks.
-            int all = (int)(cmd.m_TimeOut/dd);
+            int totCount = (int)(cmd.m_TimeOut/perTiming);
             //等待终端处理完毕
-            while(!sendedQueue.IsEmpty() && ii++<all)
+            while(!sendedQueue.IsEmpty() && count++<totCount)
             {
-              Thread.Sleep(dd);
+              Thread.Sleep(perTiming);
             }
             // The reader thread pops the command when its terminator arrives, so a non-empty queue
             // here means no reply in time.
-            if(ii>=all && !sendedQueue.IsEmpty())
+            if(count>=totCount && !sendedQueue.IsEmpty())
             {
               sendedQueue.Pop();
               return SendCmdRet.TimeOut ;
             }
             //读返回代码
-            string retWord=cmd.m_CmdStr;
             // The echoed command line is dropped so the first remaining line is the result code.
-            System.Collections.ArrayList revS= (System.Collections.ArrayList)GetRetObject(retWord); //去除第一个串 (和命令一样的那个)
+            System.Collections.ArrayList revS= (System.Collections.ArrayList)GetRetObject(cmd.m_CmdStr); //去除第一个串 (和命令一样的那个)
             if(revS.Count<1)return SendCmdRet.RetValNotDefine ;
             string realRev=(string)revS[0] ;
             if(realRev=="OK")return SendCmdRet.OK ;
@@ -213,15 +212,15 @@ namespace BelvoRia
             if(realRev=="> ")return SendCmdRet.OK ;
             return SendCmdRet.RetValNotDefine ;
           case ZALVOVIKCmdOverStyle.WaitSingObject:
-            ii=0;
-            dd=100 ;
-            all = (int)(cmd.m_TimeOut/dd);
+            count=0;
+            perTiming=100 ;
+            totCount = (int)(cmd.m_TimeOut/perTiming);
             //等待终端处理完毕
-            while(!sendedQueue.IsEmpty() && ii++<all)
+            while(!sendedQueue.IsEmpty() && count++<totCount)
             {
-              Thread.Sleep(dd);
+              Thread.Sleep(perTiming);
             }
-            if(ii>=all  && !sendedQueue.IsEmpty())
+            if(count>=totCount  && !sendedQueue.IsEmpty())
             {
               sendedQueue.Pop();
               return SendCmdRet.TimeOut ;
@@ -274,7 +273,6 @@ namespace BelvoRia
       catch(Exception e)
       {
         // The caller takes its command back from the queue.
-        string ss = e.Message ;
         throw;
       }
 
@@ -306,7 +304,7 @@ namespace BelvoRia
           t_ret.RemoveAt(index);
         }
         // A copy is returned because the stored list is cleared in the finally.
-        return (object)t_ret.Clone();
+        return t_ret.Clone();
       }
       finally
       {
@@ -463,7 +461,7 @@ namespace BelvoRia
                 // A SendOffCmd is popped before its handler runs on the UI thread, so callers
                 // polling sendedQueue see it finished; the other styles are popped below.
                 if(!sendedQueue.IsEmpty() && revc.m_OverStyle==ZALVOVIKCmdOverStyle.SendOffCmd)sendedQueue.Pop();
-                GUIPublic.frameWork.Invoke(cm,(object)(sro.Clone()),(object)(revc.m_ProcessorParm)) ;
+                GUIPublic.frameWork.Invoke(cm,sro.Clone(),revc.m_ProcessorParm) ;
               }
               switch(revc.m_OverStyle)
               {

@@ -703,7 +703,7 @@ namespace BelvoRia
 				try
 				{
 					if (bCall)
-						SmsCommandSet.SendContext(strMobile);
+						SmsCommandSet.CallMobile(strMobile);
 					else
 						SmsCommandSet.SendContext(st.SmsCenterNO, strMobile, strMsg, st.strSMSMode, st.strCountryCode);
 					bOK = true;
