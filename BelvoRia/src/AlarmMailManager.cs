@@ -172,8 +172,7 @@ namespace BelvoRia
                 {
                     // The enum name doubles as the column name, so it must match the columns built
                     // in InitDataFileTable.
-                    string _name = ((CRouteType)obj.通道集合[i].通道类型).ToString();
-                    insertRow[_name] = rtVals[i].Val;
+                    insertRow[obj.通道集合[i].通道类型.ToString()] = rtVals[i].Val;
                     switch (obj.通道集合[i].通道类型)
                     {
                         case CRouteType.气压:
@@ -220,14 +219,12 @@ namespace BelvoRia
                     if (strMsg.IndexOf("{" + GUIPublic.rm.GetString("TXT_MSG_Route") + i.ToString() + "}") >= 0)
                     {
                         // Mail keeps the full display name; only the SMS version shortens it.
-                        string strName = GUIPublic.GetStringFromEnum(obj.通道集合[i].通道类型);
-                        strTmpRoute = strTmpRoute.Replace("{" + GUIPublic.rm.GetString("TXT_MSG_RouteName") + "}", strName);
+                        strTmpRoute = strTmpRoute.Replace("{" + GUIPublic.rm.GetString("TXT_MSG_RouteName") + "}", GUIPublic.GetStringFromEnum(obj.通道集合[i].通道类型));
                         // "####0.0" gives one decimal, e.g. 23.46 becomes "23.5".
                         strTmpRoute = strTmpRoute.Replace("{" + GUIPublic.rm.GetString("TXT_MSG_RouteValue") + "}", rtVals[i].Val.ToString("####0.0"));
                         double ldUp = obj.通道集合[i].报警上限,
                             ldLow = obj.通道集合[i].报警下限;
-                        string lsUnit = obj.通道集合[i].度量单位;
-                        strTmpRoute = strTmpRoute.Replace("{" + GUIPublic.rm.GetString("TXT_MSG_RouteUnit") + "}", lsUnit);
+                        strTmpRoute = strTmpRoute.Replace("{" + GUIPublic.rm.GetString("TXT_MSG_RouteUnit") + "}", obj.通道集合[i].度量单位);
                         // Strict test: a reading equal to a limit is shown with no alarm state,
                         // while the SMS version flags it.
                         if (rtVals[i].Val > ldUp)
@@ -342,8 +339,7 @@ namespace BelvoRia
                 {
                     DataRow dr = drs[0];
                     asMsg = dr["邮件内容"].ToString();
-                    long retIndex = long.Parse(dr["记录序号"].ToString());
-                    return retIndex;
+                    return long.Parse(dr["记录序号"].ToString());
                 }
                 asMsg = "";
                 return -1;
@@ -507,7 +503,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.温度).ToString();
+            dataCol.ColumnName = CRouteType.温度.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;
@@ -515,7 +511,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.温度2).ToString();
+            dataCol.ColumnName = CRouteType.温度2.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;
@@ -523,7 +519,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.湿度).ToString();
+            dataCol.ColumnName = CRouteType.湿度.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;
@@ -531,7 +527,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.气压).ToString();
+            dataCol.ColumnName = CRouteType.气压.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;
@@ -539,7 +535,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.差压).ToString();
+            dataCol.ColumnName = CRouteType.差压.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;
@@ -547,7 +543,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.CO2).ToString();
+            dataCol.ColumnName = CRouteType.CO2.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;

@@ -192,8 +192,7 @@ namespace BelvoRia
                 {
                     // The column name is the enum name. It must match the reading columns
                     // InitDataFileTable creates from the same enum values.
-                    String _name = ((CRouteType)obj.通道集合[i].通道类型).ToString();
-                    insertRow[_name] = rtVals[i].Val;
+                    insertRow[obj.通道集合[i].通道类型.ToString()] = rtVals[i].Val;
                     switch (obj.通道集合[i].通道类型)
                     {
                         // Limits go into fixed columns per channel type. The SMS table uses short
@@ -277,8 +276,7 @@ namespace BelvoRia
                         strTmpRoute = strTmpRoute.Replace("{" + GUIPublic.rm.GetString("TXT_MSG_RouteValue") + "}", rtVals[i].Val.ToString("####0.0"));
                         double ldUp = obj.通道集合[i].报警上限,
                             ldLow = obj.通道集合[i].报警下限;
-                        String lsUnit = obj.通道集合[i].度量单位;
-                        strTmpRoute = strTmpRoute.Replace("{" + GUIPublic.rm.GetString("TXT_MSG_RouteUnit") + "}", lsUnit);
+                        strTmpRoute = strTmpRoute.Replace("{" + GUIPublic.rm.GetString("TXT_MSG_RouteUnit") + "}", obj.通道集合[i].度量单位);
 
                         // Inclusive test: a reading equal to the upper limit already counts as
                         // over the limit. The mail manager uses a strict comparison here.
@@ -408,8 +406,7 @@ namespace BelvoRia
                     // Only the first match is returned, so one alert is handled per call.
                     DataRow dr = drs[0];
                     asMsg = dr["SMS"].ToString();
-                    long retIndex = long.Parse(dr["No"].ToString());
-                    return retIndex;
+                    return long.Parse(dr["No"].ToString());
                 }
                 asMsg = "";
                 return -1;
@@ -437,8 +434,7 @@ namespace BelvoRia
                 {
                     DataRow dr = drs[0];
                     asMsg = dr["SMS"].ToString();
-                    long retIndex = long.Parse(dr["No"].ToString());
-                    return retIndex;
+                    return long.Parse(dr["No"].ToString());
                 }
                 asMsg = "";
                 return -1;
@@ -625,7 +621,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.温度).ToString();
+            dataCol.ColumnName = CRouteType.温度.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;
@@ -633,7 +629,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.温度2).ToString();
+            dataCol.ColumnName = CRouteType.温度2.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;
@@ -641,7 +637,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.湿度).ToString();
+            dataCol.ColumnName = CRouteType.湿度.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;
@@ -649,7 +645,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.气压).ToString();
+            dataCol.ColumnName = CRouteType.气压.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;
@@ -657,7 +653,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.差压).ToString();
+            dataCol.ColumnName = CRouteType.差压.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;
@@ -665,7 +661,7 @@ namespace BelvoRia
             dt.Columns.Add(dataCol);
 
             dataCol = new DataColumn();
-            dataCol.ColumnName = ((CRouteType)CRouteType.CO2).ToString();
+            dataCol.ColumnName = CRouteType.CO2.ToString();
             dataCol.DataType = System.Type.GetType("System.Double");
             dataCol.AutoIncrement = false;
             dataCol.ReadOnly = false;

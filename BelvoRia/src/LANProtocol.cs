@@ -9,28 +9,25 @@ namespace BelvoRia
         {
             try
             {
-                int findIndex;
-                int findIndex2;
+                int bangIndex;
+                int atIndex;
                 string dsrsn;
-                object[] args;
                 if (strCmd.IndexOf("ReadRealData\\r\\n", 0) != -1)
                 {
-                    findIndex = strCmd.IndexOf("!", 0);
-                    findIndex2 = strCmd.IndexOf("@", 0);
-                    if (findIndex == -1 || findIndex2 == -1)
+                    bangIndex = strCmd.IndexOf("!", 0);
+                    atIndex = strCmd.IndexOf("@", 0);
+                    if (bangIndex == -1 || atIndex == -1)
                     {
                         return;
                     }
-                    dsrsn = strCmd.Substring(0, findIndex);
-                    dsrsn = dsrsn.Substring(findIndex2 + 1);
-                    strCmd = strCmd.Substring(findIndex + 1);
-                    args = new object[]{dsrsn, oClient};
-                    GUIPublic.frameWork.Invoke(GUIPublic.frameWork.myRecvRealDataDelegate, args);
+                    dsrsn = strCmd.Substring(0, bangIndex);
+                    dsrsn = dsrsn.Substring(atIndex + 1);
+                    strCmd = strCmd.Substring(bangIndex + 1);
+                    GUIPublic.frameWork.Invoke(GUIPublic.frameWork.myRecvRealDataDelegate, new object[]{dsrsn, oClient});
                 }
                 else if (strCmd.IndexOf("ReadDSRSN\\r\\n", 0) != -1)
                 {
-                    args = new object[]{strCmd, oClient};
-                    GUIPublic.frameWork.Invoke(GUIPublic.frameWork.myRecvReadDSRSNDelegate, args);
+                    GUIPublic.frameWork.Invoke(GUIPublic.frameWork.myRecvReadDSRSNDelegate, new object[]{strCmd, oClient});
                 }
             }
             catch (Exception e)

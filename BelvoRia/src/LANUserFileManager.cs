@@ -171,13 +171,13 @@ namespace BelvoRia
         /// <summary>
         /// Returns null when no row has the name.
         /// </summary>
-        public LANUserIDInfo GetRow(string asUserInfo)
+        public LANUserIDInfo GetRow(string asUserName)
         {
             try
             {
                 for (int i = 0; i < dtLANUserList.Rows.Count ; i++)
                 {
-                    if (dtLANUserList.Rows[i]["用户名称"].ToString() == asUserInfo)
+                    if (dtLANUserList.Rows[i]["用户名称"].ToString() == asUserName)
                     {
                         return GetRow(i);
                        

@@ -158,8 +158,7 @@ namespace BelvoRia
 	
 			DataSet ds=ReadFromXml(isNetMobileName);
 			if(!(ds.Tables.Count>0)) return null;
-			DataTable dt=ds.Tables[0];
-			return dt.Copy();
+			return ds.Tables[0].Copy();
 		}
 
 		/// <summary>

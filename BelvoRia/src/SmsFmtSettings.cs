@@ -67,8 +67,8 @@ namespace BelvoRia
 		/// <param name="s"></param>
 		public void SaveAsXML(Stream s)
 		{
-			XmlSerializer xList=new XmlSerializer(this.GetType());
-			xList.Serialize(s,this);			
+			XmlSerializer serializer=new XmlSerializer(this.GetType());
+			serializer.Serialize(s,this);			
 		}
 		/// <summary>
 		/// 从XML文件加载值
@@ -117,8 +117,7 @@ namespace BelvoRia
 			{
 				// Any failure, including an unreadable file, yields default settings: all flags
 				// false and all counts zero.
-				SmsFmtSettings fmt = new SmsFmtSettings();
-				return fmt;
+				return new SmsFmtSettings();
 			}
 		}
 		/// <summary>
@@ -131,11 +130,10 @@ namespace BelvoRia
 		{
 			// Deserialize errors return null here, and the string overload above relies on that to
 			// detect a bad file.
-			XmlSerializer xList=new XmlSerializer(t);
+			XmlSerializer serializer=new XmlSerializer(t);
 			try
 			{
-				object o=xList.Deserialize(s);
-				return (SmsFmtSettings)o;
+				return (SmsFmtSettings)serializer.Deserialize(s);
 			}
 			catch
 			{

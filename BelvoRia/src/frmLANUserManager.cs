@@ -23,7 +23,6 @@ namespace BelvoRia
 
 		public frmLANUserManager()
 		{
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmLANUserManager));
 
 			//
 			// Windows 窗体设计器支持所必需的

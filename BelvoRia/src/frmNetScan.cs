@@ -182,9 +182,8 @@ namespace BelvoRia
 		private void frmNetScan_Load(object sender, System.EventArgs e)
 		{
 			//功能
-			CommBaseTermSettings settings = dsrterm.settings;
 			//5.1搜网间隔
-			this.numScan.Value = (decimal)settings.NetScanInterval;
+			this.numScan.Value = dsrterm.settings.NetScanInterval;
 		}
 
 		private void frmNetScan_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -196,7 +195,7 @@ namespace BelvoRia
 			//功能
 			CommBaseTermSettings settings = dsrterm.settings;
 			//5.1搜网间隔
-			double fValue = (double)(double)this.numScan.Value;
+			double fValue = (double)this.numScan.Value;
 			//当输入小于3秒则设置为3秒，否这则使用当前数值
 			if(fValue<3) settings.NetScanInterval = 3;
 			else settings.NetScanInterval = numScan.Value;

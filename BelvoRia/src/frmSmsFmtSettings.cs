@@ -580,8 +580,7 @@ namespace BelvoRia
 
 			// txtSmsDateFmt has no TextChanged handler, so editing the date format only takes
 			// effect in the preview when another template changes.
-			string dt = DateTime.Now.ToString(this.txtSmsDateFmt.Text);
-			m_Context = m_Context.Replace("{"+GUIPublic.rm.GetString("TXT_MSG_DateTime" )+"}", dt);
+			m_Context = m_Context.Replace("{"+GUIPublic.rm.GetString("TXT_MSG_DateTime" )+"}", DateTime.Now.ToString(this.txtSmsDateFmt.Text));
 
 			Collector m_A7418 = new Collector();
 			m_A7418.标识信息 = "TH";
