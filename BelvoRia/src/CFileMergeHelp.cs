@@ -41,9 +41,7 @@ namespace BelvoRia
             {
                 System.Runtime.Serialization.IFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 f.Binder = new CollectorBinder();
-                Collector p1;
-                p1 = (Collector)f.Deserialize(s);
-                return p1;
+                return (Collector)f.Deserialize(s);
             }
             finally
             {
@@ -74,13 +72,13 @@ namespace BelvoRia
         /// <summary>
         /// 处理每一个具体文件夹下的所有文件
         /// </summary>
-        /// <param name="strDir">传入当前处理的文件目录</param>
+        /// <param name="dir">传入当前处理的文件目录</param>
         /// <returns></returns>
-        private void ProcessDirMergeFiles(DirectoryInfo strDir)
+        private void ProcessDirMergeFiles(DirectoryInfo dir)
         {
             // The parameter files are merged and moved only when the data files were.
-            if (ProcessDirMergeDsrfFiles(strDir))
-                ProcessDirMergeDsrppFiles(strDir);
+            if (ProcessDirMergeDsrfFiles(dir))
+                ProcessDirMergeDsrppFiles(dir);
         }
 
         private string GetSavedFilePath(FileInfo fo)
@@ -100,43 +98,43 @@ namespace BelvoRia
         /// <summary>
         /// 处理一个文件下的所有.dsrf文件
         /// </summary>
-        /// <param name="strDir"></param>
-        private bool ProcessDirMergeDsrfFiles(DirectoryInfo strDir)
+        /// <param name="dir"></param>
+        private bool ProcessDirMergeDsrfFiles(DirectoryInfo dir)
         {
             BaseTerm.CommBaseTermSettings settings = BaseTerm.dsrterm.settings;
             DateTime dtBegin = DateTime.Parse(settings.strFileBeginTime);
             DateTime dtEnd = DateTime.Parse(settings.strFileEndTime);
             DataSet dsOut = null;
             List<FileInfo> fileList;
-            fileList = SortDirectFile(strDir, ".dsrf");
+            fileList = SortDirectFile(dir, ".dsrf");
             if (fileList.Count > 1)
             {
                 FileInfo fo;
                 bool ok = true;
                 foreach (FileInfo rec in fileList)
                 {
-                    fo = (FileInfo)rec;
+                    fo = rec;
                     ok = ProcessDirMergeDsrfFiles(fo, ref dsOut) && ok;
                 }
                 // A file that could not be read or appended leaves the folder as it is: nothing
                 // is written or moved, and the user is told.
                 if (!ok)
                 {
-                    LocalMsgBox.ShowEx("MSG_TXT_MergeFailed", strDir.FullName);
+                    LocalMsgBox.ShowEx("MSG_TXT_MergeFailed", dir.FullName);
                     return false;
                 }
 
-                string m_file = fileList[0].Name;
-                string n_file = fileList[fileList.Count - 1].Name;
-                int index = m_file.IndexOf("_");
+                string strMergedFile = fileList[0].Name;
+                string strLastFile = fileList[fileList.Count - 1].Name;
+                int index = strMergedFile.IndexOf("_");
                 if (index != -1)
                 {
-                    m_file = m_file.Substring(0, index);
-                    index = n_file.IndexOf("_");
-                    n_file = n_file.Substring(index);
-                    m_file += n_file;
-                    m_file = fileList[0].DirectoryName + "\\" + m_file;
-                    dsOut.WriteXml(m_file, XmlWriteMode.WriteSchema);
+                    strMergedFile = strMergedFile.Substring(0, index);
+                    index = strLastFile.IndexOf("_");
+                    strLastFile = strLastFile.Substring(index);
+                    strMergedFile += strLastFile;
+                    strMergedFile = fileList[0].DirectoryName + "\\" + strMergedFile;
+                    dsOut.WriteXml(strMergedFile, XmlWriteMode.WriteSchema);
                 }
                 //移动文件到Merge目录
                 String strCurPath = GetSavedFilePath(fileList[0]);
@@ -144,7 +142,7 @@ namespace BelvoRia
                 {
                     foreach (FileInfo rec in fileList)
                     {
-                        fo = (FileInfo)rec;
+                        fo = rec;
                         string strFileName = strCurPath + "\\" + fo.Name;
                         fo.MoveTo(strFileName);
                     }
@@ -153,11 +151,11 @@ namespace BelvoRia
             }
             return true;
         }
-        private void ProcessDirMergeDsrppFiles(DirectoryInfo strDir)
+        private void ProcessDirMergeDsrppFiles(DirectoryInfo dir)
         {
             try
             {
-                List<FileInfo> fileList = SortDirectFile(strDir, ".dsrpp");
+                List<FileInfo> fileList = SortDirectFile(dir, ".dsrpp");
                 if (fileList.Count > 1)
                 {
                     FileInfo fo1 = fileList[0];
@@ -184,18 +182,18 @@ namespace BelvoRia
             objCollector = c1;
             objCollector.记录结束时间 = c2.记录结束时间;
 
-            string m_file = file1.Name;
-            string n_file = file2.Name;
-            int index = m_file.IndexOf("_");
+            string strMergedFile = file1.Name;
+            string strLastFile = file2.Name;
+            int index = strMergedFile.IndexOf("_");
             if (index != -1)
             {
-                m_file = m_file.Substring(0, index);
-                index = n_file.IndexOf("_");
-                n_file = n_file.Substring(index);
-                m_file += n_file;
-                m_file = m_file.Replace(".dsrf", ".dsrpp");
-                m_file = file1.DirectoryName + "\\" + m_file;
-                SaveCollectorToFile(m_file, objCollector);
+                strMergedFile = strMergedFile.Substring(0, index);
+                index = strLastFile.IndexOf("_");
+                strLastFile = strLastFile.Substring(index);
+                strMergedFile += strLastFile;
+                strMergedFile = strMergedFile.Replace(".dsrf", ".dsrpp");
+                strMergedFile = file1.DirectoryName + "\\" + strMergedFile;
+                SaveCollectorToFile(strMergedFile, objCollector);
             }
         }
 
@@ -242,18 +240,18 @@ namespace BelvoRia
                 //添加数据表1中的记录
                 DataTable dtSource = ds.Tables[0];
                 DataTable dtDest = dsOut.Tables[0];
-                DataRow nRow;
+                DataRow newRow;
                 foreach (DataRow row in dtSource.Rows)
                 {
-                    nRow = dtDest.NewRow();
-                    nRow["记录序号"] = dtDest.Rows.Count  + 1;
-                    nRow["采集时间"] = row["采集时间"];
+                    newRow = dtDest.NewRow();
+                    newRow["记录序号"] = dtDest.Rows.Count  + 1;
+                    newRow["采集时间"] = row["采集时间"];
                     for (int i = 0; i < objCollector.通道集合.Count; i++)
                     {
                         string strChType = objCollector.通道集合[i].通道类型.ToString();
-                        nRow[strChType] = row[strChType];
+                        newRow[strChType] = row[strChType];
                     }
-                    dtDest.Rows.Add(nRow);
+                    dtDest.Rows.Add(newRow);
                 }
                 //更改数据表2中的记录
                 DataTable dtSource2 = ds.Tables[1];
@@ -362,13 +360,13 @@ namespace BelvoRia
             FileInfo filePreview = null;
             foreach (FileInfo fo in dir.GetFiles())
             {
-                filePreview = (FileInfo)fo;
+                filePreview = fo;
                 if (filePreview.Extension == strfileExt)
                 {
                     bIsContinue = true;
                     DataRow aRow;
                     aRow = dtFileSysinfo.NewRow();
-                    aRow[0] = filePreview.FullName.ToString();
+                    aRow[0] = filePreview.FullName;
                     aRow[1] = filePreview.LastWriteTime;
                     aRow[2] = fo;
                     dtFileSysinfo.Rows.Add(aRow);
@@ -397,12 +395,9 @@ namespace BelvoRia
         {
             List<DirectoryInfo> result = new List<DirectoryInfo>(20);
 
-            FileSystemInfo fso;
             foreach (FileSystemInfo fi in dir.GetFileSystemInfos())
             {
-                fso = fi;
-
-                if (fso is DirectoryInfo)
+                if (fi is DirectoryInfo)
                 {
                     result.Add((DirectoryInfo)fi);
                 }

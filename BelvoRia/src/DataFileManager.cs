@@ -44,15 +44,13 @@ namespace BelvoRia
 		private OleDbConnection CreateConn() 
 		{
 			string strPath=Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
-			BaseTerm.CommBaseTermSettings objSetup =BaseTerm.dsrterm.settings;
-			string strFilePath=objSetup.strWebPublishDataBase;
+			string strFilePath=BaseTerm.dsrterm.settings.strWebPublishDataBase;
 			// The Jet 4.0 OLE DB provider loads only in a 32-bit process. The database file comes
 			// from strWebPublishDataBase.
 			string strConn="Provider=Microsoft.Jet.OLEDB.4.0;"+"Data Source="+strFilePath;
 			// Mono has no OLE DB: the finalizer of its half-made connection would end the process.
 			if (Type.GetType("Mono.Runtime") != null) throw new NotSupportedException("OLE DB");
-			OleDbConnection objConn = new OleDbConnection(strConn);
-			return objConn;
+			return new OleDbConnection(strConn);
 		}
         /// <summary>
         /// 获取数据文件的开始时间
@@ -651,7 +649,7 @@ namespace BelvoRia
         /// <param name="nReservePoints"></param>
         /// <param name="times"></param>
         /// <returns></returns>
-		public static DataSet StatDGLSPK(DataSet dsOriginal,int nReservePoints ,ref int times)
+		public static DataSet CompressRows(DataSet dsOriginal,int nReservePoints ,ref int times)
 		{
 			// Keeps every times-th row when there are more than nReservePoints rows. Integer
 			// division can keep more than requested: 1000 rows with 300 points gives times=3 and
@@ -660,11 +658,11 @@ namespace BelvoRia
 			// exist.
 			DataTable dtNew=new DataTable();
 			dtNew=dsOriginal.Tables[0].Clone();
-			int row=dsOriginal.Tables[0].Rows.Count;
-			if(row>nReservePoints)
+			int nRows=dsOriginal.Tables[0].Rows.Count;
+			if(nRows>nReservePoints)
 			{
-				times=row/nReservePoints;
-				for(int i=0;i<row;i++)
+				times=nRows/nReservePoints;
+				for(int i=0;i<nRows;i++)
 				{
 					if(decimal.Remainder(i,times)==0)
 					{

@@ -393,8 +393,7 @@ namespace BelvoRia
             DataSet dsTemp = ReadFromXml(isNetDSRFileName);
             if (dsTemp.Tables.Count <= 0)
                return null;
-            DataTable dt = dsTemp.Tables[0];
-            return dt.Copy(); 
+            return dsTemp.Tables[0].Copy(); 
 
         }
         public string GetNetDSRFileName()

@@ -414,7 +414,7 @@ namespace BelvoRia
         {
             for (int i = 0; i < DGTS.GridColumnStyles.Count; i++)
             {
-                if (DGTS.GridColumnStyles[i].HeaderText.ToString().Trim() == columName.ToString().Trim())
+                if (DGTS.GridColumnStyles[i].HeaderText.Trim() == columName.Trim())
                 {
                     return i;
                 }

@@ -934,13 +934,12 @@ namespace BelvoRia
                             #region LimitVal
                             t_Interval = Convert.ToDouble(strscale[0]);
                             t_MInterval = Convert.ToDouble(strscale[1]);
-                            double val_Avg_Limit = Math.Round(val_Avg / t_Interval) * t_Interval;
                             area.AxisY.Maximum = Math.Max(route.取值上限, yMaxVal);
                             area.AxisY.Minimum = Math.Min(route.取值下限, yMinVal);
-                            area.AxisY.MajorTickMark.Interval = Convert.ToDouble(t_Interval);
-                            area.AxisY.MajorGrid.Interval = Convert.ToDouble(t_Interval);
-                            area.AxisY.MinorTickMark.Interval = Convert.ToDouble(t_MInterval);
-                            area.AxisY.LabelStyle.Interval = Convert.ToDouble(t_Interval);
+                            area.AxisY.MajorTickMark.Interval = t_Interval;
+                            area.AxisY.MajorGrid.Interval = t_Interval;
+                            area.AxisY.MinorTickMark.Interval = t_MInterval;
+                            area.AxisY.LabelStyle.Interval = t_Interval;
                             #endregion
                             break;
                     }
@@ -997,8 +996,7 @@ namespace BelvoRia
                 // second. Points then sit on whole seconds, matching the 1 s cursor interval and
                 // exact FindValue lookups.
                 DateTime d = dt;
-                string s = d.ToString("yyyy-MM-dd HH:mm:ss");
-                d = DateTime.Parse(s);
+                d = DateTime.Parse(d.ToString("yyyy-MM-dd HH:mm:ss"));
                 // Channel i, list item i, chart area i, series i and rtVals[i] must all refer to
                 // the same channel. SetView builds them in that order.
                 for (int i = 0; i < objCollector.通道集合.Count; i++)
@@ -1094,13 +1092,13 @@ namespace BelvoRia
 
                 int tMarkSize = 2;
                 int tSDepth = 1;
-                System.Drawing.Color TitleColor = System.Drawing.Color.Black;
+                System.Drawing.Color markerColor = System.Drawing.Color.Black;
                 Dundas.Charting.WinControl.MarkerStyle mStyle = Dundas.Charting.WinControl.MarkerStyle.Circle;
                 System.Drawing.Color mFrontColor = System.Drawing.Color.White;
                 System.Drawing.Color mBackColor = System.Drawing.Color.Transparent;
                 System.Drawing.Color lgdTextColor = System.Drawing.Color.Black;
                 System.Drawing.Color lblTextColor = System.Drawing.Color.Black;
-                System.Drawing.Color xamp3dWall = System.Drawing.Color.Black;
+                System.Drawing.Color XLabelColor = System.Drawing.Color.Black;
                 System.Drawing.Color XAxisColor = System.Drawing.Color.DarkGray;
                 System.Drawing.Color YAxisColor = System.Drawing.Color.DarkGray;
 
@@ -1129,7 +1127,7 @@ namespace BelvoRia
                     //X轴
                     ca.AxisX.LineColor = XAxisColor;
                     //X轴刻度颜色
-                    ca.AxisX.LabelStyle.FontColor = xamp3dWall;
+                    ca.AxisX.LabelStyle.FontColor = XLabelColor;
                     ca.AxisX.LabelStyle.Font = new System.Drawing.Font("MS Scans Serif", 9F, System.Drawing.FontStyle.Regular);
                     ca.AxisX.ScrollBar.BackColor = System.Drawing.Color.Gray;
                     ca.AxisX.ScrollBar.ButtonColor = System.Drawing.Color.LightGray;
@@ -1218,7 +1216,7 @@ namespace BelvoRia
                     sr.Color = objCollector.通道集合[i].前景颜色; 
                     sr.Font = new System.Drawing.Font("MS Scans Serif", 9F, System.Drawing.FontStyle.Regular);
                     sr.LegendText = objCollector.通道集合[i].通道名称;
-                    sr.MarkerColor = TitleColor;
+                    sr.MarkerColor = markerColor;
                     sr.MarkerStyle = mStyle;
                     sr.MarkerSize = tMarkSize;
                     sr.XValueType = ChartValueTypes.DateTime;
@@ -1261,15 +1259,13 @@ namespace BelvoRia
                     }
                     sI[1] = str;
                     sI[3] = objCollector.通道集合[i].度量单位;
-                    ListViewItem item = new ListViewItem(sI);
-
-                    ListViewItem tmp = listView1.Items.Add(item);
-                    tmp.Checked = true;
+                    ListViewItem item = listView1.Items.Add(new ListViewItem(sI));
+                    item.Checked = true;
                     // Disabled channels start unchecked and collapsed, but their series and area
                     // still exist. This keeps indices aligned with the channel list.
                     if (!objCollector.通道集合[i].启用标志)
                     {
-                        tmp.Checked = false;
+                        item.Checked = false;
                         chart1.Series[i].Enabled = false;
                         chart1.ChartAreas[i].Position = HideAreaPosition;
                         this.CurrentAreaVisibled[i] = false;
@@ -1291,8 +1287,8 @@ namespace BelvoRia
         {
             // The reserve is kept at least 20% above the current row count. Example: 1000 rows
             // need 1200 points, so the reserve doubles 500 → 1000 → 2000.
-            int _ReserveChartPoints = (int)((Double)DataSize * 1.2);
-            if (_ReserveChartPoints < 500)
+            int neededPoints = (int)((Double)DataSize * 1.2);
+            if (neededPoints < 500)
             {
                 ReserveChartPoints = 500;
             }
@@ -1302,14 +1298,14 @@ namespace BelvoRia
             {
                 return;
             }
-            if (ReserveChartPoints < _ReserveChartPoints)
+            if (ReserveChartPoints < neededPoints)
             {
-                while (ReserveChartPoints < _ReserveChartPoints)
+                while (ReserveChartPoints < neededPoints)
                 {
                     ReserveChartPoints = 2 * ReserveChartPoints;
                     // Doubling stops as soon as the 12000 cap is reached. In that case the view
                     // span below is not recomputed for the new reserve.
-                    if (ReserveChartPoints >= 12000 && ReserveChartPoints < _ReserveChartPoints)
+                    if (ReserveChartPoints >= 12000 && ReserveChartPoints < neededPoints)
                     {
                         return;
                     }
@@ -1636,8 +1632,7 @@ namespace BelvoRia
             try
             {
                 //未经统计计算的表格数据
-                System.Data.DataView view = datatable.DefaultView;
-                DataTable dt1 = view.ToTable();
+                DataTable dt1 = datatable.DefaultView.ToTable();
 
                 // Every channel gets a value; the caller shows it for the temperature channels.
                 int iRows = dt1.Rows.Count;
@@ -1775,7 +1770,7 @@ namespace BelvoRia
                 // The data is reduced to fit the reserve. A non-zero count is the grouping factor,
                 // so the cursor step grows with it. Example: 10 s records grouped by 6 → 60 s
                 // cursor steps.
-                dsGroup = DataFileManager.StatDGLSPK(dsGrid, ReserveChartPoints, ref count);
+                dsGroup = DataFileManager.CompressRows(dsGrid, ReserveChartPoints, ref count);
                 if (count > 0)
                 {
                     CursorSkipInterval = (int)(RecordInterval.TotalSeconds * count);
@@ -1935,8 +1930,8 @@ namespace BelvoRia
                 }
                 else
                 {
-                    DataGridPrinter gridSource = new DataGridPrinter(dataGrid1, dsDataFile.Tables[0]);
-                    gridSource.Print(false);
+                    DataGridPrinter printer = new DataGridPrinter(dataGrid1, dsDataFile.Tables[0]);
+                    printer.Print(false);
                 }
             }
             catch (Exception ex)
@@ -2147,7 +2142,7 @@ namespace BelvoRia
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void bottonOption_Clicked(object sender, System.EventArgs e)
+        private void buttonOption_Click(object sender, System.EventArgs e)
         {
             Rectangle r = GUIPublic.frameWork.GetClientRectangle();
             frmChartOption dlg = new frmChartOption();
@@ -2174,7 +2169,7 @@ namespace BelvoRia
                     this.buttonPrint_Click(sender, e);
                     break;
                 case "Option":
-                    this.bottonOption_Clicked(sender, e);
+                    this.buttonOption_Click(sender, e);
                     break;
                 case "Export":
                     this.buttonExport_Click(sender, e);
@@ -2649,7 +2644,7 @@ namespace BelvoRia
                 {
                     // Columns are tab-separated, one list row per line.
                     if (i != 0) writer.Write('\t');
-                    writer.Write(((ListViewItem.ListViewSubItem)item.SubItems[i]).Text);
+                    writer.Write(item.SubItems[i].Text);
                 }
                 writer.Write("\r\n");
             }
