@@ -133,8 +133,7 @@ namespace BelvoRia
 		{
 			try
 			{
-				string strTmp = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-				string t = strTmp.Substring(2);
+				string t = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss").Substring(2);
 				if (BaseTerm.dsrterm.settings.eCommMode == CommMode.SerialPort)
 				{
 					CommandSet.SetCommonParam("AT+SetTime={0}", t, GUIPublic.rm.GetString("CMD_SET_Time"));

@@ -63,8 +63,7 @@ namespace BelvoRia
 			FileSystemInfo objInfo = ( FileSystemInfo )(GUIPublic.SelectedTreeNode.Tag);
 			if( objInfo is FileInfo )
 			{
-				FileInfo teeInfo = ( FileInfo )objInfo;
-				OpenChartView( teeInfo );
+				OpenChartView( ( FileInfo )objInfo );
 			}
 		}
 
@@ -354,7 +353,7 @@ namespace BelvoRia
         /// <param name="Nodes"></param>
 		public void CreateSortTree( DirectoryInfo dir , TreeNodeCollection Nodes )
 		{
-			bool bFileExit = false;
+			bool bFileExist = false;
 			DataTable dtTemp = new DataTable("FilesTable");
 			dtTemp.Columns.Add("FileName" , typeof(string));
 			dtTemp.Columns.Add("LastUpdated" , typeof(System.DateTime));
@@ -391,9 +390,9 @@ namespace BelvoRia
 					//收纳夹中只显示 .dsrf
 					if(fileSystemInfo.Extension == ".dsrf")
 					{
-						bFileExit = true;
+						bFileExist = true;
 						DataRow dr = dtTemp.NewRow();
-						dr[0] = fileSystemInfo.FullName.ToString();
+						dr[0] = fileSystemInfo.FullName;
 						dr[1] = fileSystemInfo.LastWriteTime;
 						dr[2] = fileSystemInfo;
 						dtTemp.Rows.Add(dr);
@@ -401,7 +400,7 @@ namespace BelvoRia
 					}
 				}
 			}	//end for
-			if(bFileExit )
+			if(bFileExist )
 			{
 				// The sort key is the full path, not LastUpdated. Download files are named
 				// start_end timestamps as yyyyMMddHHmmss, so ascending path order is chronological
@@ -505,9 +504,9 @@ namespace BelvoRia
 					// The companion file shares the record file's name, with the extension
 					// replaced by ".dsrpp". It is deleted along with the record file. File.Delete
 					// does not throw when that file is absent.
-					string strImgFileName = Path.Combine(Path.GetDirectoryName(objInfo.FullName),Path.GetFileNameWithoutExtension(objInfo.Name));
-					strImgFileName += ".dsrpp";
-					File.Delete(strImgFileName);
+					string strPropFile = Path.Combine(Path.GetDirectoryName(objInfo.FullName),Path.GetFileNameWithoutExtension(objInfo.Name));
+					strPropFile += ".dsrpp";
+					File.Delete(strPropFile);
 					GUIPublic.SelectedTreeNode.Remove();
 				}
 				else
@@ -679,14 +678,13 @@ namespace BelvoRia
 
 				GUIPublic.frmpro.StartProgress("MSG_TXT_DownLoading", 1000, 0);
 				GUIPublic.dtBegDown = System.DateTime.Now;
-				int nDownRowCnt;
 				if(BaseTerm.dsrterm.settings.eCommMode == CommMode.SerialPort)
 				{
-					nDownRowCnt = CommandSet.TakeRecordData( strFileName , GUIPublic.objCollector);		
+					CommandSet.TakeRecordData( strFileName , GUIPublic.objCollector);		
 				}
 				else if(BaseTerm.dsrterm.settings.eCommMode == CommMode.LAN)
 				{
-					nDownRowCnt = LANCommandSet.TakeRecordData( strFileName , GUIPublic.objCollector);		
+					LANCommandSet.TakeRecordData( strFileName , GUIPublic.objCollector);		
 				}
 			}
 			catch(Exception exp)
@@ -782,8 +780,7 @@ namespace BelvoRia
 					m_bDownLoadingNow = false;
 					m_nAutoDownLoadCount = 5;
 				}
-				DateTime dt=new DateTime();
-				dt=System.DateTime.Now;
+				DateTime dt=System.DateTime.Now;
 
 				// strings for formatted dates for comparing values currently in memory.
 				string strTimeNow = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -897,7 +894,7 @@ namespace BelvoRia
 			}
 			// A work state of 0 is used here as "disconnected". ResetDSRState sets it when the
 			// link is offline, and it disables every device command.
-			if(dsrState.工作状态 == 0)
+			if(dsrState.工作状态 == CWorkState.断开)
 			{
 				menuItemDownload.Enabled = false;
 				menuItemDSRClock.Enabled = false;
@@ -983,7 +980,7 @@ namespace BelvoRia
 			}	//end  工作状态如果为 0 的相反逻辑
 
 			this.sbpCommState.Text = GUIPublic.GetStringFromProp( dsrState.GetType() , "通信状态" ) + ":"  + GUIPublic.GetStringFromEnum( dsrState.通信状态 );
-			if( dsrState.工作状态 != 0)
+			if( dsrState.工作状态 != CWorkState.断开)
 			{
 				this.sbpWorkState.Text = GUIPublic.GetStringFromProp( dsrState.GetType() , "工作状态" ) + ":"  + GUIPublic.GetStringFromEnum( dsrState.工作状态 );
 			}
@@ -1023,7 +1020,7 @@ namespace BelvoRia
 					else
 					{
 						GUIPublic.objDSRState.通信状态 = CCommState.断开;
-						GUIPublic.objDSRState.工作状态 = 0;
+						GUIPublic.objDSRState.工作状态 = CWorkState.断开;
 					}
 				}
 				else if(BaseTerm.dsrterm.settings.eCommMode == CommMode.LAN)
@@ -1042,7 +1039,7 @@ namespace BelvoRia
 					else
 					{
 						GUIPublic.objDSRState.通信状态 = CCommState.断开;
-						GUIPublic.objDSRState.工作状态 = 0;
+						GUIPublic.objDSRState.工作状态 = CWorkState.断开;
 					}
 				}
 				this.SetDSRState( GUIPublic.objDSRState );

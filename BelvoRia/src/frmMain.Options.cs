@@ -218,12 +218,9 @@ namespace BelvoRia
 		{
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			// mysettings refers to the same settings object as BaseTerm.dsrterm.settings, so the
-			// toggle below is already in place when it is saved.
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
 			// The new value is the inverse of the menu check mark; the check mark is refreshed
 			// from the saved settings afterwards.
-			mysettings.useSms = !menuItemUseSms.Checked;
+			BaseTerm.dsrterm.settings.useSms = !menuItemUseSms.Checked;
 			// FileMode.Create truncates the settings file, so every flag in the settings object is
 			// rewritten, not only this one.
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
@@ -259,8 +256,7 @@ namespace BelvoRia
 		{
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			mysettings.useMail = !menuItemUseMail.Checked;
+			BaseTerm.dsrterm.settings.useMail = !menuItemUseMail.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);
@@ -301,8 +297,7 @@ namespace BelvoRia
 
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			mysettings.useNetView = menuItemUseNet.Checked;
+			BaseTerm.dsrterm.settings.useNetView = menuItemUseNet.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);
@@ -324,8 +319,7 @@ namespace BelvoRia
 		{
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			mysettings.useBeep = !menuItemBeep.Checked;
+			BaseTerm.dsrterm.settings.useBeep = !menuItemBeep.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);
@@ -365,8 +359,7 @@ namespace BelvoRia
 		{
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			mysettings.useCall = !menuItemUsePhone.Checked;
+			BaseTerm.dsrterm.settings.useCall = !menuItemUsePhone.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);
@@ -393,8 +386,7 @@ namespace BelvoRia
 		{
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			mysettings.useSound = !menuItemPCSound.Checked;
+			BaseTerm.dsrterm.settings.useSound = !menuItemPCSound.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);
@@ -407,8 +399,7 @@ namespace BelvoRia
 		{
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			mysettings.useManagment = !menuItemUseUserManagment.Checked;
+			BaseTerm.dsrterm.settings.useManagment = !menuItemUseUserManagment.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);
@@ -512,8 +503,7 @@ namespace BelvoRia
 		{
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			mysettings.useWebPublish = !menuItemUseWebPublish.Checked;
+			BaseTerm.dsrterm.settings.useWebPublish = !menuItemUseWebPublish.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);
@@ -545,8 +535,7 @@ namespace BelvoRia
 		{
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			mysettings.useRealTimeDataCollect = !menuItemUseRealTimeDataSave.Checked;
+			BaseTerm.dsrterm.settings.useRealTimeDataCollect = !menuItemUseRealTimeDataSave.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);
@@ -572,8 +561,7 @@ namespace BelvoRia
 		{
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			mysettings.useLANServerPublish = !menuItemUseLANServer.Checked;
+			BaseTerm.dsrterm.settings.useLANServerPublish = !menuItemUseLANServer.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);
@@ -606,19 +594,14 @@ namespace BelvoRia
 
 		private void menuItemStartServer_Click(object sender, System.EventArgs e)
 		{
-			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
-				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			string serverip= mysettings.strLANServerIP;
-			string serverport =  mysettings.strLANServerPort;
-			StartSever( serverip, serverport);
+			StartServer( BaseTerm.dsrterm.settings.strLANServerIP, BaseTerm.dsrterm.settings.strLANServerPort);
 			menuItemStartServer.Checked = m_Server != null;
 			menuItemStopServer.Checked = m_Server == null;
 		}
 
 		private void menuItemStopServer_Click(object sender, System.EventArgs e)
 		{
-			StopSever();
+			StopServer();
 			menuItemStartServer.Checked = false;
 			menuItemStopServer.Checked = true;
 		}
@@ -639,8 +622,7 @@ namespace BelvoRia
 		{
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			mysettings.useDataExportExcel = !menuItemExport2Excel.Checked;
+			BaseTerm.dsrterm.settings.useDataExportExcel = !menuItemExport2Excel.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);
@@ -663,8 +645,7 @@ namespace BelvoRia
 		{
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.CommBaseTermSettings mysettings = BaseTerm.dsrterm.settings;
-			mysettings.useLed = !menuItemUseLED.Checked;
+			BaseTerm.dsrterm.settings.useLed = !menuItemUseLED.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);

@@ -263,7 +263,7 @@ namespace BelvoRia
                 }
             }
             LanBase.DLLCleanup();
-            StopSever();
+            StopServer();
             CloseLedComPort();
 
 		}
@@ -494,11 +494,10 @@ namespace BelvoRia
 			{
 				// The selected node's tag holds a file or a folder. Only files open a chart, and a
 				// null or other tag ends in the catch.
-				FileSystemInfo myFolder = (FileSystemInfo)(GUIPublic.SelectedTreeNode.Tag);
-				if (myFolder is FileInfo)
+				FileSystemInfo objInfo = (FileSystemInfo)(GUIPublic.SelectedTreeNode.Tag);
+				if (objInfo is FileInfo)
 				{
-					FileInfo fi = (FileInfo)myFolder;
-					OpenChartView(fi);
+					OpenChartView((FileInfo)objInfo);
 				}
 			}
 			catch(Exception x)
@@ -882,10 +881,10 @@ namespace BelvoRia
         #region 主菜单 采集时钟校准
         private void menuItemDSRClock_Click(object sender, System.EventArgs e)
         {
-            Rectangle MainForm = GetClientRectangle();
+            Rectangle rect = GetClientRectangle();
             frmCollectorClock frm = new frmCollectorClock();
             // Centers the dialog on the main client area.
-            frm.Location = new Point(MainForm.X + (MainForm.Width - frm.Width) / 2, MainForm.Y + (MainForm.Height - frm.Height) / 2);
+            frm.Location = new Point(rect.X + (rect.Width - frm.Width) / 2, rect.Y + (rect.Height - frm.Height) / 2);
             frm.ShowDialog();
         }
         #endregion

@@ -35,7 +35,6 @@ namespace BelvoRia
                 else
                     Thread.CurrentThread.CurrentUICulture = new CultureInfo(BaseTerm.dsrterm.settings.Language);
 
-                string szToken = System.IO.Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config), GUIPublic.settingsFileName);
                 BaseTerm.CommBaseTermSettings setting = BaseTerm.dsrterm.settings;
 
                 Login frm = new Login();
@@ -120,16 +119,16 @@ namespace BelvoRia
 		{
             this.imageList1.Images.Clear();
             string Iconfilename;
-            string strIconName = ".png";
+            string strIconExt = ".png";
             // The counter advances only when an icon is added. Each button's ImageIndex then
             // matches its position in imageList1, even when some icon files are missing.
             int NumberofIcon = 0;
-            string icoFileName = Path.Combine(Application.StartupPath,"icon");
+            string iconDir = Path.Combine(Application.StartupPath,"icon");
             // A missing icon folder is created and reported. The toolbar then stays without images
             // for this run.
-            if (!(Directory.Exists(icoFileName)))
+            if (!(Directory.Exists(iconDir)))
             {
-                Directory.CreateDirectory(icoFileName);
+                Directory.CreateDirectory(iconDir);
                 LocalMsgBox.Show("MSG_TXT_ToolbarIconNotExist");
             }
             else
@@ -140,7 +139,7 @@ namespace BelvoRia
                     {
                         {
                             // An icon file is named after the button Tag plus ".png".
-                            Iconfilename =Path.Combine(icoFileName, ChildButton.Tag + strIconName);
+                            Iconfilename =Path.Combine(iconDir, ChildButton.Tag + strIconExt);
                             if (File.Exists(Iconfilename))
                             {
                                 FileStream fs_ikon = new FileStream(Iconfilename, FileMode.Open, FileAccess.Read, FileShare.None);
@@ -171,7 +170,7 @@ namespace BelvoRia
             this.menuItemFileFold_Click(sender, e);
             SetMonitorView(false);
 
-            long LanDLLStartRS = LanBase.DLLStartup();
+            LanBase.DLLStartup();
             InitLEDCOM();
             int LicenseKeyDay = 1;
             if (LicenseKeyDay == 0)
@@ -698,10 +697,9 @@ namespace BelvoRia
 			
 			//3.同步仪器时钟
 			//yyMMddHHmmss
-			string strTmp = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 			// The format yields four-digit years. Dropping the first two characters leaves
 			// "yy-MM-dd HH:mm:ss", which is the two-digit-year form the SetTime command receives.
-			string t = strTmp.Substring(2);
+			string t = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss").Substring(2);
             if (BaseTerm.dsrterm.settings.eCommMode == CommMode.SerialPort)
             {
                 CommandSet.SetCommonParam("AT+SetTime={0}", t, GUIPublic.rm.GetString("CMD_SET_Time"));

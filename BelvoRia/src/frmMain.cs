@@ -196,16 +196,16 @@ namespace BelvoRia {
             byte[] bytes = new byte[TCP_BUF_SIZE];
             try {
                 string strSend = "SN,";
-                LANUserFileManager LANUserFileManager1 = new LANUserFileManager();
-                LANUserFileManager1.Init();
-                DataTable dt = LANUserFileManager1.GetLANUserList();
+                LANUserFileManager objLANUserManager = new LANUserFileManager();
+                objLANUserManager.Init();
+                DataTable dt = objLANUserManager.GetLANUserList();
                 if (dt == null) {
                     strSend += "NG,Server Not Support this User!";
                     bytes = System.Text.Encoding.Unicode.GetBytes(strSend);
                     mystream.Write(bytes, 0, bytes.Length);
                     return;
                 }
-                LANUserFileManager1.SetDataFile(dt);
+                objLANUserManager.SetDataFile(dt);
                 string strRealData = strRecvData;
                 int nIndex = strRealData.IndexOf(",", 0, strRealData.Length);
                 if (nIndex == -1) {
@@ -244,9 +244,9 @@ namespace BelvoRia {
                     return;
                 }
 
-                NetFileManager _GetNetFileManager = new NetFileManager();
-                _GetNetFileManager.Init();
-                DataTable listNetDSR = _GetNetFileManager.GetNetDSRList();
+                NetFileManager objNetManager = new NetFileManager();
+                objNetManager.Init();
+                DataTable listNetDSR = objNetManager.GetNetDSRList();
                 if (listNetDSR == null) {
                     strSend += "NG,Server Not Having DSR!";
                     bytes = System.Text.Encoding.Unicode.GetBytes(strSend);
@@ -254,7 +254,7 @@ namespace BelvoRia {
                     return;
                 }
 
-                _GetNetFileManager.SetDataFile(listNetDSR);
+                objNetManager.SetDataFile(listNetDSR);
 
                 strSend = "SN,OK,";
 
@@ -279,7 +279,6 @@ namespace BelvoRia {
         }
 
         public void RequestRealDataMethod(string strDSRSN, ref TCPUDP.NetObj clientObj) {
-            string strSN = strDSRSN;
             NetworkStream mystream = clientObj.client.GetStream();
             byte[] bytes = new byte[TCP_BUF_SIZE];
             try {
@@ -329,14 +328,12 @@ namespace BelvoRia {
         }
 
         #region End Socket
-        public void StartSever(string strServerIP, string strServerPort) {
+        public void StartServer(string strServerIP, string strServerPort) {
             try {
                 if (m_Server == null) {
                     m_Server = new TCPUDP.ListenSocket();
-                    string name;
                     IPAddress[] ipadrlist;
                     if (strServerIP == "") {
-                        name = Dns.GetHostName();
                         ipadrlist = Dns.GetHostEntry(Dns.GetHostName()).AddressList;
                         // The first IPv4 address, which IPv4 clients can reach.
                         for (int i = 0; i < ipadrlist.Length; i++) {
@@ -360,7 +357,7 @@ namespace BelvoRia {
             }
         }
 
-        public void StopSever() {
+        public void StopServer() {
             if (m_Server != null) {
                 m_Server.StopServer();
                 m_Server = null;

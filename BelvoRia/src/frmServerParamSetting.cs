@@ -7,7 +7,7 @@ namespace BelvoRia
 {
 	/// <summary>
 	/// Address and port of the LAN server (strLANServerIP, strLANServerPort of the settings). An
-	/// empty address lets StartSever pick this host's address; an empty port means 5002.
+	/// empty address lets StartServer pick this host's address; an empty port means 5002.
 	/// </summary>
 	public class frmServerParamSetting : System.Windows.Forms.Form
 	{
