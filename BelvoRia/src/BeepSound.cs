@@ -37,10 +37,8 @@ namespace BelvoRia
 
             try
             {
-                Note note;
-                foreach (Note note_loopVariable in tune)
+                foreach (Note note in tune)
                 {
-                    note = note_loopVariable;
                     // A rest sleeps for its duration; any other note plays the default beep, so
                     // its pitch and length are ignored.
                     if ((Tone.REST == note.NoteTone))

@@ -120,10 +120,10 @@ namespace BelvoRia
 									ri[k]=new RouteValueObject(metervalue,"Pa");
 									break;
 								case CRouteType.温度 :
-									ri[k]=new RouteValueObject(tempvalue,GUIPublic.GetTempUintbyCulture());
+									ri[k]=new RouteValueObject(tempvalue,GUIPublic.GetTempUnitByCulture());
 									break;
                                  case CRouteType.温度2:
-                                    ri[k]=new RouteValueObject(metervalue,GUIPublic.GetTempUintbyCulture());
+                                    ri[k]=new RouteValueObject(metervalue,GUIPublic.GetTempUnitByCulture());
                                     break;
 								case CRouteType.湿度 :
 									ri[k]=new RouteValueObject(humvalue,"%");

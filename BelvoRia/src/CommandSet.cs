@@ -236,7 +236,7 @@ namespace BelvoRia
             {
                 switch (obj.通道集合[k].通道类型)
                 {
-                    case CRouteType.温度: ri[k] = new RouteValueObject(temp, GUIPublic.GetTempUintbyCulture()); break;
+                    case CRouteType.温度: ri[k] = new RouteValueObject(temp, GUIPublic.GetTempUnitByCulture()); break;
                     case CRouteType.湿度: ri[k] = new RouteValueObject(hum, "%"); break;
                     default: ri[k] = new RouteValueObject(meter, obj.通道集合[k].度量单位); break;
                 }

@@ -126,7 +126,7 @@ namespace BelvoRia
 			return propName;
 		}
 
-		public static string GetTempUintbyCulture()
+		public static string GetTempUnitByCulture()
 		{
 			return CultureInfo.CurrentUICulture.Name.StartsWith("zh") ? "℃" : "°C";
 		}

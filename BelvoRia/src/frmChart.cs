@@ -1156,7 +1156,7 @@ namespace BelvoRia
                             break;
                         case CRouteType.温度:
                             sTitle = GUIPublic.rm.GetString("ENUM_CRouteType_Temperature");
-                            ca.AxisY.LabelStyle.Format = "###0" + GUIPublic.GetTempUintbyCulture();
+                            ca.AxisY.LabelStyle.Format = "###0" + GUIPublic.GetTempUnitByCulture();
                             break;
                         case CRouteType.湿度:
                             sTitle = GUIPublic.rm.GetString("ENUM_CRouteType_Humidity");
@@ -1164,7 +1164,7 @@ namespace BelvoRia
                             break;
                         case CRouteType.温度2:
                             sTitle = GUIPublic.rm.GetString("ENUM_CRouteType_Temperature2");
-                            ca.AxisY.LabelStyle.Format = "###0" + GUIPublic.GetTempUintbyCulture();
+                            ca.AxisY.LabelStyle.Format = "###0" + GUIPublic.GetTempUnitByCulture();
                             break;
                         default:
                             sTitle = GUIPublic.rm.GetString("ENUM_CRouteType_Unknown");
@@ -1589,7 +1589,7 @@ namespace BelvoRia
                     {
                         string strUnit = it.SubItems[3].Text;                       
                         //温度计算MKT值
-                        if (strUnit == GUIPublic.GetTempUintbyCulture())
+                        if (strUnit == GUIPublic.GetTempUnitByCulture())
                         {
                             StrCharMaxMinAvgValue = StrCharMaxMinAvgValue + it.SubItems[1].Text + "(Max:" + it.SubItems[5].Text + strUnit + "  Min:" + it.SubItems[6].Text + strUnit + "   Avg:" + it.SubItems[7].Text + strUnit + "   MKT:" + string.Format("{0:F1}",fMKT) + strUnit + ") ";
                             StrCharMaxMinAvgValue_NR = StrCharMaxMinAvgValue_NR + it.SubItems[1].Text + "(Max:" + it.SubItems[5].Text + strUnit + "  Min:" + it.SubItems[6].Text + strUnit + "   Avg:" + it.SubItems[7].Text + strUnit + "   MKT:" + string.Format("{0:F1}", fMKT) + strUnit + ") " + "\r\n";
@@ -2552,7 +2552,7 @@ namespace BelvoRia
                             break;
                         case CRouteType.温度:
                         case CRouteType.温度2:
-                            strUnit = GUIPublic.GetTempUintbyCulture();
+                            strUnit = GUIPublic.GetTempUnitByCulture();
                             break;
                         case CRouteType.湿度:
                             strUnit = "%RH";

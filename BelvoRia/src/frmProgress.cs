@@ -75,9 +75,9 @@ namespace BelvoRia
 		/// <summary>
 		/// 开始进度：the key's text with an empty bar of max steps.
 		/// </summary>
-		public void StartProgress(string key, int max, int min)
+		public void StartProgress(string key, int max, int value)
 		{
-			ShowProgressNotCancel(LocalMsgBox.GetText(key), max, min);
+			ShowProgressNotCancel(LocalMsgBox.GetText(key), max, value);
 		}
 
 		public void ShowProgressNotCancel(string text, int max, int value)

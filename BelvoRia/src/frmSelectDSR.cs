@@ -281,8 +281,7 @@ namespace BelvoRia
 					// DSR As a Client OpenLan Connection To DSR;
 				else if(BaseTerm.dsrterm.settings.eCommMode == CommMode.LAN)
 				{
-					string strLanParam = GUIPublic.CurDSR.strIP +"\r\n"+ GUIPublic.CurDSR.strPort;
-					LANCommandSet.OpenLanConnect(strLanParam);
+					LANCommandSet.OpenLanConnect(GUIPublic.CurDSR.strIP +"\r\n"+ GUIPublic.CurDSR.strPort);
 					LANCommandSet.TakeSysState(ref state);
 				}
 

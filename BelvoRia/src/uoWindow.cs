@@ -367,7 +367,7 @@ namespace BelvoRia
                 case "TH-M8":
                 case "TH-2":
                 case "TH":
-                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUintbyCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUintbyCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
+                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUnitByCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUnitByCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
                     route_shidu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Humidity"), "%", 95, 20, CRouteType.湿度, "###0%", 100, 0, 3, 1, "20,10,1", true);
 
                     obj.通道集合.Add(route_wendu);
@@ -377,7 +377,7 @@ namespace BelvoRia
                 case "TH-M8-HIGH":
                 case "TH-2-HIGH":
                 case "TH-HIGH":
-                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUintbyCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUintbyCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
+                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUnitByCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUnitByCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
                     route_shidu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Humidity"), "%", 95, 20, CRouteType.湿度, "###0%", 100, 0, 3, 0.1, "20,10,1", true);
 
                     obj.通道集合.Add(route_wendu);
@@ -387,15 +387,15 @@ namespace BelvoRia
                 case "T-M8":
                 case "T-2":
                 case "T":
-                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUintbyCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUintbyCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
+                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUnitByCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUnitByCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
                     obj.通道集合.Add(route_wendu);
                     break;
                 case "TT-M16":
                 case "TT-M8":
                 case "TT-2":
                 case "TT":
-                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUintbyCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUintbyCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
-                    route_wendu2 = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature2"), GUIPublic.GetTempUintbyCulture(), 85.5, -15.5, CRouteType.温度2, "###0" + GUIPublic.GetTempUintbyCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
+                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUnitByCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUnitByCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
+                    route_wendu2 = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature2"), GUIPublic.GetTempUnitByCulture(), 85.5, -15.5, CRouteType.温度2, "###0" + GUIPublic.GetTempUnitByCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
 
                     obj.通道集合.Add(route_wendu);
                     obj.通道集合.Add(route_wendu2);
@@ -405,7 +405,7 @@ namespace BelvoRia
                 case "ZALVOVIK-2-HIGH":
                 case "ZALVOVIK-HIGH":
                     route_yali = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Airpress"), "hPa", 1000, 400, CRouteType.气压, "#####0hPa", 1100, 300, 0.5, 0.1, "100,10,1,0.1", true);
-                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUintbyCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUintbyCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
+                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUnitByCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUnitByCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
                     route_shidu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Humidity"), "%", 95, 20, CRouteType.湿度, "###0%", 100, 0, 3, 0.1, "20,10,1", true);
 
                     obj.通道集合.Add(route_yali);
@@ -417,7 +417,7 @@ namespace BelvoRia
                 case "THDP-2":
                 case "THDP":
                     route_yali = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Airpress"), "Pa", 100, -100, CRouteType.差压, "#####0Pa", 100, -100, 0.5, 0.1, "20,10,1,0.1", true);
-                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUintbyCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUintbyCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
+                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUnitByCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUnitByCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
                     route_shidu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Humidity"), "%", 95, 20, CRouteType.湿度, "###0%", 100, 0, 3, 0.1, "20,10,1", true);
 
                     obj.通道集合.Add(route_yali);
@@ -429,7 +429,7 @@ namespace BelvoRia
                 case "THCO2-2":
                 case "THCO2":
                     route_yali = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_CO2"), "ppm", 50000, 0, CRouteType.CO2, "#####0ppm", 50000, 0, 0.5, 0.1, "200,10,1", true);
-                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUintbyCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUintbyCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
+                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUnitByCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUnitByCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
                     route_shidu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Humidity"), "%", 95, 20, CRouteType.湿度, "###0%", 100, 0, 3, 0.1, "20,10,1", true);
 
                     obj.通道集合.Add(route_yali);
@@ -438,7 +438,7 @@ namespace BelvoRia
                     break;
                 default:
                     route_yali = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Airpress"), "hPa", 1000, 400, CRouteType.气压, "#####0hPa", 1100, 300, 0.5, 0.1, "100,10,1,0.1", true);
-                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUintbyCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUintbyCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
+                    route_wendu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Temperature"), GUIPublic.GetTempUnitByCulture(), 85.5, -15.5, CRouteType.温度, "###0" + GUIPublic.GetTempUnitByCulture(), 110, -40, 0.5, 0.1, "20,10,1,0.1", true);
                     route_shidu = new RouteSettings(GUIPublic.rm.GetString("TXT_WWD_Humidity"), "%", 95, 20, CRouteType.湿度, "###0%", 100, 0, 3, 1, "20,10,1", true);
 
                     obj.通道集合.Add(route_yali);
@@ -450,8 +450,7 @@ namespace BelvoRia
         public string GetFileName(string deviceid)
         {
             string fpath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.DSRProperty), deviceid);
-            string fName = fpath + ".dsrp";//得到路径
-            return fName;
+            return fpath + ".dsrp";//得到路径
         }
         private void btnConfirm_Click(object sender, System.EventArgs e)
         {

@@ -155,11 +155,11 @@ namespace BelvoRia.Controls
 			lvItem.SubItems[2].Text = avItem.SubItems[2].Text;
 		}
 
-		public void SelectRow(string sn)
+		public void SelectRow(string strUserName)
 		{
 			for (int i = 0; i < lvUserList.Items.Count; i++)
 			{
-				if (lvUserList.Items[i].SubItems[1].Text == sn)
+				if (lvUserList.Items[i].SubItems[1].Text == strUserName)
 				{
 					lvUserList.SelectedItems.Clear();
 					lvUserList.Items[i].Selected = true;
@@ -285,26 +285,26 @@ namespace BelvoRia.Controls
 					MessageBox.Show(GUIPublic.rm.GetString("TXT_MSG_SELECT_LINEForModify"));
 					return null;
 				}
-				BelvoRia.Forms.frmLANUserInfo dlgDSR;
+				BelvoRia.Forms.frmLANUserInfo dlgUser;
 				LANUserIDInfo UserInfo = new LANUserIDInfo();
-                dlgDSR = new BelvoRia.Forms.frmLANUserInfo();
-				dlgDSR.SetShowMode(2);
-				dlgDSR.UserName = lvItem.SubItems[1].Text;
-				UserInfo = netDataFile.GetRow(dlgDSR.UserName);
+                dlgUser = new BelvoRia.Forms.frmLANUserInfo();
+				dlgUser.SetShowMode(2);
+				dlgUser.UserName = lvItem.SubItems[1].Text;
+				UserInfo = netDataFile.GetRow(dlgUser.UserName);
 				if (UserInfo == null)
 				{
 					MessageBox.Show(GUIPublic.rm.GetString("TXT_MSG_SELECTDSRNotExist"));
 					return null;
 				}
-				dlgDSR.SetUserInfo(UserInfo);
-				if (dlgDSR.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+				dlgUser.SetUserInfo(UserInfo);
+				if (dlgUser.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 				{
-                    lvItem.SubItems[1].Text = dlgDSR.UserName;
-                    lvItem.SubItems[2].Text = dlgDSR.UserPwd;
+                    lvItem.SubItems[1].Text = dlgUser.UserName;
+                    lvItem.SubItems[2].Text = dlgUser.UserPwd;
 
-					UserInfo.strUserName = dlgDSR.UserName;
-					UserInfo.strUserPWD = dlgDSR.UserPwd;
-					UserInfo.DSRSN = dlgDSR.DSRSN;
+					UserInfo.strUserName = dlgUser.UserName;
+					UserInfo.strUserPWD = dlgUser.UserPwd;
+					UserInfo.DSRSN = dlgUser.DSRSN;
 
 					ModifyRow(lvItem.Index, lvItem);
 					netDataFile.Modify(UserInfo);

@@ -39,8 +39,7 @@ namespace BelvoRia.Controls
 
     public bool IsNeedSendMail(MailFmtSettings myMailFmt)
     {
-      Int64 t_long=DateTime.Now.Ticks - LastSendTime.Ticks;
-      Double t_double=TimeSpan.FromTicks(t_long).TotalSeconds;
+      Double elapsedSeconds=TimeSpan.FromTicks(DateTime.Now.Ticks - LastSendTime.Ticks).TotalSeconds;
 
       if(IsAlarm)
       {
@@ -55,7 +54,7 @@ namespace BelvoRia.Controls
           // Count limit is FirstSendCnt plus NextSendCnt in total, and repeats wait more than
           // NextSendInterval scans, e.g. 5 scans of 60 s means over 300 s.
           if((SendMailCnt<(myMailFmt.FirstSendCnt+myMailFmt.NextSendCnt))
-            && (t_double>myMailFmt.NextSendInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval))
+            && (elapsedSeconds>myMailFmt.NextSendInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval))
           {
             return true;
           }
@@ -77,10 +76,9 @@ namespace BelvoRia.Controls
         }
         else
         {
-          long t_long=DateTime.Now.Ticks - LastValueTime.Ticks;
-          Double t_double=TimeSpan.FromTicks(t_long).TotalSeconds;
+          Double elapsedSeconds=TimeSpan.FromTicks(DateTime.Now.Ticks - LastValueTime.Ticks).TotalSeconds;
 
-          if(t_double>=myMailFmt.NormalInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval)
+          if(elapsedSeconds>=myMailFmt.NormalInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval)
           {
             Reset();
           }

@@ -51,11 +51,10 @@ namespace BelvoRia.Controls
         {
           // Measured from the last state change, so Reset fires only after the state has stayed
           // unchanged for NormalInterval scans.
-          long t_long=DateTime.Now.Ticks - LastValueTime.Ticks;
-          Double t_double=TimeSpan.FromTicks(t_long).TotalSeconds;
+          Double elapsedSeconds=TimeSpan.FromTicks(DateTime.Now.Ticks - LastValueTime.Ticks).TotalSeconds;
 
           // Both factors count scans, e.g. 10 intervals of 30 s reset after 300 s.
-          if(t_double>=mySmsFmt.NormalInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval)
+          if(elapsedSeconds>=mySmsFmt.NormalInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval)
           {
             Reset();
           }
@@ -65,8 +64,7 @@ namespace BelvoRia.Controls
 
     public bool IsNeedSendSms(SmsFmtSettings mySmsFmt)
     {
-      Int64 t_long=DateTime.Now.Ticks - LastSendTime.Ticks;
-      Double t_double=TimeSpan.FromTicks(t_long).TotalSeconds;
+      Double elapsedSeconds=TimeSpan.FromTicks(DateTime.Now.Ticks - LastSendTime.Ticks).TotalSeconds;
 
       // When IsAlarm is false this always returns false, whatever the counters say.
       if(IsAlarm)//alarm
@@ -82,7 +80,7 @@ namespace BelvoRia.Controls
           // Follow-up sends share one counter with the first sends, e.g. FirstSendCnt 2 and
           // NextSendCnt 3 allow at most 5 texts in total.
           if((SendSmsCnt<(mySmsFmt.FirstSendCnt+mySmsFmt.NextSendCnt))
-            && (t_double>mySmsFmt.NextSendInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval))
+            && (elapsedSeconds>mySmsFmt.NextSendInterval*(double)BaseTerm.dsrterm.settings.NetScanInterval))
           {
             return true;
           }

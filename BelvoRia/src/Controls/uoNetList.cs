@@ -598,7 +598,7 @@ namespace BelvoRia.Controls
                     item.SubItems[1].Text = frm.SN;
                     item.SubItems[2].Text = frm.Space;
                     item.SubItems[3].Text = frm.IP;
-                    item.SubItems[4].Text = frm.PORT.ToString();
+                    item.SubItems[4].Text = frm.PORT;
                     item.SubItems[5].Text = frm.LANUser;
 
                     item.SubItems[6].Text = frm.useSMSAlarm.ToString();

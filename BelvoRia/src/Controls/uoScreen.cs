@@ -292,11 +292,11 @@ namespace BelvoRia.Controls
                     DateTime now = DateTime.Now;
                     // The file name is the first row's time and the save time, each as 14 digits
                     // (yyyyMMddHHmmss), joined by "_".
-                    string filelg = myRealData.GetBegTime().ToString("yyyyMMddHHmmss") + "_" + now.ToString("yyyyMMddHHmmss");
-                    filelg = Path.Combine(datapath, filelg + ".dsrf");
+                    string fileName = myRealData.GetBegTime().ToString("yyyyMMddHHmmss") + "_" + now.ToString("yyyyMMddHHmmss");
+                    fileName = Path.Combine(datapath, fileName + ".dsrf");
                     // No file is written for an empty buffer.
                     if(myRealData.RowCount()>0)
-                        myRealData.SaveRealDataToXml(filelg, now);
+                        myRealData.SaveRealDataToXml(fileName, now);
                 }
             }
             catch (Exception e)
@@ -390,7 +390,7 @@ namespace BelvoRia.Controls
                         if (bAllvalueNormal)
                         {
                             this.lblWD.Text = temp;
-                            this.lblWDDW.Text = GUIPublic.GetTempUintbyCulture();
+                            this.lblWDDW.Text = GUIPublic.GetTempUnitByCulture();
                             if (rtVals[i].Val > this.myDSRProp.通道集合[i].报警上限)
                             {
                                 // Tag 1 marks the label for flashing in timAlarm_Tick and for the
@@ -447,7 +447,7 @@ namespace BelvoRia.Controls
                             this.lblSD.Text = hum;
                             if (this.myDSRProp.通道集合[i].通道类型 == CRouteType.温度2)
                             {
-                                this.lblSDDW.Text = GUIPublic.GetTempUintbyCulture();
+                                this.lblSDDW.Text = GUIPublic.GetTempUnitByCulture();
                                 this.lblSDDW.Width = 90;
                             }
                             else
@@ -499,8 +499,8 @@ namespace BelvoRia.Controls
                     }
                     else if (this.myDSRProp.通道集合[i].通道类型 == CRouteType.差压)
                     {
-                        string temp = rtVals[i].Val.ToString("#######0.0");
-                        this.lblAirpress.Text = temp;
+                        string Airval = rtVals[i].Val.ToString("#######0.0");
+                        this.lblAirpress.Text = Airval;
                         this.lblAirDW.Text = "Pa";
                         this.lblAirDW.Width = 90;
                         if (rtVals[i].Val > this.myDSRProp.通道集合[i].报警上限 || rtVals[i].Val < this.myDSRProp.通道集合[i].报警下限)
@@ -727,7 +727,7 @@ namespace BelvoRia.Controls
             string tempstr = "";
             for (int i = 0; i < this.myDSRProp.通道集合.Count; i++)
             {
-                string columnstr = ((CRouteType)this.myDSRProp.通道集合[i].通道类型).ToString();                
+                string columnstr = this.myDSRProp.通道集合[i].通道类型.ToString();                
                 // Only the first row of the publish data is read. The column is named after the
                 // channel type enum value.
                 string value = myPublishRealData.MydtDataFileProp.Rows[0][columnstr].ToString();
@@ -887,13 +887,11 @@ namespace BelvoRia.Controls
             //告警声音
             if (this.ibUseBeep)
                 BeepSound.Beep();
-            string alarmWavePath;
             // The wave file is started again on every tick, and only when both the global and the
             // per-logger switches are on.
             if (this.ibUseSound && myDSRInfo.m_bUseSoundAlarm == 1)
             {
-                alarmWavePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config), GUIPublic.sAlarmWaveFileName);
-                WaveSoundPlay.PlayWaveSound(alarmWavePath);
+                WaveSoundPlay.PlayWaveSound(Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config), GUIPublic.sAlarmWaveFileName));
             }            
         }
 
@@ -931,7 +929,7 @@ namespace BelvoRia.Controls
             // first temperature sample sets it.
             if (this.lblWDDW.Text == "")
             {
-                this.lblWDDW.Text = GUIPublic.GetTempUintbyCulture();
+                this.lblWDDW.Text = GUIPublic.GetTempUnitByCulture();
             }
             // Forwards clicks on any child to this control's own Click and DoubleClick events, so
             // the whole tile responds. Only children present at load get the handlers.
