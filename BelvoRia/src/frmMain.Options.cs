@@ -297,7 +297,6 @@ namespace BelvoRia
 
 			string filePath = Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 				
-			BaseTerm.dsrterm.settings.useNetView = menuItemUseNet.Checked;
 			Stream stream = new FileStream(filePath,FileMode.Create,FileAccess.ReadWrite);
 
 			BaseTerm.dsrterm.settings.SaveAsXML(stream);
