@@ -995,8 +995,7 @@ namespace BelvoRia
                 // The time is passed through a seconds-precision string to drop fractions of a
                 // second. Points then sit on whole seconds, matching the 1 s cursor interval and
                 // exact FindValue lookups.
-                DateTime d = dt;
-                d = DateTime.Parse(d.ToString("yyyy-MM-dd HH:mm:ss"));
+                DateTime d = DateTime.Parse(dt.ToString("yyyy-MM-dd HH:mm:ss"));
                 // Channel i, list item i, chart area i, series i and rtVals[i] must all refer to
                 // the same channel. SetView builds them in that order.
                 for (int i = 0; i < objCollector.通道集合.Count; i++)
