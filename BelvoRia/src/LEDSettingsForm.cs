@@ -261,24 +261,24 @@ namespace BelvoRia
 		/// <summary>
 		/// Replaces the list from resources with the ports listed under
 		/// HKLM\Hardware\DeviceMap\SerialComm. Each value gets a trailing colon. Any failure, such
-		/// as a missing key that leaves rk2 null, is swallowed and the current items stay.
+		/// as a missing key that leaves rk null, is swallowed and the current items stay.
 		/// </summary>
 		private void FillPortsWithReg(System.Windows.Forms.ComboBox cb)
 		{
 			try
 			{
-				Microsoft.Win32.RegistryKey rk2=Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Hardware\\DeviceMap\\SerialComm");
+				Microsoft.Win32.RegistryKey rk=Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Hardware\\DeviceMap\\SerialComm");
                 
-				int cnt=rk2.ValueCount;
-				string[] names=rk2.GetValueNames();
+				int cnt=rk.ValueCount;
+				string[] names=rk.GetValueNames();
 				// The list is cleared only after the key has opened, so on failure the resource
 				// items remain.
 				cb.Items.Clear();
 				for(int i=0;i<cnt;i++)
 				{
-					cb.Items.Add((string)rk2.GetValue(names[i])+":");
+					cb.Items.Add((string)rk.GetValue(names[i])+":");
 				}
-				rk2.Close();
+				rk.Close();
 
 			}
 			catch
