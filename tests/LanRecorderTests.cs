@@ -131,13 +131,15 @@ namespace BelvoRia.Tests
                     Assert.False(GUIPublic.ChartWatchState);
 
                     // The scheduled download, when its file cannot be saved (a folder stands at its
-                    // name): the failure is shown and the recorder is left stopped.
-                    File.Delete(files[0]);
+                    // name): the failure is shown and the recorder is left stopped. The file is set
+                    // aside and put back, as the file tree still selects it.
+                    File.Move(files[0], files[0] + ".kept");
                     Directory.CreateDirectory(files[0]);
                     string shown = null;
                     using (Answers.Do(f => { shown = App.Field<string>(f, "msgbox_text"); f.DialogResult = DialogResult.OK; }))
                         App.ScheduledDownload();
                     Directory.Delete(files[0]);
+                    File.Move(files[0] + ".kept", files[0]);
                     Assert.StartsWith(LocalMsgBox.GetText("MSG_TXT_DownloadFailed"), shown);
                     Assert.Contains("WorkState=1", rec.Send("@LAN0002!AT+TakeSysState"));
                 });
