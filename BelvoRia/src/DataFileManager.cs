@@ -43,7 +43,6 @@ namespace BelvoRia
 		//创建conn对象
 		private OleDbConnection CreateConn() 
 		{
-			string strPath=Path.Combine(GUIPublic.GetRootPath(DSRPathType.Config),GUIPublic.settingsFileName);
 			string strFilePath=BaseTerm.dsrterm.settings.strWebPublishDataBase;
 			// The Jet 4.0 OLE DB provider loads only in a 32-bit process. The database file comes
 			// from strWebPublishDataBase.
